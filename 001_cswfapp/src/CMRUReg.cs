@@ -1,0 +1,153 @@
+using System;
+using Microsoft.Win32;
+
+namespace cs_wfapp
+{
+	/// <summary>
+	/// Most-recently-used list stored under HKLM\&lt;base&gt;\&lt;name&gt;\Mru_&lt;n&gt;. Each slot
+	/// holds Key, Value and LastAccessed, where LastAccessed is the date in DateTime binary form.
+	/// </summary>
+	class CMRUReg
+	{
+		private string m_strReg;
+		private string m_strName;
+		private int m_iMaxMRUs;
+		public CMRUReg(string strRegBase, string strName, int iMaxMRUs)
+		{
+			m_strReg = strRegBase;
+			m_strName = strName;
+			m_iMaxMRUs = iMaxMRUs;
+		}
+		/// <summary>
+		/// Reuses the slot with the same Value, otherwise the first free index. When all m_iMaxMRUs
+		/// slots are taken, it reuses the slot with the oldest LastAccessed. Writing needs write
+		/// access to HKLM.
+		/// </summary>
+		public bool AddMRU(string strKey, string strValue)
+		{
+			RegistryKey subMRUKey = Registry.LocalMachine.CreateSubKey(m_strReg + "\\" + m_strName);
+
+			if (subMRUKey != null)
+			{
+				long MaxTime = DateTime.MaxValue.ToBinary();
+				string strIndexName = "Mru_";
+				int i = 0;
+				RegistryKey subMRUItemKey;
+				RegistryKey keywinner = null;
+				while (true)
+				{
+					subMRUItemKey = subMRUKey.OpenSubKey(strIndexName + i.ToString());
+					// if this one is not existing, we just write the values here
+					if (subMRUItemKey == null)
+					{
+						subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
+						keywinner = subMRUItemKey;
+						break;
+					}
+					else
+					{
+						string Value = (string)subMRUItemKey.GetValue("Value");
+						if (Value.Equals(strValue))
+						{
+							// if this one is there, we update
+							subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
+							keywinner = subMRUItemKey;
+							break;
+						}
+						else
+						{
+							i++;
+							if (i >= m_iMaxMRUs)
+							{
+								// we search for the oldest one --> replace
+								i--;
+								subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
+								// The loop stops before index 0, so Mru_0 is never chosen as the
+								// oldest slot.
+								while (i != 0)
+								{
+									long MRUTime = (long)subMRUItemKey.GetValue("LastAccessed");
+									if (MRUTime < MaxTime)
+									{
+										MaxTime = MRUTime;
+										keywinner = subMRUItemKey;
+									}
+									i--;
+									subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
+								}
+								break;
+							}
+						}
+					}
+				}
+				subMRUItemKey = keywinner;
+				if (subMRUItemKey != null)
+				{
+					// Only the date is stored, so entries used on the same day tie. When
+					// replacing, the higher index that is checked first wins a tie.
+					subMRUItemKey.SetValue("LastAccessed", DateTime.Today.ToBinary(), RegistryValueKind.QWord);
+					subMRUItemKey.SetValue("Key", strKey);
+					subMRUItemKey.SetValue("Value", strValue);
+
+					return true;
+				}
+			}
+			return false;
+		}
+		/// <summary>
+		/// Refreshes LastAccessed on the slot whose Value matches. No slot is created when nothing
+		/// matches.
+		/// </summary>
+		public void UpdateMRU(string ValueTag)
+		{
+			RegistryKey subMRUKey = Registry.LocalMachine.CreateSubKey(m_strReg + "\\" + m_strName);
+			if (subMRUKey != null)
+			{
+				string strIndexName = "Mru_";
+				int i = 0;
+				while (true)
+				{
+					RegistryKey subMRUItemKey = subMRUKey.OpenSubKey(strIndexName + i.ToString());
+					if (subMRUItemKey == null)
+						break;
+					subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
+					string Value = (string)subMRUItemKey.GetValue("Value");
+					if (Value.Equals(ValueTag))
+					{
+						subMRUItemKey.SetValue("LastAccessed", DateTime.Today.ToBinary(), RegistryValueKind.QWord);
+						break;
+					}
+					i++;
+					if (i >= m_iMaxMRUs)
+					{
+						break;
+					}
+
+				}
+			}
+		}
+		/// <summary>
+		/// Returns false when the slot is missing or lacks either Key or Value.
+		/// </summary>
+		public bool GetMRU(int iIndex, out string strKey, out string strValue)
+		{
+			strKey = null;strValue = null;
+			RegistryKey subMRUKey = Registry.LocalMachine.CreateSubKey(m_strReg + "\\" + m_strName);
+			if (subMRUKey != null)
+			{
+				string strIndexName = "Mru_";
+				RegistryKey subMRUItemKey = subMRUKey.OpenSubKey(strIndexName + iIndex.ToString());
+				if (subMRUItemKey != null)
+				{
+					strKey = (string)subMRUItemKey.GetValue("Key");
+					strValue = (string)subMRUItemKey.GetValue("Value");
+					if (strKey != null && strValue != null)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+	}
+}
