@@ -2,11 +2,9 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Timers;
-using wwhdata;
 using Microsoft.Win32;
 using System.Net.Mail;
 using System.Security.Cryptography.X509Certificates;
-using cs_wfapp.ControlExtention;
 
 namespace cs_wfapp
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Runtime.CompilerServices;
 using System.Security;
-using cs_wfapp.CarbonCommon;
 using System.Drawing;
 using System.IO;
 

@@ -514,7 +514,7 @@ namespace cs_wfapp
 						// Only CLIENT and AGENT turn remote management off; SERVER leaves the
 						// stored setting as it is.
 						m_CarbonAdminAppSettings.SetManageRemote(false);
-						this.m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
+						m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
 
 						}
 					
@@ -529,7 +529,7 @@ namespace cs_wfapp
 						presetSettingsToolStripMenuItem.Visible	=	false;
 						applicationSettingsToolStripMenuItem.Visible	=	false;
 						m_CarbonAdminAppSettings.SetManageRemote(false);
-						this.m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
+						m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
 						// AGENT and SERVER replace "Coder" in the menu and title text; CLIENT
 						// keeps the default names.
 						aboutToolStripMenuItem.Text = aboutToolStripMenuItem.Text.Replace("Coder","Agent");
@@ -548,7 +548,7 @@ namespace cs_wfapp
 						splitContainer8.Visible			=	true; 
 						groupBox4.Visible				=	true;
 						presetSettingsToolStripMenuItem.Visible	=	true;
-						this.m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
+						m_CarbonAdminAppSettings.SetLastRoleGiven(strRole); //Save the roles as defined in the registry
 						aboutToolStripMenuItem.Text = aboutToolStripMenuItem.Text.Replace("Coder","Server");
 						carbonCoderOnTheWebToolStripMenuItem.Text = carbonCoderOnTheWebToolStripMenuItem.Text.Replace("Coder","Server");
 						this.Text	= m_appResources.strProductName.Replace("Coder", "Server");
@@ -558,7 +558,7 @@ namespace cs_wfapp
 						// An unknown role falls back to the last role saved in the registry. If
 						// that saved role is also unknown or null, the method keeps calling itself
 						// with no end.
-						strRole = this.m_CarbonAdminAppSettings.GetLastRoleGiven(); //Get from the registry which role was operated last
+						strRole = m_CarbonAdminAppSettings.GetLastRoleGiven(); //Get from the registry which role was operated last
 						CreateTabs(strRole);
 						}
 					//Select the tab that was selected before...
@@ -572,7 +572,7 @@ namespace cs_wfapp
 				{
 				// A null role or null tab collection also uses the saved role, with the same risk
 				// of calling itself again and again.
-				strRole = this.m_CarbonAdminAppSettings.GetLastRoleGiven(); //Get from the registry which role was operated last
+				strRole = m_CarbonAdminAppSettings.GetLastRoleGiven(); //Get from the registry which role was operated last
 				CreateTabs(strRole);
 				}
 			}

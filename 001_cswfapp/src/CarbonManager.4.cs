@@ -295,7 +295,7 @@ namespace cs_wfapp
                     {
                         return;
                     }
-                    CarbonIntJobs.FASTJOBS_ITEM[] Jobs;
+                    CarbonIntJobs.JOB_ITEM[] Jobs;
                     CarbonIntJobs.JOB_DESCRIPTOR[] RemoveJobs;
                     _intJob.GetFastJobStatus(m_strCurrentServer, _allJobsInList, out Jobs, out RemoveJobs, qstruct.dwStatusMask);
 

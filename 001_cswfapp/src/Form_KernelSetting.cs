@@ -26,7 +26,7 @@ namespace cs_wfapp
         private CarbonIntFarm.AGENT_IDENTIFIER[] m_Agents;
         private LocalKernelSettingsToBePropagated m_Settings;
 
-        private System.Windows.Forms.IContainer components;
+        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button KernelCancelButton;
         public bool bShowKernelSetting = false;
         private System.Windows.Forms.Button ApplyToAllFarm;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
 using System.Diagnostics;
-using CarbonIntWatches;
+using static cs_wfapp.CarbonIntWatches;
 
 namespace cs_wfapp
 {

@@ -304,17 +304,17 @@ namespace cs_wfapp
             {
                 if (m_presets.Length > 0)
                 {
-                    Form_PresetSelect PSdlg;
+                    Form_PresetSelector PSdlg;
 
                     if(textBox1.Tag==null)
                     {
-                        PSdlg = new Form_PresetSelect(m_presets, CarbonIntPresets.E_PRESET_TYPE.PT_TARGET, m_strServer, CarbonManager.m_CarbonAdminAppSettings.GetVerifyUpdate(), this.m_iIUpdatePresetListInMainForm);
+                        PSdlg = new Form_PresetSelector(m_presets, CarbonIntPresets.E_PRESET_TYPE.PT_TARGET, m_strServer, CarbonManager.m_CarbonAdminAppSettings.GetVerifyUpdate(), this.m_iIUpdatePresetListInMainForm);
                         PSdlg.ShowDialog();
                     }
                     else
                     {
                         CarbonIntPresets.PRESET_DESCRIPTOR lastPreset = (CarbonIntPresets.PRESET_DESCRIPTOR)textBox1.Tag;
-                        PSdlg = new Form_PresetSelect(m_presets, CarbonIntPresets.E_PRESET_TYPE.PT_TARGET, m_strServer, CarbonManager.m_CarbonAdminAppSettings.GetVerifyUpdate(), this.m_iIUpdatePresetListInMainForm,lastPreset);
+                        PSdlg = new Form_PresetSelector(m_presets, CarbonIntPresets.E_PRESET_TYPE.PT_TARGET, m_strServer, CarbonManager.m_CarbonAdminAppSettings.GetVerifyUpdate(), this.m_iIUpdatePresetListInMainForm,lastPreset);
                         PSdlg.ShowDialog();
                     }
 

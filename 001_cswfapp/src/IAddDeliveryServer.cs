@@ -1,4 +1,4 @@
-using CarbonIntWatches;
+using static cs_wfapp.CarbonIntWatches;
 
 namespace cs_wfapp
 {

@@ -1,5 +1,5 @@
-using CarbonIntWatches;
-using CarbonIntPresets;
+using static cs_wfapp.CarbonIntWatches;
+using static cs_wfapp.CarbonIntPresets;
 
 namespace cs_wfapp
 {

@@ -1,5 +1,4 @@
-using CarbonIntWatches;
-using CarbonIntPresets;
+using static cs_wfapp.CarbonIntWatches;
 
 namespace cs_wfapp
 {

@@ -1,5 +1,5 @@
-using CarbonIntWatches;
-using CarbonServerConnect;
+using static cs_wfapp.CarbonIntWatches;
+using static cs_wfapp.CarbonServerConnect;
 
 namespace cs_wfapp
 {

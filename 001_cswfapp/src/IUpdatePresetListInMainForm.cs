@@ -1,4 +1,4 @@
-using CarbonIntPresets;
+using static cs_wfapp.CarbonIntPresets;
 
 namespace cs_wfapp
 {

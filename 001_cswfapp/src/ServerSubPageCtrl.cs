@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using ServerTraffic;
 using System.Net.NetworkInformation;
 using System.Threading;
 using ListViewAdvanced;

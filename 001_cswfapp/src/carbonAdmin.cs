@@ -5,7 +5,6 @@ using System.IO;
 using System.Management;
 using System.Collections.Generic;
 
-using CSToolsV2DotNet;
 
 
 namespace cs_wfapp

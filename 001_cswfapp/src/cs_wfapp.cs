@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using System.Xml;
 using System.Windows.Forms;
-using Hasp;
 using Microsoft.Win32;
 using System.Collections;
 

@@ -78,9 +78,9 @@ namespace cs_wfapp.Properties {
             }
         }
         
-        internal static string COMPANY_NAME_RHOZET {
+        internal static string COMPANY_NAME_LORRIDEX {
             get {
-                return ResourceManager.GetString("COMPANY_NAME_RHOZET", resourceCulture);
+                return ResourceManager.GetString("COMPANY_NAME_LORRIDEX", resourceCulture);
             }
         }
         
@@ -90,9 +90,9 @@ namespace cs_wfapp.Properties {
             }
         }
         
-        internal static string COMPANY_NAME_SHORT_RHOZET {
+        internal static string COMPANY_NAME_SHORT_LORRIDEX {
             get {
-                return ResourceManager.GetString("COMPANY_NAME_SHORT_RHOZET", resourceCulture);
+                return ResourceManager.GetString("COMPANY_NAME_SHORT_LORRIDEX", resourceCulture);
             }
         }
         
@@ -114,9 +114,9 @@ namespace cs_wfapp.Properties {
             }
         }
         
-        internal static string PRODUCT_GROUP_RHOZET {
+        internal static string PRODUCT_GROUP_LORRIDEX {
             get {
-                return ResourceManager.GetString("PRODUCT_GROUP_RHOZET", resourceCulture);
+                return ResourceManager.GetString("PRODUCT_GROUP_LORRIDEX", resourceCulture);
             }
         }
         
@@ -209,9 +209,9 @@ namespace cs_wfapp.Properties {
             }
         }
         
-        internal static string WLINK_RHOZET {
+        internal static string WLINK_LORRIDEX {
             get {
-                return ResourceManager.GetString("WLINK_RHOZET", resourceCulture);
+                return ResourceManager.GetString("WLINK_LORRIDEX", resourceCulture);
             }
         }
     }
