@@ -41,16 +41,16 @@ internal partial class Module1
     internal static ObjectRoot _exitHandleRoot;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    internal static unsafe void* __onexitbegin_app_domain;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static unsafe void* __onexitend_app_domain;
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     public static unsafe extern void* _getFiberPtrId();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_amsg_exit", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void _amsg_exit(int p0);
@@ -59,232 +59,147 @@ internal partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     public static extern void __security_init_cookie();
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "Sleep", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void Sleep(uint p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void ThrowModuleLoadException(string p0, Exception p1);
+    public static partial void ThrowModuleLoadException(string p0, Exception p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void ThrowModuleLoadException(string p0);
+    public static partial void ThrowModuleLoadException(string p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void DoModuleExit();
+    public static partial void ThrowNestedModuleLoadException(Exception p0, Exception p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
+    public static partial void RegisterModuleUninitializer(EventHandler p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void RegisterModuleUninitializer(EventHandler p0);
+    public static partial void _cexit();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static extern void _cexit();
-
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "terminate", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern void terminate();
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "__FrameUnwindFilter", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern int memcmp(void* p0, void* p1, uint p2);
+    public static unsafe partial int memcmp(void* p0, void* p1, uint p2);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "realloc", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern void* realloc(void* p0, uint p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "memset", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern void* memset(void* p0, int p1, uint p2);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void free(void* p0);
+    public static unsafe partial void free(void* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern char* SysAllocString(char* p0);
+    public static unsafe partial char* SysAllocString(char* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void* malloc(uint p0);
+    public static unsafe partial void* malloc(uint p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5);
+    public static unsafe partial int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "WideCharToMultiByte", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "FindClose", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int FindClose(void* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "FindNextFileA", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int FindNextFileA(void* p0, _WIN32_FIND_DATAA* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_makepath", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern void _makepath(sbyte* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "strcmp", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int strcmp(sbyte* p0, sbyte* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_splitpath", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern void _splitpath(sbyte* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "FindFirstFileA", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern void* FindFirstFileA(sbyte* p0, _WIN32_FIND_DATAA* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "strcat", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern sbyte* strcat(sbyte* p0, sbyte* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern uint strlen(sbyte* p0);
+    public static unsafe partial uint strlen(sbyte* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern sbyte* strcpy(sbyte* p0, sbyte* p1);
+    public static unsafe partial sbyte* strcpy(sbyte* p0, sbyte* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern int FreeLibrary(HINSTANCE__* p0);
+    public static unsafe partial int FreeLibrary(HINSTANCE__* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void* @new(uint p0);
+    public static unsafe partial void* @new(uint p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "stricmp", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern int stricmp(sbyte* p0, sbyte* p1);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void* AllocBytes(uint p0);
+    public static unsafe partial void* AllocBytes(uint p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "LoadLibraryA", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static unsafe extern HINSTANCE__* LoadLibraryA(sbyte* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void FreeBytes(void* p0);
+    public static unsafe partial void FreeBytes(void* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void delete(void* p0);
+    public static unsafe partial void delete(void* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern int InterlockedDecrement(int* p0);
+    public static unsafe partial int InterlockedDecrement(int* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern int InterlockedIncrement(int* p0);
+    public static unsafe partial int InterlockedIncrement(int* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void NarrowStringDestroy(NarrowString* p0);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern sbyte* NarrowStringChars(NarrowString* p0);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern WideString* WideStringAssign(WideString* p0, char* p1);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern char* WideStringChars(WideString* p0);
-
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl, EntryPoint = "_purecall", SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern int _purecall();
 
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern HINSTANCE__* LoadLibraryW(char* p0);
+    public static unsafe partial HINSTANCE__* LoadLibraryW(char* p0);
 
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern NarrowString* NarrowStringConstruct(NarrowString* p0, sbyte* p1);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern WideString* WideStringConstruct(WideString* p0);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern WideString* WideStringConstruct(WideString* p0, char* p1);
-
-    [DllImport("", CallingConvention = CallingConvention.ThisCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
-    [SuppressUnmanagedCodeSecurity]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    public static unsafe extern void WideStringDestroy(WideString* p0);
-
-    [DllImport("", CallingConvention = CallingConvention.StdCall, EntryPoint = "", PreserveSig = true, SetLastError = true)]
+    [DllImport("kernel32.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "GetLastError", PreserveSig = true, SetLastError = true)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     public static extern uint GetLastError();
