@@ -1939,6 +1939,45 @@ namespace cs_wfapp
             CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strV6);
         }
 
+        /// <summary>
+        /// Asks the server for the watch's activity and one per retrieval (Retrieval_0, _1, ...).
+        /// Any failure leaves both fields null.
+        /// </summary>
+        public WATCH_STATUS GetWatchStatus(string strServer, string str_guid)
+        {
+            WATCH_STATUS ws = new WATCH_STATUS();
+            string str;
+
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"QueryStatus\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>", out str))
+                return ws;
+            XmlDocument xmlDoc = new XmlDocument();
+            try
+            {
+                xmlDoc.LoadXml(str);
+            }
+            catch (XmlException)
+            {
+                return ws;
+            }
+
+            XmlNode node = xmlDoc.SelectSingleNode("Reply/WatchStatus");
+            if (node == null || node.Attributes["Action.DWD"] == null)
+                return ws;
+            ws.strWatchAction = ActionValueToString(Convert.ToInt32(node.Attributes["Action.DWD"].Value));
+
+            int iNrOfRetrievals = 0;
+            while (node.SelectSingleNode("Retrieval_" + iNrOfRetrievals.ToString()) != null)
+                iNrOfRetrievals++;
+            ws.strAcqAction = new string[iNrOfRetrievals];
+            for (int i = 0; i < iNrOfRetrievals; i++)
+            {
+                XmlAttribute action = node.SelectSingleNode("Retrieval_" + i.ToString()).Attributes["Action.DWD"];
+                // A retrieval without a code gets the text for an unknown status.
+                ws.strAcqAction[i] = ActionValueToString(action != null ? Convert.ToInt32(action.Value) : -1);
+            }
+            return ws;
+        }
+
         public void DeleteWatch(string strServer, WATCH_DESCRIPTOR watchDescriptor)
         {          
             string strSend = "";

@@ -304,7 +304,7 @@ namespace cs_wfapp
                     // Jobs still held locally, plus newly reported ones, minus removed ones.
                     // Example: 40 held + 5 new - 3 removed = 42 working jobs, checked against
                     // m_iMaxJobQueryCount.
-                    int iTotalWorkingJobs = iTotalCount + (Jobs != null ? Jobs.Length : 0) - (RemoveJobs != null ? RemoveJobs.Length : 0);
+                    int iTotalWorkingJobs = iTotalCount + (Jobs != null ? Array.FindAll(Jobs, j => !j.contains_variables_only).Length : 0) - (RemoveJobs != null ? RemoveJobs.Length : 0);
                     bool bBefore = qstruct.bAutoUpdate;
                     // A list with no auto button always stays automatic; the others switch to
                     // manual once the working count reaches the limit.

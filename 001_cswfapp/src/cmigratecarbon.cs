@@ -222,7 +222,7 @@ namespace cs_wfapp
 						{
 							// Targets are matched by position, so the j-th old target updates the
 							// j-th current target.
-							if (refWatch.m_Targets[j] != null)
+							if (j < refWatch.m_Targets.Length && refWatch.m_Targets[j] != null)
 							{
 								// update servers
 								if (oFolderIds[i].Targets[j].UseFTP)
@@ -232,6 +232,7 @@ namespace cs_wfapp
 									// the name.
 									refWatch.m_Targets[j].m_ServerDelivery = new CarbonIntWatches.CServerDelivery[1];
 									refWatch.m_Targets[j].m_ServerDelivery[0] = new CarbonIntWatches.CServerDelivery();
+									refWatch.m_Targets[j].m_ServerDelivery[0].cServerConnect.aConnectionValues = new KV_PAIR[0];
 									refWatch.m_Targets[j].m_ServerDelivery[0].aiTargetFolder.stAssetID = oFolderIds[i].Targets[j].FTPDirectory;
 									refWatch.m_Targets[j].m_ServerDelivery[0].aiTargetFolder.strAssetName = oFolderIds[i].Targets[j].FTPDirectory;
 
