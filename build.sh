@@ -10,6 +10,8 @@ done
 packages=$(dotnet nuget locals global-packages -l | sed -n 's/^global-packages: //p')
 runner="${packages:-$HOME/.nuget/packages/}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 count() { echo "$line" | grep -o " $1=\"[0-9]*\"" | grep -o '[0-9]*' || echo 0; }
+# Tests write the registry (the API port among others): they get a registry of their own.
+export MONO_REGISTRY_PATH="$(mktemp -d)"
 passed=0 failed=0 skipped=0 status=0
 for t in out/*.Tests.dll; do
   [ -e "$t" ] || continue

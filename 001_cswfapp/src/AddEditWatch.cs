@@ -378,9 +378,7 @@ namespace cs_wfapp
 				}
 			}
 			
-			// TreeView.Nodes.Remove only affects top-level nodes. A child node stays in its
-			// parent's collection.
-			this.treeWatchDlg.Nodes.Remove(thisnode);	
+			thisnode.Remove();	
 		}
 
 		private void RemoveWatchNode(TreeNode startnode, TabPage thisTab)

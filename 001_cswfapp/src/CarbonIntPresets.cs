@@ -486,8 +486,8 @@ namespace cs_wfapp
 
             XmlNode replyNode = outPresetXml.SelectSingleNode("/Reply");
             // A query for the returned GUID may not succeed until the replace job
-            // has finished, so wait until the query succeeds.
-            if (CheckGUIDReadyInNexus(replyNode.Attributes["GUID"].Value, strServer))
+            // has finished, so wait until the query succeeds. A refused save has no GUID.
+            if (replyNode.Attributes["Success"].Value == "TRUE" && CheckGUIDReadyInNexus(replyNode.Attributes["GUID"].Value, strServer))
             {
                 if (replyNode.Attributes["Success"].Value == "TRUE")
                 {

@@ -861,7 +861,7 @@ namespace cs_wfapp
 				m_strCurrentServer = AppCombo_ServerSelect.Text;
 
 				//If not in MRU, then add to MRU
-				int mruindex = AppCombo_ServerSelect.FindString( m_strCurrentServer );
+				int mruindex = AppCombo_ServerSelect.FindStringExact( m_strCurrentServer );
 				if( mruindex == -1 )
 					{
 					ComboBoxItem_WithTag component =new ComboBoxItem_WithTag (m_strCurrentServer, m_strCurrentServer);

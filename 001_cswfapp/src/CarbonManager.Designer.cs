@@ -1960,7 +1960,7 @@ namespace cs_wfapp
             this.MinimumSize = new System.Drawing.Size(800, 500);
             this.Name = "CarbonManager";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Text = "CarbonManager";
+            this.Text = "Transcoding Admin";
             this.Load += new System.EventHandler(this.CarbonManager_Load);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.CarbonManager_KeyDown);
             this.contextMenuStripFarmTab.ResumeLayout(false);

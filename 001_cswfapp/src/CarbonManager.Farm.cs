@@ -16,7 +16,7 @@ namespace cs_wfapp
         /// </summary>
         public static int numberOfActiveAgents = 0;
         internal DelegateUpdateAgentName m_DelegateUpdateAgentName;
-        CarbonIntFarm.AGENT_IDENTIFIER[] m_FarmNodeList;
+        internal CarbonIntFarm.AGENT_IDENTIFIER[] m_FarmNodeList;
         int m_LocalNumberOfSlots;
         // Set while the farm rows are changed in code, so their check changes reach no server.
         bool bUnprettyAgentListFeedbackPreventor = false;
@@ -41,8 +41,6 @@ namespace cs_wfapp
             ch.Width = 60;
             ch = this.TabFarm_ListView.Columns.Add("Priority");
             ch.Width = 60;
-
-            this.TabFarm_ListView.CheckBoxes = true;
         }
 
         #endregion

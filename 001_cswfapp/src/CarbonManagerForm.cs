@@ -79,7 +79,7 @@ namespace cs_wfapp
         /// </summary>
         private void helpToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            string file = System.Windows.Forms.Application.StartupPath + ".\\ProductHelp\\Default.htm" ;           
+            string file = System.Windows.Forms.Application.StartupPath + "\\ProductHelp\\Default.htm" ;           
             if (File.Exists(file) == true)
             {
                 System.Diagnostics.Process.Start(file);

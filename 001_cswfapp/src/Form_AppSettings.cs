@@ -76,7 +76,7 @@ namespace cs_wfapp
 			this.chkManageRemote.Name = "chkManageRemote";
 			this.chkManageRemote.Size = new System.Drawing.Size(230, 17);
 			this.chkManageRemote.TabIndex = 0;
-			this.chkManageRemote.Text = "Manage remote servers (after a restart)";
+			this.chkManageRemote.Text = "Manage remote servers";
 			this.chkManageRemote.UseVisualStyleBackColor = true;
 			// 
 			// label1

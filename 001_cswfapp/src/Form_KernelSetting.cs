@@ -451,8 +451,8 @@ namespace cs_wfapp
             }
             
             // Changes are written back with their type suffix, for example maxerrcount.DWD, and
-            // STR values have none. A change whose attribute is absent from ModuleData is skipped,
-            // not created.
+            // STR values have none; a value stored without suffix (rndr) keeps its bare name. A
+            // change whose attribute is absent from ModuleData is skipped, not created.
             for (int i = 0; i < CarbonCFGPropertyGrid1.ChangesList.Count(); i++)
 			{
                 string field = (string)CarbonCFGPropertyGrid1.ChangesList.XmlTagColl[i];
@@ -461,7 +461,7 @@ namespace cs_wfapp
                     field += "." + CarbonCFGPropertyGrid1.ChangesList.valueTypeColl[i].ToString();
                 }
 
-                XmlAttribute att = ModuleData.Attributes[field];
+                XmlAttribute att = ModuleData.Attributes[field] ?? ModuleData.Attributes[(string)CarbonCFGPropertyGrid1.ChangesList.XmlTagColl[i]];
                 if (att != null)
                 {
                     att.Value = (string)CarbonCFGPropertyGrid1.ChangesList.valueColl[i];

@@ -726,9 +726,9 @@ namespace cs_wfapp
 			// The category is split on backslash. For example, "User\\Video\\HD" gives three
 			// levels: User, Video and HD.
 			ArrayList strPath = new ArrayList(path.Split('\\'));
-			// The first category added becomes the only root node, whatever its text. Only its
-			// first path segment is used, and the call returns without creating the deeper levels.
-			if(ProfileCategoryTreeView.Nodes.Count == 0)
+			// A single-level first category becomes the first root node directly. A nested one
+			// goes through the loop below, which creates all of its levels.
+			if(ProfileCategoryTreeView.Nodes.Count == 0 && strPath.Count == 1)
 			{
 				TreeNode root = new TreeNode((string)strPath[0]);
 				root.Name = (string)strPath[0];

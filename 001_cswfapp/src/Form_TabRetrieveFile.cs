@@ -427,6 +427,7 @@ namespace cs_wfapp
 		{
 			this.Text = "Retrieval Settings";
 			this.TabStop = false;
+			this.Size = new Size(588, 130);
 			AddCheck(chkWatchSubFolders, "Watch subfolders", 12, 20);
 			AddCheck(chkPropagateSubFolders, "Keep subfolder structure", 300, 20);
 			AddCheck(chkRetrieveToAgent, "Retrieve to render node", 12, 44);

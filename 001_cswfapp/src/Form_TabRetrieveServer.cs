@@ -258,6 +258,7 @@ namespace cs_wfapp
 		{
 			this.Text = "Server";
 			this.TabStop = false;
+			this.Size = new Size(588, 300);
 			AddLabel("Server:", 9, 22);
 			AddBox(txtServerName, 133, 19, 200);
 			AddButton(btnConnect, "Connect...", 345, 18);

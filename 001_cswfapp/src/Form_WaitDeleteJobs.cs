@@ -91,7 +91,7 @@ namespace cs_wfapp
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(340, 72);
+			this.ClientSize = new System.Drawing.Size(340, 84);
 			this.ControlBox = false;
 			this.Controls.Add(this.progressBar1);
 			this.Controls.Add(this.label1);

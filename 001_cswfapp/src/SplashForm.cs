@@ -70,14 +70,10 @@ namespace cs_wfapp
             lblError.Visible = true;
             btnClose.Visible = true;
 
-            // A visible form cannot become modal; hiding it first lets the dialog loop keep it up.
+            // A visible form cannot become modal; hiding it first lets the dialog loop keep it up
+            // until the Close button (a dialog result) ends it.
             Hide();
             ShowDialog();
-        }
-
-        private void btnClose_Click(object sender, EventArgs e)
-        {
-            Close();
         }
 
         private void InitializeComponent()
@@ -130,6 +126,7 @@ namespace cs_wfapp
             // 
             // btnClose
             // 
+            this.btnClose.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnClose.Location = new System.Drawing.Point(380, 245);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(80, 25);
@@ -137,7 +134,6 @@ namespace cs_wfapp
             this.btnClose.Text = "Close";
             this.btnClose.UseVisualStyleBackColor = true;
             this.btnClose.Visible = false;
-            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
             // SplashForm
             // 

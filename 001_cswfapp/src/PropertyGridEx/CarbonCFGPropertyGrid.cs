@@ -54,11 +54,11 @@ namespace PropertyGridEx
 			// 
 			// label1
 			// 
-			this.label1.Location = new System.Drawing.Point(189, 8);
+			this.label1.Location = new System.Drawing.Point(189, 5);
 			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(50, 13);
+			this.label1.Size = new System.Drawing.Size(50, 20);
 			this.label1.TabIndex = 1;
-			this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
 			// SliderBarForm
 			// 

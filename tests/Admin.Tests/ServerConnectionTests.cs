@@ -1,0 +1,164 @@
+using System;
+using System.Windows.Forms;
+using cs_wfapp;
+using Xunit;
+
+namespace Admin.Tests
+{
+    /// <summary>
+    /// Connecting to a server from the main window, the recent servers, About and Exit (issue 10),
+    /// against the server stand-in on loopback.
+    /// </summary>
+    public class ServerConnectionTests
+    {
+        static bool ListsHold(CarbonManager manager, string jobName)
+        {
+            foreach (ListView list in new ListView[] { manager.tabJobs_JobActiveListView, manager.tabJobs_JobQueuedListView,
+                                                       manager.tabJobs_JobCompletedListView, manager.tabJobs_JobErrorListView })
+                foreach (ListViewItem item in list.Items)
+                    if (item.Text == jobName)
+                        return true;
+            return false;
+        }
+
+        // Loopback addresses no earlier run has left among the recent servers; nothing listens there.
+        static string LoopbackNet()
+        {
+            Random random = new Random();
+            return "127." + random.Next(1, 255) + "." + random.Next(0, 256) + ".";
+        }
+
+        [Fact]
+        public void SwitchingToAServerThatAnswersFillsTheLabelsAndStartsTheLists()
+        {
+            _ = AdminServer.Shared;
+            string reply;
+            Assert.True(CarbonDLLIntClass.CallCarbonAPI("127.0.0.1",
+                "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"JobQueue\" JobName=\"switch-job\"><Sources><Module_0 Filename=\"/no/such/clip.mov\"/></Sources><Destinations/></cnpsXML>",
+                out reply));
+
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                AdminStart.SwitchTo(manager, "localhost");
+
+                Assert.Equal("localhost", manager.m_strCurrentServer);
+                Assert.Equal("Connected.", manager.toolStripStatusLabel.Text);
+                Assert.Equal("Transcode server stand-in", manager.ProductLabel.Text.Trim());
+                Assert.Equal("1.0.0", manager.VersionLabel.Text);
+                Assert.True(AdminStart.WaitFor(() => ListsHold(manager, "switch-job")));
+                Assert.True(AdminStart.WaitFor(() => manager.TotalJobLabel.Text != "0"));
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void SwitchingToAServerThatDoesNotAnswerShowsNotConnected()
+        {
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                // Loopback, but nothing listens there.
+                AdminStart.SwitchTo(manager, "127.0.0.2");
+
+                Assert.Equal("Not Connected (Machine unreachable)", manager.toolStripStatusLabel.Text);
+                Assert.Equal("Not Connected.", manager.MachineNameLabel.Text);
+                Assert.Equal("", manager.ProductLabel.Text);
+                Assert.Equal(0, manager.m_MainJobKeeper.NrOfJobs());
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void RecentServersKeepAtMostTenNewestFirst()
+        {
+            string net = LoopbackNet();
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                for (int i = 1; i <= 11; i++)
+                    AdminStart.SwitchTo(manager, net + (100 + i));
+
+                Assert.Equal(net + "111", manager.AppCombo_ServerSelect.Items[0].ToString());
+                Assert.Equal(net + "110", manager.AppCombo_ServerSelect.Items[1].ToString());
+
+                int kept = 0;
+                bool newestKept = false;
+                string key, value;
+                while (manager.m_CarbonMachinesMRU.GetMRU(kept, out key, out value))
+                {
+                    newestKept |= value == net + "111";
+                    kept++;
+                }
+                Assert.Equal(10, kept);
+                Assert.True(newestKept);
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void TypingTheBeginningOfARecentServerConnectsToTheTypedServer()
+        {
+            string net = LoopbackNet();
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                AdminStart.SwitchTo(manager, net + "101");
+                AdminStart.SwitchTo(manager, net + "10");
+
+                Assert.Equal(net + "10", manager.m_strCurrentServer);
+                Assert.Equal(net + "10", manager.AppCombo_ServerSelect.Items[0].ToString());
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTheLicenceTextTheServerGave()
+        {
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                using (FormCloser<AboutCarbonAdmin> about = new FormCloser<AboutCarbonAdmin>(form => form.txtLicence.Text))
+                {
+                    AdminStart.Handler(manager, "aboutToolStripMenuItem_Click", EventArgs.Empty);
+                    // The stand-in's DongleInfo text.
+                    Assert.Equal("no dongle info available", about.Text);
+                }
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void ExitSavesTheServer()
+        {
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                AdminStart.SwitchTo(manager, "localhost");
+                AdminStart.Handler(manager, "exitToolStripMenuItem_Click", EventArgs.Empty);
+
+                Assert.Equal("localhost", CarbonManager.m_CarbonAdminAppSettings.GetAdminBaseReg().GetValue("LastServer"));
+                Assert.True(manager.IsDisposed);
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+    }
+}
