@@ -141,7 +141,8 @@ namespace cs_wfapp
 		}
 
 		/// <summary>
-		/// Shows the page and selects the tree node that owns it.
+		/// Selects the tree node that owns the page and shows the page, unless the page being
+		/// left keeps the selection.
 		/// </summary>
 		public void SelectTab(TabPage tab)
 		{
@@ -150,7 +151,10 @@ namespace cs_wfapp
 			{
 				treeWatchDlg.SelectedNode = node;
 			}
-			tabWatchTarget.SelectTab(tab);
+			if (node == null || treeWatchDlg.SelectedNode == node)
+			{
+				tabWatchTarget.SelectTab(tab);
+			}
 		}
 
 		private TreeNode FindNodeOfTab(TreeNodeCollection nodes, TabPage tab)
