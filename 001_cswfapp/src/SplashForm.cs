@@ -13,7 +13,7 @@ namespace cs_wfapp
         private System.Windows.Forms.Label lblTitle;
         private System.Windows.Forms.Label lblStatus;
         private System.Windows.Forms.Label lblExpDate;
-        private System.Windows.Forms.Label lblError;
+        internal System.Windows.Forms.Label lblError;
         private System.Windows.Forms.Button btnClose;
 
         public SplashForm()
@@ -21,14 +21,6 @@ namespace cs_wfapp
             InitializeComponent();
             this.BackgroundImage = cs_wfapp.Properties.Resources.AdminSplash;
             this.lblTitle.Text = cs_wfapp.Properties.Resources.PRODUCT_NAME_CARBON;
-        }
-
-        /// <summary>
-        /// The text of the error shown, or null while the start goes on.
-        /// </summary>
-        public string ErrorText
-        {
-            get { return lblError.Visible ? lblError.Text : null; }
         }
 
         public void LoadStatus(string strStatus)

@@ -78,8 +78,14 @@ namespace TranscodeServerStub
                     stream.ReadTimeout = 10000;
                     string request = ReadFrame(stream);
                     if (request == null) return;
+                    if (controller)
+                    {
+                        // The controller answers with one byte: 1 queued, 0 refused.
+                        stream.WriteByte(Controller(request) ? (byte)1 : (byte)0);
+                        return;
+                    }
                     string reply;
-                    try { reply = controller ? Controller(request) : Dispatch(request); }
+                    try { reply = Dispatch(request); }
                     catch (Exception e) { reply = Fail("Request failed: " + e.Message); }
                     var body = Encoding.UTF8.GetBytes(reply);
                     var head = Encoding.ASCII.GetBytes(Header + body.Length + " ");
@@ -114,13 +120,17 @@ namespace TranscodeServerStub
             return Encoding.UTF8.GetString(data);
         }
 
-        string Controller(string request)
+        bool Controller(string request)
         {
             var doc = Load(request);
             var root = doc?.DocumentElement;
             if (root == null || root.Name != "cnpsXML" || root.GetAttribute("TaskType") != "JobQueue")
-                return Fail("Not a JobQueue document");
-            return Ok(null, "GUID", QueueJob(doc).Guid);
+            {
+                Console.WriteLine("Refused: not a JobQueue document");
+                return false;
+            }
+            QueueJob(doc);
+            return true;
         }
 
         string Dispatch(string request)

@@ -209,9 +209,9 @@ namespace Admin.Tests
                 PropertyDescriptor codec = props["VideoCodec"];
                 GridContext context = new GridContext { Instance = settings.myBag, PropertyDescriptor = codec };
                 Assert.True(codec.Converter.GetStandardValuesExclusive(context));
-                Assert.Equal(new[] { "H264", "MPEG2", "ProRes" }, codec.Converter.GetStandardValues(context).Cast<string>());
+                Assert.Equal(new[] { "H264", "MPEG2", "Intermediate" }, codec.Converter.GetStandardValues(context).Cast<string>());
                 Assert.Equal("H264", codec.GetValue(settings.myBag));
-                codec.SetValue(settings.myBag, codec.Converter.ConvertFromString(context, null, "ProRes"));
+                codec.SetValue(settings.myBag, codec.Converter.ConvertFromString(context, null, "Intermediate"));
 
                 PropertyDescriptor bitRate = props["VideoBitRate"];
                 bitRate.SetValue(settings.myBag, bitRate.Converter.ConvertFromString("60000"));

@@ -107,7 +107,7 @@ namespace Admin.Tests
 
     sealed class SplashCloser : IDisposable
     {
-        readonly FormCloser<SplashForm> closer = new FormCloser<SplashForm>(splash => splash.ErrorText);
+        readonly FormCloser<SplashForm> closer = new FormCloser<SplashForm>(splash => splash.lblError.Visible ? splash.lblError.Text : null);
 
         public string Error
         {

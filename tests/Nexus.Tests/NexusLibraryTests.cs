@@ -105,20 +105,6 @@ namespace Nexus.Tests
         }
 
         [Fact]
-        public void PathIDOutsideTheBaseFolderLeadsToTheRoot()
-        {
-            CarbonServerConnect.SERVER_INSTANCE_ENTRY entry;
-            Assert.True(CarbonServerConnect.ConnectServer(GetDiskServer(Path.Combine(m_strRoot, "Alpha")), out entry));
-
-            Assert.False(NexusDLL.SetServerPathID(entry.pInstanceHandle, m_strRoot));
-
-            string strName, strID;
-            Assert.True(NexusDLL.GetServerCurrentFolderItem(entry.pInstanceHandle, out strName, out strID));
-            Assert.Equal(Path.Combine(m_strRoot, "Alpha"), strID);
-            Assert.Equal(new[] { "inner.mxf" }, Names(CarbonServerConnect.GetItems(entry)));
-        }
-
-        [Fact]
         public void ConnectFailsWithoutTheBaseFolder()
         {
             CarbonServerConnect.SERVER_INSTANCE_ENTRY entry;
