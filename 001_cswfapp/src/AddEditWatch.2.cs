@@ -97,7 +97,8 @@ namespace cs_wfapp
             TreeNode tnFilter = new TreeNode("Target Filters");
             AddListForm(tnFilter, cs_wfapp.E_NODE_TYPE.NT_LIST_FILTERS, m_resources.GetString("HELPTEXT_TARGETFILTER"));
             targetNode.Nodes.Add(tnFilter);
-            // Only a "Video" filter group is created here.
+            // Audio and video filter groups, as a target stores both.
+            CreateFilterNodes(tnFilter, "Audio", filter_data, m_resources.GetString("HELPTEXT_TARGETFILTER"));
             CreateFilterNodes(tnFilter, "Video", filter_data, m_resources.GetString("HELPTEXT_TARGETFILTER"));
 
             FillFilterPage(cContainer.m_TargetFilters, filter_data);

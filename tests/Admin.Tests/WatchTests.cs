@@ -147,7 +147,8 @@ namespace Admin.Tests
         {
             CarbonIntWatches.CCompleteWatch watch = new CarbonIntWatches.CCompleteWatch();
             watch.m_OneWatch = WatchPage(name, Path.Combine(folder, "watch"));
-            watch.m_Targets = new[] { new CarbonIntWatches.COneTargetContainer { strGUID = manager.m_TargetPresets[0].str_guid, strFolder = Path.Combine(folder, "out"), strLocalFileName = "%s" } };
+            watch.m_Targets = new[] { new CarbonIntWatches.COneTargetContainer { strGUID = manager.m_TargetPresets[0].str_guid, strFolder = Path.Combine(folder, "out"), strLocalFileName = "%s",
+                m_TargetFilters = new CarbonIntWatches.CFilterCollection { m_AudioFilters = new[] { new CarbonIntWatches.CSingleFilter { strGUID = manager.m_AFilterPresets[0].str_guid } } } } };
             CarbonIntWatches.CRetrievalSharedSettings settings = new CarbonIntWatches.CRetrievalSharedSettings { iWatchInterval = 30, str_WildCard = "*" };
             watch.m_FileRetrievals = new[] { new CarbonIntWatches.CFileRetrieval { strSourceFolder = Path.Combine(folder, "in"), cSharedSettings = settings } };
             return SubmitAndRefresh(watch);
@@ -221,6 +222,7 @@ namespace Admin.Tests
             Assert.Equal(count, manager.tabWatches_WatchListView.Items.Count);
             CarbonIntWatches.CCompleteWatch back = new CarbonIntWatches().GetWatchStruct(Server, guid);
             Assert.Equal(Path.Combine(folder, "in"), Assert.Single(back.m_FileRetrievals).strSourceFolder);
+            Assert.Equal(manager.m_AFilterPresets[0].str_guid, Assert.Single(Assert.Single(back.m_Targets).m_TargetFilters.m_AudioFilters).strGUID);
         }
 
         [Fact]
