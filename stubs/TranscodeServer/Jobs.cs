@@ -25,6 +25,8 @@ namespace TranscodeServerStub
         public string Error = "";
         public DateTime CheckInTime = DateTime.Now;
         public DateTime? StartTime, CompletedTime;
+        // The state each checksum sent to a client stood for, so a changed state is told apart.
+        internal readonly Dictionary<int, string> SentStates = new Dictionary<int, string>();
 
         internal QueuedJob Copy() => (QueuedJob)MemberwiseClone();
     }
@@ -122,7 +124,11 @@ namespace TranscodeServerStub
                     if (isKnown && chk == sum.ToString()) continue;
                     if (!isKnown && (StateBit(job.State) & mask) == 0) continue;
                     sb.Append("<Job_" + n++ + " GUID=\"" + Esc(job.Guid) + "\"");
-                    if (!isKnown)
+                    // A job whose state changed since the client's copy goes as a full record,
+                    // so the client gets its start and completion times.
+                    bool stateKept = isKnown && int.TryParse(chk, out int c) && job.SentStates.TryGetValue(c, out string was) && was == job.State;
+                    job.SentStates[sum] = job.State;
+                    if (!stateKept)
                         sb.Append(" NewJob.DWD=\"1\" Name=\"" + Esc(job.JobName) + "\" Description=\"" + Esc(Description(job)) + "\" User=\"" + Esc(job.Document.DocumentElement.GetAttribute("User")) +
                             "\" CheckInTime=\"" + Date(job.CheckInTime) + "\" CheckInTimePrecise.QWD=\"" + job.CheckInTime.Ticks + "\"" +
                             (job.StartTime != null ? " StartTime_CNLT=\"" + Date(job.StartTime) + "\"" : "") +

@@ -147,6 +147,7 @@ namespace Admin.Tests
             ListViewItem completed = WaitForRow(Completed, job.Guid);
             Assert.Null(Row(List(Active), job.Guid));
             Assert.StartsWith("127.0.0.", completed.SubItems[manager.m_JobCompletedList.COLUMN_MACHINE].Text);
+            Assert.True(AdminStart.WaitFor(() => completed.SubItems[manager.m_JobCompletedList.COLUMN_DURATION].Text != ""));
             Assert.True(AdminStart.WaitFor(() => manager.CompletedJobLabel.Text == server.GetJobs().Count(j => j.State == "NEX_JOB_COMPLETED").ToString()));
 
             // Selecting the row fills the detail view from JobCommand Query and QueryInfo.
