@@ -14,7 +14,7 @@ namespace cs_wfapp
         private System.Windows.Forms.Label lblStatus;
         private System.Windows.Forms.Label lblExpDate;
         internal System.Windows.Forms.Label lblError;
-        private System.Windows.Forms.Button btnClose;
+        internal System.Windows.Forms.Button btnClose;
 
         public SplashForm()
         {
@@ -63,8 +63,10 @@ namespace cs_wfapp
             btnClose.Visible = true;
 
             // A visible form cannot become modal; hiding it first lets the dialog loop keep it up
-            // until the Close button (a dialog result) ends it.
+            // until the Close button (a dialog result) ends it. Its window is made anew: Mono keeps
+            // a form that was shown, hidden and then shown modally disabled.
             Hide();
+            DestroyHandle();
             ShowDialog();
         }
 

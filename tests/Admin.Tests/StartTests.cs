@@ -72,14 +72,16 @@ namespace Admin.Tests
 
     /// <summary>
     /// Ends the first open dialog of type T whose read-out is not null (the start waits for the
-    /// user at the splash's error, a menu waits at its dialog) and keeps that read-out.
+    /// user at the splash's error, a menu waits at its dialog) and keeps that read-out. The dialog
+    /// ends with close, or with a cancel result when there is none.
     /// </summary>
     sealed class FormCloser<T> : IDisposable where T : Form
     {
         readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         public string Text;
+        public DialogResult Result;
 
-        public FormCloser(Func<T, string> readOut)
+        public FormCloser(Func<T, string> readOut, Action<T> close = null)
         {
             timer.Interval = 100;
             timer.Tick += delegate
@@ -91,7 +93,12 @@ namespace Admin.Tests
                     if (text != null)
                     {
                         Text = text;
-                        shown.DialogResult = DialogResult.Cancel;
+                        if (close != null)
+                            close(shown);
+                        // A dialog that close left open ends anyway, so that the start returns.
+                        Result = shown.DialogResult;
+                        if (Result == DialogResult.None)
+                            shown.DialogResult = DialogResult.Cancel;
                         return;
                     }
                 }
@@ -107,11 +114,13 @@ namespace Admin.Tests
 
     sealed class SplashCloser : IDisposable
     {
-        readonly FormCloser<SplashForm> closer = new FormCloser<SplashForm>(splash => splash.lblError.Visible ? splash.lblError.Text : null);
+        // As a user ends it: with a click of its Close button; the error counts once the click ended it.
+        readonly FormCloser<SplashForm> closer = new FormCloser<SplashForm>(splash => splash.lblError.Visible ? splash.lblError.Text : null,
+                                                                              splash => splash.btnClose.PerformClick());
 
         public string Error
         {
-            get { return closer.Text; }
+            get { return closer.Result == DialogResult.OK ? closer.Text : null; }
         }
 
         public void Dispose()
