@@ -497,6 +497,9 @@ namespace cs_wfapp
 					//Remember the current selected tab
 					TabPage currenttab = AppTabCtrl.SelectedTab;
 
+					// The focus leaves the pages first: Mono moves it off a removed page through the
+					// tab control, which then reads a selected tab that is gone.
+					AppTabCtrl.Focus();
 					//Clear off all the tabs that are currently open in the TabCtrl
 					this.AppTabCtrl.TabPages.Clear();
 

@@ -112,6 +112,31 @@ namespace Admin.Tests
         }
 
         [Fact]
+        public void RefreshFromTheFocusedMachinesTabKeepsTheTabs()
+        {
+            CarbonManager manager = ConnectedWithFarm();
+            try
+            {
+                manager.Show();
+                TabPage[] tabs = AdminStart.Tabs(manager);
+                manager.AppTabCtrl.SelectedTab = manager.tabCarbonMachines;
+                manager.TabFarm_ListView.Focus();
+                Assert.True(manager.TabFarm_ListView.Focused);
+
+                AdminStart.SwitchTo(manager, manager.m_strCurrentServer);
+
+                Assert.False(manager.IsDisposed);
+                Assert.Equal(tabs, AdminStart.Tabs(manager));
+                Assert.Same(manager.tabCarbonMachines, manager.AppTabCtrl.SelectedTab);
+                Assert.True(AdminStart.WaitFor(() => manager.TabFarm_ListView.Items.Count == 2));
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
         public void UncheckingAMachineDisablesItOnTheServerKeepingSlotsAndPriority()
         {
             CarbonIntFarm.AGENT_DESCRIPTOR[] before = ReadFarm();
