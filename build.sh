@@ -8,7 +8,10 @@ for p in "${projects[@]}"; do
   dotnet build -nologo -v q "$p"
 done
 packages=$(dotnet nuget locals global-packages -l | sed -n 's/^global-packages: //p')
-runner="${packages:-$HOME/.nuget/packages/}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+# The runner runs from out/, beside the admin program, so that the program's start-up folder (where
+# its help page lies) is out/ in the tests too.
+cp "${packages:-$HOME/.nuget/packages/}"/xunit.runner.console/2.9.3/tools/net472/xunit.{console.exe*,runner.*.dll} out/
+runner=out/xunit.console.exe
 count() { echo "$line" | grep -o " $1=\"[0-9]*\"" | grep -o '[0-9]*' || echo 0; }
 # Tests write the registry (the API port among others): they get a registry of their own.
 export MONO_REGISTRY_PATH="$(mktemp -d)"

@@ -156,12 +156,12 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
         private void CompanyOnTheWebToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start(m_appResources.strCompanyWeb);
+            OpenWithShell(m_appResources.strCompanyWeb);
         }
 
         private void carbonOnTheWebToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start(m_appResources.strProductWeb);
+            OpenWithShell(m_appResources.strProductWeb);
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)

@@ -74,6 +74,18 @@ namespace cs_wfapp
         }
 
         /// <summary>
+        /// Hands a page, link or folder to the desktop's opener: Mono's shell start fails on Unix,
+        /// where xdg-open takes the target (with the separators Unix uses).
+        /// </summary>
+        private static void OpenWithShell(string target)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                System.Diagnostics.Process.Start("xdg-open", "\"" + target.Replace('\\', '/') + "\"");
+            else
+                System.Diagnostics.Process.Start(target);
+        }
+
+        /// <summary>
         /// Opens the help page through the shell's default handler for .htm files. If the file is
         /// missing, an error box is shown instead.
         /// </summary>
@@ -82,7 +94,7 @@ namespace cs_wfapp
             string file = System.Windows.Forms.Application.StartupPath + "\\ProductHelp\\Default.htm" ;           
             if (File.Exists(file) == true)
             {
-                System.Diagnostics.Process.Start(file);
+                OpenWithShell(file);
             }
             else
             {
@@ -404,7 +416,7 @@ namespace cs_wfapp
                     wd[0] = ((CarbonIntWatches.WATCH_ITEM)this.tabWatches_WatchListView.SelectedItems[0].Tag).watch_descriptor;
                 } // else
 
-                System.Diagnostics.Process.Start(wd[0].str_WatchPath);
+                OpenWithShell(wd[0].str_WatchPath);
             } // if
         } // goToFolderToolStripMenuItem_Click
 

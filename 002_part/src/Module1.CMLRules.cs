@@ -42,7 +42,8 @@ internal partial class Module1
     {
         for (int i = 0; i < GetNumObjects((StringArray*)g_pstRuleDLLs); i++)
         {
-            if (string.Equals(GetManagedString(get_internal((StringArray*)g_pstRuleDLLs, i)), strDLL, StringComparison.OrdinalIgnoreCase))
+            // Two names of one file count as one, whichever separators they were joined with.
+            if (string.Equals(GetManagedString(get_internal((StringArray*)g_pstRuleDLLs, i)).Replace('\\', '/'), strDLL.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
 using cs_wfapp;
 using Xunit;
@@ -140,6 +142,34 @@ namespace Admin.Tests
             finally
             {
                 AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void HelpHandsTheHelpPageToTheDesktopsOpener()
+        {
+            // An xdg-open of the test's own, first on PATH, that writes down what it was given.
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string opened = Path.Combine(folder, "opened");
+            File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                manager.helpToolStripMenuItem1.PerformClick();
+
+                Assert.True(AdminStart.WaitFor(() => File.Exists(opened)));
+                Assert.Equal(Path.Combine(Application.StartupPath, "ProductHelp", "Default.htm"), File.ReadAllText(opened).Trim());
+                Assert.False(manager.IsDisposed);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                AdminStart.Shutdown(manager);
+                Directory.Delete(folder, true);
             }
         }
 

@@ -155,6 +155,8 @@ namespace Nexus.Tests
             Assert.Equal(3, iCount);
 
             Assert.True(NexusDLL.CMLRuleAddDLL(strDLL));
+            // The name a watch's rule gets (CarbonIntWatches joins it with "\\") is the same library.
+            Assert.True(NexusDLL.CMLRuleAddDLL(PluginFolder + "\\CMLRules.dll"));
             Assert.False(NexusDLL.CMLRuleGetRule(3, out strGUID, out strTitle, out strDesc, out strArguments, out strRuleDLL));
             Assert.False(NexusDLL.CMLRuleAddDLL(Path.Combine(PluginFolder, "DiskServer.dll")));
         }
