@@ -227,7 +227,7 @@ namespace cs_wfapp
 				// A match needs both the rule GUID and the DLL GUID, compared case-insensitively.
 				// On a hit the display text switches from the GUID to the rule name, and the DLL
 				// is not added again.
-				if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( ( strDLL.Equals( strDllGUID, StringComparison.CurrentCultureIgnoreCase ) ) ) )
+				if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( ( string.Equals( strDLL, strDllGUID, StringComparison.CurrentCultureIgnoreCase ) ) ) )
 				{
 					target_guid = strRuleName;
 					should_add_dll = true;
@@ -417,6 +417,9 @@ namespace cs_wfapp
 				new_node.Text		= mDelivery.strTargetFolder;
 				new_node.ForeColor	= Color.Green;
 				new_node.Tag		= new CNodeContainer( newTabPane, E_NODE_TYPE.NT_LIST_DELIVERYS );
+
+				myleaf.m_node_Root.ForeColor = Color.Green;
+				myleaf.m_node_Root.Parent.ForeColor = Color.Green;
 
 				if( !bIsSilent )
 				{

@@ -141,6 +141,7 @@ namespace cs_wfapp
 			{
 				CNodeContainer newContainer;
 				newContainer = new CNodeContainer(this.m_Form,this.m_NodeType);
+				newContainer.m_TabPage = this.m_TabPage;
 
 				if(m_NewTreeNode != null)
 				{

@@ -88,6 +88,7 @@ namespace cs_wfapp
 				FillContainerFromDialog();
 				m_closedToSave = true;
 				Close();
+				return;
 			}
 			else if (nodeCont.m_Form != null)
 			{
@@ -107,11 +108,9 @@ namespace cs_wfapp
 					FillContainerFromDialog();
 					m_closedToSave = true;
 					Close();
-
+					return;
 				}
 			}
-			// The earlier branches already call Close, yet execution still reaches this line.
-			// FillContainerFromDialog and Close can therefore run twice in one save.
 			FillContainerFromDialog();
 			m_closedToSave = true;
 			Close();	
@@ -346,9 +345,11 @@ namespace cs_wfapp
 		private void RemoveWatchNode(TreeNode thisnode)
 		{
 			// Children are removed first, so their list entries and tab pages go before the
-			// parent's do. The loop enumerates thisnode.Nodes while each call removes a child from
-			// that same collection.
-			foreach(TreeNode node in thisnode.Nodes)
+			// parent's do. The loop runs over a copy, as each call removes a child from
+			// thisnode.Nodes.
+			TreeNode[] children = new TreeNode[thisnode.Nodes.Count];
+			thisnode.Nodes.CopyTo(children, 0);
+			foreach(TreeNode node in children)
 			{
 				RemoveWatchNode(node);
 			}
@@ -428,15 +429,14 @@ namespace cs_wfapp
 
 		private void FillRetrievePage(CarbonIntWatches.CFileRetrieval[] aFileRetrievals, CarbonIntWatches.CLegacyFTPRetrieval[] aFTPRetrievals, CarbonIntWatches.CServerRetrieval[] aServerRetrievals)
 		{
-			// This returns early only when all three arrays are null. If just one of them is null,
-			// the loop over it below will throw.
+			// A null array has no entries of its kind.
 			if (aFileRetrievals == null && aFTPRetrievals == null && aServerRetrievals == null)
 			{
 				return;
 			}
 
 			// LOCAL FOLDER RETRIEVAL ---
-			for (int i = 0; i < aFileRetrievals.Length; i++)
+			for (int i = 0; aFileRetrievals != null && i < aFileRetrievals.Length; i++)
 			{
 				if (aFileRetrievals[i] != null)
 				{
@@ -445,7 +445,7 @@ namespace cs_wfapp
 			}
 			
 			// LEGACY FTP RETRIEVAL ---
-			for (int i = 0; i < aFTPRetrievals.Length; i++)
+			for (int i = 0; aFTPRetrievals != null && i < aFTPRetrievals.Length; i++)
 			{
 				if (aFTPRetrievals[i] != null)
 				{
@@ -454,7 +454,7 @@ namespace cs_wfapp
 			}
 
 			// SERVER RETRIEVAL ---
-			for (int i = 0; i < aServerRetrievals.Length; i++)
+			for (int i = 0; aServerRetrievals != null && i < aServerRetrievals.Length; i++)
 			{
 				if (aServerRetrievals[i] != null)
 				{

@@ -214,6 +214,7 @@ namespace cs_wfapp
             //INIT DEFAULTS
             m_cContainer.strFolder = "";
             m_cContainer.bDeleteAfterDelivery = false;
+            m_cContainer.strTargetTags = "";
             m_cContainer.strGUID = null;
             // The default template is the bare source file name.
             m_cContainer.strLocalFileName = "%s";

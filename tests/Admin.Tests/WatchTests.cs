@@ -313,6 +313,38 @@ namespace Admin.Tests
             Assert.Empty(dlg.GetResultWatch().m_StartSourceNotifiers.m_NotifyEmail);
         }
 
+        // A new target page starts empty, also after a target was added through it.
+        [Fact]
+        public void NewTargetPageStartsWithoutTheTagsOfTheLastTarget()
+        {
+            AddEditWatch dlg = OpenDialog(new CarbonIntWatches.CCompleteWatch());
+            AddTarget(dlg, manager.m_TargetPresets[0].str_guid, Path.Combine(folder, "out"));
+            CWatchLeaf targets = Field<AddEditWatch.CTargetWorkset>(dlg, "m_target_data").m_TargetLeaf;
+
+            targets.m_node_Add.TreeView.SelectedNode = targets.m_node_Add;
+            Assert.Equal("", Field<TextBox>(targets.m_NewForm, "editTargetTags").Text);
+            dlg.Close();
+        }
+
+        // A watch given without some of its parts: no FTP or server retrievals, a rule without
+        // its library (shown by its GUID).
+        [Fact]
+        public void DialogOpensAWatchWithSomePartsMissing()
+        {
+            string ruleGuid, title, desc, args, dll;
+            Assert.True(NexusDLL.CMLRuleGetRule(0, out ruleGuid, out title, out desc, out args, out dll));
+            CarbonIntWatches.CCompleteWatch watch = new CarbonIntWatches.CCompleteWatch();
+            watch.m_OneWatch = WatchPage(Name("Parts"), Path.Combine(folder, "watch"));
+            watch.m_FileRetrievals = new[] { new CarbonIntWatches.CFileRetrieval { strSourceFolder = Path.Combine(folder, "in"), strShareUser = "", strSharePassword = "",
+                cSharedSettings = new CarbonIntWatches.CRetrievalSharedSettings { iWatchInterval = 30, str_WildCard = "*" } } };
+            watch.m_WatchRules = new[] { new CarbonIntWatches.CWatchRule { strRuleGUID = ruleGuid, strRuleArguments = "" } };
+
+            AddEditWatch dlg = OpenDialog(watch);
+            Assert.Equal(2, Field<AddEditWatch.CRetrievalWorkset>(dlg, "m_retrieval_data").m_RetrieveFile.m_node_Root.Nodes.Count);
+            Assert.Equal(ruleGuid, Field<AddEditWatch.CRuleWorkset>(dlg, "m_rule_data").m_RuleLeaf.m_node_Root.Nodes[0].Text);
+            dlg.Close();
+        }
+
         // The tree's context menu deletes an item with its node and its rows in the list pages.
         [Fact]
         public void DeleteFromTheTreeRemovesTheItem()
@@ -333,6 +365,26 @@ namespace Admin.Tests
             Assert.Equal(new[] { "http://b/", "<New Web Notifier>" }, web.m_node_Root.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Empty(Save(dlg));
             Assert.Equal("http://b/", Assert.Single(dlg.GetResultWatch().m_Targets[0].m_StartNotifiers.m_NotifyWeb).strURL);
+        }
+
+        // Deleting a target takes its whole branch: each child node, with its own children.
+        [Fact]
+        public void DeleteOfATargetRemovesItsWholeBranch()
+        {
+            AddEditWatch dlg = OpenDialog(new CarbonIntWatches.CCompleteWatch());
+            dlg.FillWatchPage(WatchPage(Name("TargetDelete"), Path.Combine(folder, "watch")), false);
+            AddTarget(dlg, manager.m_TargetPresets[0].str_guid, Path.Combine(folder, "out"));
+            AddTarget(dlg, manager.m_TargetPresets[0].str_guid, Path.Combine(folder, "in"));
+            TreeNode first = Field<AddEditWatch.CTargetWorkset>(dlg, "m_target_data").m_TargetLeaf.m_node_Root.Nodes[0];
+
+            first.TreeView.SelectedNode = first;
+            Field<ContextMenuStrip>(dlg, "contextTreeView").Show(dlg, 0, 0);
+            Field<ToolStripMenuItem>(dlg, "deleteToolStripMenuItem").PerformClick();
+
+            Assert.Null(first.TreeView);
+            Assert.Empty(first.Nodes);
+            Assert.Empty(Save(dlg));
+            Assert.Equal(Path.Combine(folder, "in"), Assert.Single(dlg.GetResultWatch().m_Targets).strFolder);
         }
 
         static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
