@@ -1365,7 +1365,10 @@ namespace cs_wfapp
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
                                         cNotifiers.m_AudioFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
+                                    {
                                         cNotifiers = null;
+                                        return;
+                                    }
                             }
                         }
                     }
@@ -1401,7 +1404,10 @@ namespace cs_wfapp
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
                                         cNotifiers.m_VideoFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
+                                    {
                                         cNotifiers = null;
+                                        return;
+                                    }
                             }
                         }
                     }
@@ -2015,7 +2021,8 @@ namespace cs_wfapp
 
             XmlNode node = xmlList[0];
 
-            XmlAttribute nmn = node.SelectSingleNode("/Reply/Watch/WatchSource").Attributes["Name"];
+            XmlNode source = node.SelectSingleNode("/Reply/Watch/WatchSource");
+            XmlAttribute nmn = source.Attributes["Name"] ?? source.Attributes.Append(xmlDoc.CreateAttribute("Name"));
             nmn.Value = "Copy of " + nmn.Value;
             for (i = 0; i < currentWatches.Length; i++)
             {
@@ -2160,16 +2167,19 @@ namespace cs_wfapp
                 // is returned unchanged.
                 sQuery = "SELECT RemoteName FROM win32_NetworkConnection WHERE LocalName = '" + sFilePath.Substring(0, 2).Replace("\\", "\\\\").Replace("'", "\\'") + "'";
             }
-            ManagementObjectSearcher mos = new ManagementObjectSearcher(sQuery);
-            string sRemoteName;
-
-            foreach (ManagementObject mo in mos.Get())
+            using (ManagementObjectSearcher mos = new ManagementObjectSearcher(sQuery))
+            using (ManagementObjectCollection found = mos.Get())
             {
-                sRemoteName = mo["RemoteName"] as string;
-                sRemoteName += sFilePath.Substring(2);
-                return sRemoteName;
+                string sRemoteName;
+
+                foreach (ManagementObject mo in found)
+                {
+                    sRemoteName = mo["RemoteName"] as string;
+                    sRemoteName += sFilePath.Substring(2);
+                    return sRemoteName;
+                }
             }
-             
+
             return sFilePath;
         }
         //check if drive mapped
