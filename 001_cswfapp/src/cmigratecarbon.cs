@@ -56,7 +56,10 @@ namespace cs_wfapp
             if (MessageBox.Show("This process will modify your watch folders.\r\n" +
                 " If you made modification to your watch folders after upgrading Carbon to 3.x, such modifications may be deleted.\r\n\r\n" +
                 " Do you want to proceed?", "Carbon Server Migration", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) != DialogResult.Yes)
+			{
+				keyWebConfig.Close();
 				return;
+			}
 
 			// perform migration?
 			int lMigrated = (keyWebConfig != null) ? (int)keyWebConfig.GetValue("Migrated", 0) : 0;
@@ -68,7 +71,10 @@ namespace cs_wfapp
                     " If you perform it again, changes applied after the last migration will be lost.\r\n" +
                     " Do you want to perform migration anyway?", "Carbon Server Migration", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 				if (doMigrate == DialogResult.Cancel || doMigrate == DialogResult.No)
+				{
+					keyWebConfig.Close();
 					return;
+				}
 			}
 
 			// load channel entries
@@ -97,34 +103,36 @@ namespace cs_wfapp
 					oEntry.TrailingSource = rs["TrailingSource"].ToString();
 					ArrayList listTargets = new ArrayList();
 					// query targets
-					SqlConnection cn2 = new SqlConnection(strConnection);
-					cn2.Open();
-					SqlCommand cm2 = new SqlCommand("SELECT * FROM DropBoxTargets WHERE DropBoxesNumber = @DropBoxesNumber ORDER BY TargetsNumber", cn2);
-					cm2.Parameters.Add("@DropBoxesNumber", rs["DropBoxesNumber"].ToString());
-					IDataReader rs2 = cm2.ExecuteReader(CommandBehavior.CloseConnection);
-					while (rs2.Read())
+					using (SqlConnection cn2 = new SqlConnection(strConnection))
 					{
-						WatchListTarget oTarget = new WatchListTarget();
-						// TargetsNumber must parse as an int; otherwise the whole run ends in the
-						// failure message.
-						oTarget.UniqueID = int.Parse(rs2["TargetsNumber"].ToString());
-						oTarget.PresetGuid = rs2["TargetGuid"].ToString();
-						oTarget.Name = rs2["TargetName"].ToString();
-						// Only the text "1" turns FTP on.
-						oTarget.UseFTP = (rs2["UseFTP"].ToString() == "1");
-						oTarget.FTPFilename = rs2["FTPFilename"].ToString();
-						oTarget.FTPDirectory = rs2["FTPDirectory"].ToString();
-						oTarget.FTPHostname = rs2["FTPHostname"].ToString();
-						oTarget.FTPPortNr = rs2["FTPPortNr"].ToString();
-						oTarget.FTPLogin = rs2["FTPLogin"].ToString();
-						oTarget.FTPPassword = rs2["FTPPassword"].ToString();
-						oTarget.EmailStart = rs2["EmailStart"].ToString();
-						oTarget.EmailCompletion = rs2["EmailCompletion"].ToString();
-						oTarget.EmailError = rs2["EmailError"].ToString();
-						listTargets.Add(oTarget);
+						cn2.Open();
+						SqlCommand cm2 = new SqlCommand("SELECT * FROM DropBoxTargets WHERE DropBoxesNumber = @DropBoxesNumber ORDER BY TargetsNumber", cn2);
+						cm2.Parameters.Add("@DropBoxesNumber", rs["DropBoxesNumber"].ToString());
+						IDataReader rs2 = cm2.ExecuteReader(CommandBehavior.CloseConnection);
+						while (rs2.Read())
+						{
+							WatchListTarget oTarget = new WatchListTarget();
+							// TargetsNumber must parse as an int; otherwise the whole run ends in the
+							// failure message.
+							oTarget.UniqueID = int.Parse(rs2["TargetsNumber"].ToString());
+							oTarget.PresetGuid = rs2["TargetGuid"].ToString();
+							oTarget.Name = rs2["TargetName"].ToString();
+							// Only the text "1" turns FTP on.
+							oTarget.UseFTP = (rs2["UseFTP"].ToString() == "1");
+							oTarget.FTPFilename = rs2["FTPFilename"].ToString();
+							oTarget.FTPDirectory = rs2["FTPDirectory"].ToString();
+							oTarget.FTPHostname = rs2["FTPHostname"].ToString();
+							oTarget.FTPPortNr = rs2["FTPPortNr"].ToString();
+							oTarget.FTPLogin = rs2["FTPLogin"].ToString();
+							oTarget.FTPPassword = rs2["FTPPassword"].ToString();
+							oTarget.EmailStart = rs2["EmailStart"].ToString();
+							oTarget.EmailCompletion = rs2["EmailCompletion"].ToString();
+							oTarget.EmailError = rs2["EmailError"].ToString();
+							listTargets.Add(oTarget);
+						}
+						rs2.Close();
+						cn2.Close();
 					}
-					rs2.Close();
-					cn2.Close();
 					oEntry.Targets = new WatchListTarget[listTargets.Count];
 					// This loop reuses i. The conversion loop below sets it back to zero.
 					for (i = 0; i < listTargets.Count; i++)
@@ -253,11 +261,10 @@ namespace cs_wfapp
 
 											if (aServers[k].stServerConnect.aConnectionValues.Length > 0)
 											{
-												// This shares the array with aServers rather than
-												// copying it, so the values written below also
-												// appear in that server entry.
+												// Each delivery gets its own copy of the server's
+												// values, so every target keeps its own host and login.
 												refWatch.m_Targets[j].m_ServerDelivery[0].cServerConnect.aConnectionValues = 
-													aServers[k].stServerConnect.aConnectionValues;
+													(KV_PAIR[])aServers[k].stServerConnect.aConnectionValues.Clone();
 
 												for (int l=0;l<refWatch.m_Targets[j].m_ServerDelivery[0].cServerConnect.aConnectionValues.Length;l++)
 												{
@@ -358,6 +365,11 @@ namespace cs_wfapp
 				System.Windows.Forms.MessageBox.Show("Migration failed. Either the database of the prior installation is inaccessible or the " +
 					"current Carbon Server version does not run properly.", "Carbon Server Migration", MessageBoxButtons.OK,
 					MessageBoxIcon.Warning);
+			}
+			finally
+			{
+				cn.Close();
+				keyWebConfig.Close();
 			}
 		}
 	}
