@@ -164,8 +164,8 @@ namespace cs_wfapp
             XmlDocument doc = new XmlDocument(); 
             try
             {
-                // With whitespace preserved, ChildNodes below also counts whitespace between
-                // elements, so the array gets one slot per node of any kind.
+                // With whitespace preserved the list also holds whitespace between elements, so
+                // only its element children are read below.
                 doc.PreserveWhitespace = true; 
                 doc.LoadXml(strOutXML);
             }
@@ -178,7 +178,7 @@ namespace cs_wfapp
             if (NL_ProfileLists[0] != null)
             {
                 XmlNode parent = NL_ProfileLists[0];
-                nl = parent.ChildNodes; 
+                nl = parent.SelectNodes("*");
             }
             else
                 return null;
@@ -749,11 +749,11 @@ namespace cs_wfapp
        
             foreach (PRESET_DESCRIPTOR np in new_preset)
             {
-                if (np.str_guid.Equals(m_oldPreset.str_guid))
+                if (string.Equals(np.str_guid, m_oldPreset.str_guid))
                 {
-                    if (np.str_category.Equals(m_oldPreset.str_category) &&
-                        np.str_description.Equals(m_oldPreset.str_description) &&
-                        np.str_name.Equals(m_oldPreset.str_name))
+                    if (string.Equals(np.str_category, m_oldPreset.str_category) &&
+                        string.Equals(np.str_description, m_oldPreset.str_description) &&
+                        string.Equals(np.str_name, m_oldPreset.str_name))
                     {
                         return true;
                     }

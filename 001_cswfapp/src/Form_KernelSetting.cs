@@ -244,9 +244,9 @@ namespace cs_wfapp
                 szInputParam = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"ProfileList\" AgentIP=\"" + AgentIP + "\"><ProfileAttributes ProfileType=\"Setting\" /></cnpsXML>";
             }
 
-            // The first request goes to AgentIP, and the two later ones go to currentServer. A
-            // null AgentIP omits the AgentIP attribute, so the server's own engine is queried.
-            if (CarbonDLLIntClass.CallCarbonAPI(AgentIP, szInputParam, out szResult))
+            // All three requests go to currentServer. A null AgentIP omits the AgentIP attribute,
+            // so the server's own engine is queried.
+            if (CarbonDLLIntClass.CallCarbonAPI(currentServer, szInputParam, out szResult))
             {
 
                 XmlDocument xdoc = new XmlDocument();
@@ -475,6 +475,8 @@ namespace cs_wfapp
             }
             else
             {
+                // The displayed agent gets its values as they were before any removal below.
+                XmlNode OwnData = ModuleData.CloneNode(true);
                 foreach (Agent_Selection n in m_AgentSel)
                 {
                     if (n.selected == false)
@@ -483,7 +485,7 @@ namespace cs_wfapp
                     // Settings are being copied from the displayed agent to another agent. sbipa
                     // is always dropped for the other agent. The other four attributes are dropped
                     // unless their propagation flag is set. Removals change ModuleData itself, so
-                    // they carry over to every agent after this one in m_AgentSel.
+                    // they carry over to every other agent after this one in m_AgentSel.
                     if (n.agent.cAgentIPHostEntry.Equals(AgentIP.cIdentifier.cAgentIPHostEntry) == false)
                     {
                         if (ModuleData.Attributes["sbipa"] != null)
@@ -524,7 +526,7 @@ namespace cs_wfapp
                         }
 
                     }
-                    myCarbonIntPreset.UpdateSetting(ModuleData, currentServer, EngineGUID, n.agent.strIP);
+                    myCarbonIntPreset.UpdateSetting(n.agent.cAgentIPHostEntry.Equals(AgentIP.cIdentifier.cAgentIPHostEntry) ? OwnData : ModuleData, currentServer, EngineGUID, n.agent.strIP);
                 }
             }
 
@@ -541,6 +543,7 @@ namespace cs_wfapp
             // however it was closed.
             m_AgentSel = Atsc.m_AgentsSel;
             m_Settings = Atsc.m_Settings;
+            Atsc.Dispose();
         }
 
         protected override void Dispose(bool disposing)

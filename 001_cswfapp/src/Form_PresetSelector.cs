@@ -291,13 +291,12 @@ namespace cs_wfapp
 				return true;
 			else
 			{
-				// The loop returns on its first pass, so only the first child at each level is
-				// searched, not every child.
+				// Every child at each level is searched until one holds a factory preset.
 				for (int i = 0; i < treeNode.Nodes.Count; i++)
 				{
-					treeNode = treeNode.Nodes[i];
-					bool ret = CheckForSystemPreset(treeNode);
-					return ret;
+					bool ret = CheckForSystemPreset(treeNode.Nodes[i]);
+					if (ret)
+						return ret;
 				}
 				
 				return false;
@@ -913,14 +912,11 @@ namespace cs_wfapp
 
 							Form_saveAsWaitDlg saveAsForm = new Form_saveAsWaitDlg(strGUID, strServer);
 							saveAsForm.ShowDialog();
+							saveAsForm.Dispose();
 							CleanAndRestoreForm();
 							SelectNewAddedListItem("Copy of " + ((CarbonIntPresets.PRESET_DESCRIPTOR)(((ComboBoxItem_WithTag)ProfileListBox.SelectedItem).Tag)).str_name, 
 									((CarbonIntPresets.PRESET_DESCRIPTOR)(((ComboBoxItem_WithTag)ProfileListBox.SelectedItem).Tag)).str_category
 								);
-
-							// The editor is closed only after a successful reply. On any other
-							// path it stays open.
-							NexusDLL.DirectAPICloseEditor(myParent);
 
 						}
 					}
@@ -929,12 +925,15 @@ namespace cs_wfapp
 						
 					}
 				}
+				// The editor is closed whatever the command's reply.
+				NexusDLL.DirectAPICloseEditor(myParent);
 			}
 		}
 		public void CallBackgroundWorker(XmlDocument Xdoc)
 		{
 			Form_saveAsWaitDlg Sform = new Form_saveAsWaitDlg(Xdoc, strServer);
 			Sform.ShowDialog();
+			Sform.Dispose();
 
 			if (Sform.bSuccess)
 			{
@@ -1020,6 +1019,7 @@ namespace cs_wfapp
 					string strGUID = frmProfileConfigList.RetValue.SelectSingleNode("/Reply").Attributes["GUID"].Value;
 					Form_saveAsWaitDlg saveAsForm = new Form_saveAsWaitDlg(strGUID, strServer);
 					saveAsForm.ShowDialog();
+					saveAsForm.Dispose();
 					CleanAndRestoreForm();
 					SelectNewAddedListItem(
 						frmProfileConfigList.newPresetDescription.str_name,
@@ -1149,8 +1149,8 @@ namespace cs_wfapp
 					this.ProfileListBox.Refresh();
 
 					// Selection after a delete: a following item moves up, otherwise the previous
-					// item is chosen. For example, deleting index 2 of 5 selects index 1.
-					if (ProfileListBox.Items.Count < iSelItem)
+					// item is chosen. For example, deleting index 2 of 5 selects the new index 2.
+					if (ProfileListBox.Items.Count > iSelItem)
 						ProfileListBox.SelectedIndex = iSelItem;
 					else
 					{
@@ -1265,6 +1265,7 @@ namespace cs_wfapp
 				Form_PresetWaitDlg presetWaitDlg = new Form_PresetWaitDlg(strServer, preset, m_eType);
 				
 				presetWaitDlg.ShowDialog();
+				presetWaitDlg.Dispose();
 				this.CleanAndRestoreForm();
 				SelectPresetInForm(preset);
 
@@ -1527,6 +1528,7 @@ namespace cs_wfapp
 			Form_PresetWaitDlg presetWaitDlg = new Form_PresetWaitDlg(strServer, preset, m_eType);
 			
 			presetWaitDlg.ShowDialog();
+			presetWaitDlg.Dispose();
 			this.CleanAndRestoreForm();
 		}
 

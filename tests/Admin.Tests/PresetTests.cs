@@ -1,8 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using System.Xml.Linq;
 using Microsoft.Win32;
 using cs_wfapp;
 using PropertyGridEx;
@@ -112,6 +117,41 @@ namespace Admin.Tests
             return ((XmlElement)doc.SelectSingleNode("/Reply/ProfileList/*[@Name='Engine Settings']")).GetAttribute("GUID");
         }
 
+        // A server at 127.0.0.2 on the stand-in's port: it passes each request on to the stand-in
+        // and answers with the reply laid out with line breaks and indents.
+        static TcpListener IndentingServer()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.2"), AdminServer.Shared.Port);
+            listener.Start();
+            new Thread(delegate()
+            {
+                try
+                {
+                    while (true)
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        {
+                            NetworkStream stream = client.GetStream();
+                            string head = "";
+                            while (head.Split(' ').Length < 3)
+                                head += (char)stream.ReadByte();
+                            byte[] request = new byte[int.Parse(head.Split(' ')[1])];
+                            for (int read = 0; read < request.Length; )
+                                read += stream.Read(request, read, request.Length - read);
+                            string reply;
+                            CarbonDLLIntClass.CallCarbonAPIEx(Server, Encoding.UTF8.GetString(request), out reply, false);
+                            byte[] body = Encoding.UTF8.GetBytes(XDocument.Parse(reply).ToString());
+                            byte[] frame = Encoding.ASCII.GetBytes("CarbonAPIXML1 " + body.Length + " ");
+                            stream.Write(frame, 0, frame.Length);
+                            stream.Write(body, 0, body.Length);
+                        }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
         [Fact]
         public void PresetsAreListedPerTypeAndTheEditorShowsTheirCategories()
         {
@@ -143,6 +183,18 @@ namespace Admin.Tests
                 }
             }
             Assert.Contains(new CarbonIntPresets().GeListOfPresets(Server, E_PRESET_TYPE.PT_VIDEOFILTER), p => p.str_category == "System");
+
+            // An indented reply gives the same lists.
+            TcpListener indenting = IndentingServer();
+            try
+            {
+                foreach (E_PRESET_TYPE type in Enum.GetValues(typeof(E_PRESET_TYPE)))
+                    Assert.Equal(new CarbonIntPresets().GeListOfPresets(Server, type), new CarbonIntPresets().GeListOfPresets("127.0.0.2", type));
+            }
+            finally
+            {
+                indenting.Stop();
+            }
         }
 
         [Fact]
@@ -269,6 +321,46 @@ namespace Admin.Tests
             finally
             {
                 CarbonManager.numberOfActiveAgents = agents;
+                new CarbonIntPresets().UpdateSetting(before, Server, engine);
+            }
+        }
+
+        [Fact]
+        public void AgentKernelSettingsComeThroughTheServerAndTheShownAgentKeepsItsOwnValues()
+        {
+            string engine = EngineGuid();
+            XmlNode before = GetConfigValueXml(engine, Server).SelectSingleNode("/Reply/ProfileData/Setting/Module_0/ModuleData");
+            XmlElement tagged = (XmlElement)before.Clone();
+            tagged.SetAttribute("tagentry", "Rack 2");
+            new CarbonIntPresets().UpdateSetting(tagged, Server, engine);
+            try
+            {
+                // kernelPropertiesToolStripMenuItem_Click on the second machine (no server listens
+                // at its address); the picker adds the first machine, which is updated first.
+                CarbonIntFarm farm = new CarbonIntFarm();
+                CarbonIntFarm.AGENT_IDENTIFIER[] agents = farm.GetListOfFarm(null, Server);
+                using (Form_KernelSetting form = new Form_KernelSetting(Server, farm.GetNodeDetails(Server, agents, null)[1], agents))
+                {
+                    Assert.True(form.bShowKernelSetting);
+                    WhenShown<Form_KernelSetting>(delegate(Form_KernelSetting f)
+                    {
+                        WhenShown<Form_ApplyToSelectedNode>(delegate(Form_ApplyToSelectedNode picker)
+                        {
+                            Find<CheckedListBox>(picker, "AgentsList").SetItemChecked(0, true);
+                            Find<Button>(picker, "btnOK").PerformClick();
+                        });
+                        Find<Button>(f, "ApplyToAllFarm").PerformClick();
+                        f.AcceptButton.PerformClick();
+                    });
+                    form.ShowDialog();
+                    Assert.True(form.closeToSave);
+                }
+                // The stand-in keeps the last update, the shown machine's: its tag is not dropped.
+                XmlNode after = GetConfigValueXml(engine, Server).SelectSingleNode("/Reply/ProfileData/Setting/Module_0/ModuleData");
+                Assert.Equal("Rack 2", ((XmlElement)after).GetAttribute("tagentry"));
+            }
+            finally
+            {
                 new CarbonIntPresets().UpdateSetting(before, Server, engine);
             }
         }

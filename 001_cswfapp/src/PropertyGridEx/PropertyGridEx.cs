@@ -160,9 +160,11 @@ namespace PropertyGridEx
             ctrl.SelectedItem = value.ToString();
             // This blocks until the drop-down closes.
             _wfes.DropDownControl(ctrl);
-            // The selected name is returned as a string, not as an enum value. It is null when
-            // nothing is selected.
-            value = RefreshList();
+            // The selected name is returned as a value of the enum; with nothing selected the
+            // value is kept.
+            string name = RefreshList();
+            if (name != null)
+                value = System.Enum.Parse(value.GetType(), name);
             return (value);
         }
         /// <summary>
@@ -257,8 +259,9 @@ namespace PropertyGridEx
 				return base.EditValue(provider, value);
 			}
 
-			FileDialog fileDialog = new OpenFileDialog();
-			fileDialog.CheckFileExists = true;
+			// A save dialog, so a file that does not exist yet can be named.
+			SaveFileDialog fileDialog = new SaveFileDialog();
+			fileDialog.OverwritePrompt = false;
 			fileDialog.CheckPathExists = true;
 			fileDialog.Title = "Select Filename";
 			fileDialog.FileName = value as string;
@@ -266,7 +269,7 @@ namespace PropertyGridEx
 			if (fileDialog.ShowDialog() == DialogResult.OK)
 			{
 				PropertyGridEx.Profile p = ((PropertyBag)context.Instance).Properties[context.PropertyDescriptor.Name,context.PropertyDescriptor.Category];
-				if(System.IO.File.Exists(fileDialog.FileName))
+				if(System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(fileDialog.FileName)))
 				{
 					// The tag comparison is exact and case-sensitive.
 					if(p.XMLTag.Equals("CML_P_BaseFileName"))
@@ -337,10 +340,10 @@ namespace PropertyGridEx
 				}
 				else
 				{
-					mycontrol.trackBar1.Minimum = (int)((double)p.MinimumValue*100);
-					mycontrol.trackBar1.Maximum = (int)((double)p.MaximumValue*100);
-					// The scaled product is truncated, not rounded.
-					mycontrol.trackBar1.Value = (int)((double)value*100);
+					mycontrol.trackBar1.Minimum = (int)Math.Round((double)p.MinimumValue*100);
+					mycontrol.trackBar1.Maximum = (int)Math.Round((double)p.MaximumValue*100);
+					// The scaled product is rounded, so 0.57 stays 57 and comes back as 0.57.
+					mycontrol.trackBar1.Value = (int)Math.Round((double)value*100);
 					//hack: use Tag to encode if its int or dbl
 					mycontrol.trackBar1.Tag = false;
 					mycontrol.trackBar1.TickStyle = TickStyle.None;
@@ -406,6 +409,7 @@ namespace PropertyGridEx
 				// The result is rebuilt from Ratio. If the form is closed other than by its
 				// button, Ratio still holds the initial numbers.
 				value = mycontrol.Ratio.X.ToString() + "x" + mycontrol.Ratio.Y.ToString();
+				mycontrol.Dispose();
 		   }
             return value;
         }
