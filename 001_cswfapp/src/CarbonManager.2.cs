@@ -750,13 +750,13 @@ namespace cs_wfapp
 						this.MachineNameLabel.Text				=	this.m_strCurrentServer;
 						}
 					
-					// The version string is split on "ver. " and index 1 is read with no length
-					// check. If the marker is missing, this throws and the outer catch skips the
-					// Refresh label reset.
+					// The version string is split on "ver. "; without the marker the whole string
+					// is the product and the version label keeps the address set above.
 					string[]	splitversions						=	VersionOut.Split(new string[]{"ver. "}, StringSplitOptions.None);
 					
 					this.ProductLabel.Text					=	splitversions[0];
-					this.VersionLabel.Text					=	splitversions[1];
+					if (splitversions.Length > 1)
+						this.VersionLabel.Text				=	splitversions[1];
 					}
 				else 
 					{

@@ -476,15 +476,18 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                 Image img = System.Drawing.Image.FromStream(stream);
                 if (ctrlPreviewPicture.SizeMode == PictureBoxSizeMode.Zoom)
                 {
-                    // In zoom mode this compares the image's HorizontalResolution and
-                    // VerticalResolution with the requested size. When both are smaller, the image
-                    // is centred instead of stretched.
-                    if (img.HorizontalResolution < picSize.Width && img.VerticalResolution < picSize.Height)
+                    // In zoom mode this compares the image's width and height with the requested
+                    // size. When both are smaller, the image is centred instead of stretched.
+                    if (img.Width < picSize.Width && img.Height < picSize.Height)
                     {
                         ctrlPreviewPicture.SizeMode = PictureBoxSizeMode.CenterImage;
                     }
                 }
+                // The previous frame is released once the new one replaces it.
+                Image old = ctrlPreviewPicture.Image;
                 ctrlPreviewPicture.Image = img;
+                if (old != null)
+                    old.Dispose();
             }
             else
                 ctrlPreviewPicture.Image = null;
@@ -780,15 +783,19 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
             XmlNode node_attribute = doc.SelectSingleNode("/Reply/ProfileData/Setting/Module_0/ModuleData");
 
-            // The rndr attribute of the first module's data holds the local slot count.
+            // The rndr attribute of the first module's data holds the local slot count; a reply
+            // without either yields 0 slots too.
+            if (node_attribute == null || node_attribute.Attributes["rndr"] == null)
+                return 0;
             return Convert.ToInt32(node_attribute.Attributes["rndr"].Value);
         }
 
         private int GetNumberOfSlotsAvailable(ListViewItem listViewItem)
         {
-            // Column 5 must hold an integer string, because Convert.ToInt32 throws on any other
-            // text.
-            return Convert.ToInt32(listViewItem.SubItems[5].Text);
+            // Column 5 is empty when the server gave no slot count; that counts as 0 slots.
+            int slots;
+            int.TryParse(listViewItem.SubItems[5].Text, out slots);
+            return slots;
         }
 
         private void UpdateWatchLabels()

@@ -262,7 +262,11 @@ namespace cs_wfapp
         }
         public void JobTab_RemoveJobFromList(ListViewAdvanced.ListViewAdvanced ListView)
         {
-            Form_WaitDeleteJobs WaitDeleteJobDlg = new Form_WaitDeleteJobs(ListView, m_strCurrentServer, m_MainJobKeeper);
+            using (Form_WaitDeleteJobs WaitDeleteJobDlg = new Form_WaitDeleteJobs(ListView, m_strCurrentServer, m_MainJobKeeper))
+            {
+                WaitDeleteJobDlg.Owner = this;
+                WaitDeleteJobDlg.ShowDialog();
+            }
         }
 
         public void JobTab_FillJobEntry(CarbonIntJobs.JOB_ITEM[] jobs)
@@ -471,9 +475,11 @@ namespace cs_wfapp
             // Nothing to delete means no dialog is shown.
             if (jobListView == null || jobListView.SelectedItems.Count == 0) return;
 
-            Form_WaitDeleteJobs WaitDeleteJobDlg = new Form_WaitDeleteJobs(jobListView, m_strCurrentServer, m_MainJobKeeper);
-            WaitDeleteJobDlg.Owner = this;
-            WaitDeleteJobDlg.ShowDialog();
+            using (Form_WaitDeleteJobs WaitDeleteJobDlg = new Form_WaitDeleteJobs(jobListView, m_strCurrentServer, m_MainJobKeeper))
+            {
+                WaitDeleteJobDlg.Owner = this;
+                WaitDeleteJobDlg.ShowDialog();
+            }
         }
 
         private void requeueToolStripMenuItem_Click(object sender, EventArgs e)

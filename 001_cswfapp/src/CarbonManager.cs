@@ -30,9 +30,9 @@ namespace cs_wfapp
 
         void OnRetrieveTargetPresetChanged(System.Object sender, EventArgs e)
         {
-            // The folder is filled only when the default option is checked. SelectedItems[0]
-            // throws if nothing is selected in the preset list.
-            if (this.TargetPresetDefault.Checked == true)
+            // The folder is filled only when the default option is checked and a preset is
+            // selected.
+            if (this.TargetPresetDefault.Checked == true && this.tabRetrieve_tabDst_PresetList.SelectedItems.Count > 0)
             {
                 ComboBoxItem_WithTag cb = (ComboBoxItem_WithTag)this.tabRetrieve_tabDst_PresetList.SelectedItems[0];
                 string guid = (string)cb.Tag;
@@ -57,7 +57,7 @@ namespace cs_wfapp
             try
             {
                 // The listening port is fixed. Bind throws if the port is taken, and that is
-                // reported only as a false return.
+                // reported only as a false return, with the socket closed.
                 int pn = 1194;
                 this.m_mainSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 IPEndPoint ipLocal = new IPEndPoint(IPAddress.Any, pn);
@@ -68,6 +68,8 @@ namespace cs_wfapp
             }
             catch
             {
+                if (this.m_mainSocket != null)
+                    this.m_mainSocket.Close();
                 return false;
             }
             return true;
@@ -151,14 +153,19 @@ namespace cs_wfapp
                 // Quest: Why does the transcoding target even try to connect if it does not have a target ready?
                 int iRx = 0;
                 iRx = theSockId.m_currentSocket.EndReceive(asyn);
-                // The extra char gives the decoder room. With iRx of 0 (peer closed) the array has
-                // 1 slot and nothing is decoded. The decoded chars are not used beyond this point.
+                // An iRx of 0 means the peer closed: its socket is closed and no receive is
+                // posted again.
+                if (iRx == 0)
+                {
+                    theSockId.m_currentSocket.Close();
+                    return;
+                }
+                // The extra char gives the decoder room. The decoded chars are not used beyond
+                // this point.
                 char[] chars = new char[iRx + 1];
                 System.Text.Decoder d = System.Text.Encoding.UTF8.GetDecoder();
                 int charLen = d.GetChars(theSockId.dataBuffer, 0, iRx, chars, 0);
 
-                // The next receive is posted even when iRx is 0, so a closed peer keeps getting
-                // reposted receives.
                 WaitForData(theSockId.m_currentSocket);
             }
             catch (ObjectDisposedException)
@@ -267,10 +274,10 @@ namespace cs_wfapp
                 {
                     try
                     {
-                        // GetWatchDetail touches ListView items directly from this worker thread,
-                        // with no Invoke. Any exception it throws is swallowed, so one failing
-                        // slice does not stop the later ones.
-                        GetWatchDetail(resultValues);
+                        // GetWatchDetail touches ListView items, so it runs on the window's
+                        // thread. Any exception it throws is swallowed, so one failing slice does
+                        // not stop the later ones.
+                        this.Invoke(m_DelegateGetWatchDetail, new object[] { resultValues });
                     }
                     catch
                     {

@@ -264,6 +264,17 @@ namespace Admin.Tests
         }
 
         [Fact]
+        public void RemoveJobFromListDeletesTheSelectedJobs()
+        {
+            string guid = Queue("remove-from-list", Source(false));
+            Select(Failed, guid);
+
+            manager.JobTab_RemoveJobFromList(manager.tabJobs_JobErrorListView);
+            Assert.Null(OnServer(guid));
+            Assert.Null(Row(List(Failed), guid));
+        }
+
+        [Fact]
         public void ListGoesManualPastMaxJobQueryCountAndTheButtonUpdatesIt()
         {
             CarbonManager.CJobQuery failedQuery = manager.m_MaintainThread_FastJobLists[3];

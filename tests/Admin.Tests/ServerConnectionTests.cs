@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
 using cs_wfapp;
 using Xunit;
@@ -73,6 +77,55 @@ namespace Admin.Tests
             }
             finally
             {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void WatchDetailsAfterASwitchReachTheListOnTheWindowsThread()
+        {
+            _ = AdminServer.Shared;
+            string name = "switch-watch-" + Guid.NewGuid().ToString("N");
+            string reply;
+            Assert.True(CarbonDLLIntClass.CallCarbonAPI("127.0.0.1", "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCreate\"><WatchSource Name=\"" + name + "\" WatchPath=\"" +
+                Path.GetTempPath() + "\"/><Destinations><Module_0 PresetGUID=\"{7E57AB1E-0000-0000-0000-000000000001}\"/></Destinations></cnpsXML>", out reply));
+            CarbonManager manager = AdminStart.Connected();
+            ListView watches = manager.tabWatches_WatchListView;
+            IntPtr handle = watches.Handle;
+            // The details tick each enabled watch's row.
+            bool offThread = false;
+            watches.ItemChecked += delegate { offThread |= watches.InvokeRequired; };
+            try
+            {
+                AdminStart.SwitchTo(manager, "localhost");
+
+                Assert.True(AdminStart.WaitFor(() => watches.Items.Cast<ListViewItem>().Any(i => i.SubItems[1].Text == name && i.Tag is CarbonIntWatches.WATCH_ITEM && i.Checked)));
+                Assert.False(offThread);
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+            }
+        }
+
+        [Fact]
+        public void TheListenerClosesAClientThatHungUp()
+        {
+            CarbonManager manager = AdminStart.Connected();
+            try
+            {
+                Assert.True(manager.InitSocket());
+                using (Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    client.Connect(IPAddress.Loopback, 1194);
+                    client.Shutdown(SocketShutdown.Send);
+                    client.ReceiveTimeout = 5000;
+                    Assert.Equal(0, client.Receive(new byte[1]));
+                }
+            }
+            finally
+            {
+                ((Socket)typeof(CarbonManager).GetField("m_mainSocket", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager)).Close();
                 AdminStart.Shutdown(manager);
             }
         }
