@@ -227,9 +227,16 @@ namespace cs_wfapp
                     try
                     {
                         dtX = (DateTime)d.ConvertFromString(joblistX.m_jobItem.job_statics.strCheckInTime);
+                    }
+                    catch (FormatException)
+                    {
+
+                    }
+                    try
+                    {
                         dtY = (DateTime)d.ConvertFromString(joblistY.m_jobItem.job_statics.strCheckInTime);
                     }
-                    catch (NotSupportedException)
+                    catch (FormatException)
                     {
 
                     }

@@ -23,8 +23,8 @@ namespace cs_wfapp
 		/// <returns></returns>
 		static public bool CallCarbonAPI(CarbonConnector connector, string strCarbonCommandXML,  out string _strReturn)
 		{
-            // The lock only covers creating the connection. The call below runs outside it, so two
-            // threads sharing one connector can still interleave writes on the same stream.
+            // The lock covers the connection and the call, so threads sharing one connector take
+            // turns on its stream.
             lock (connector)
 			{
 				try
@@ -50,8 +50,8 @@ namespace cs_wfapp
 					_strReturn = "";
 					return false;
 				}
+				return CallCarbonAPIInt(connector.m_StaticClient, connector.m_StaticStream, strCarbonCommandXML,  out _strReturn, true);
 			}
-			return CallCarbonAPIInt(connector.m_StaticClient, connector.m_StaticStream, strCarbonCommandXML,  out _strReturn, true);
 		}
 
 		/// <summary>
@@ -193,8 +193,8 @@ namespace cs_wfapp
 
 					MemoryStream readThatManyData = new MemoryStream();
 					// A length of 0 gives an empty buffer and skips the loop, so an empty reply
-					// succeeds. When the header tag did not match, iReadLen stays 0 and that path
-					// also returns success with an empty string.
+					// succeeds. When the header tag did not match, iReadLen stays 0 and the call
+					// fails below.
 					byte[] readChunk = new byte[Math.Min(iReadLen, 65536)];
 					int iReadSoFar = 0;
 					int iLoopEndCounter = 0;
@@ -222,7 +222,7 @@ namespace cs_wfapp
 					}
 
 
-					if ( iReadSoFar == iReadLen )
+					if ( iReadSoFar == iReadLen && strReply.Equals("CarbonAPIXML1 ") )
 					{
 						_strReturn = Encoding.UTF8.GetString(readThatManyData.ToArray());
 						bSuccess = true;

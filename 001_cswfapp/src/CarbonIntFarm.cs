@@ -33,13 +33,12 @@ namespace cs_wfapp
 			AGENT_IDENTIFIER identifier = (AGENT_IDENTIFIER)state;
 			try
 			{
-				// If the lookup fails, the agent is marked offline even though its address parsed.
 				identifier.cAgentIPHostEntry = Dns.GetHostEntry(identifier.strIP);
 			}
 			catch ( SocketException )
 			{
-				identifier.bOnline = false;
-				identifier.cAgentIPHostEntry =null;
+				// No reverse record: the agent stays online and keeps its address entry.
+				return;
 			}
 			if ( identifier.cAgentIPHostEntry != null &&
 				identifier.cCarbonManager != null )
@@ -103,13 +102,12 @@ namespace cs_wfapp
 							try
 							{
 								entry= new IPHostEntry();
-								// IPAddress.Parse throws FormatException, not SocketException, for
-								// a non-IP string such as a host name. That exception escapes this
-								// method.
+								// IPAddress.Parse throws FormatException for a non-IP string such
+								// as a host name; that agent is listed offline.
 								entry.AddressList = new IPAddress[]{IPAddress.Parse(fReturn[i].strIP)};
 								entry.HostName = fReturn[i].strIP;
 							}
-							catch( SocketException)
+							catch( FormatException)
 							{
 								entry = null;
 							}

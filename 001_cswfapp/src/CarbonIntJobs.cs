@@ -823,6 +823,9 @@ namespace cs_wfapp
                 for (int i = 0; i < iNrJobs; i++)
                 {
                     attrNode = ourNodeArr[i];
+                    // A non-element child has no attributes; its entry keeps null fields.
+                    if (attrNode.Attributes == null)
+                        continue;
                     if (attrNode.Attributes["GUID"] != null)
                         jobarr[i].str_guid = attrNode.Attributes["GUID"].Value;
 

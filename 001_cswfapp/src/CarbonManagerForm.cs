@@ -121,12 +121,12 @@ namespace cs_wfapp
             {
                 this.jobListContext_KillJob_Click(sender, (EventArgs)e);
             }
-            if (e.KeyCode == Keys.Control && e.KeyCode == Keys.Tab)
+            if (e.Control && e.KeyCode == Keys.Tab)
             {
                 int index = AppTabCtrl.SelectedIndex + 1;
-                if (index == 6)
+                if (index == AppTabCtrl.TabCount)
                     index = 0;
-                AppTabCtrl.SelectedIndex = 0;
+                AppTabCtrl.SelectedIndex = index;
             }
         }
 
@@ -139,7 +139,8 @@ namespace cs_wfapp
         {
             this.tabWatches_WatchListView_ItemCheck(sender, e);
 
-            if (true == this.bUnprettyAgentListFeedbackPreventor)
+            // A click the guard put back changes nothing on the server either.
+            if (true == this.bUnprettyAgentListFeedbackPreventor || e.NewValue == e.CurrentValue)
             {
                 return;
             }
@@ -262,8 +263,9 @@ namespace cs_wfapp
             if (null != newFrm)
             {
                 newFrm.Owner = this;
-                // ShowDialog will prevent user to interact with other windows, dialog is deleted when closed
+                // ShowDialog will prevent user to interact with other windows; the closed dialog is disposed here
                 newFrm.ShowDialog();
+                newFrm.Dispose();
             } // if
         }
 
@@ -273,8 +275,9 @@ namespace cs_wfapp
             if (null != newFrm)
             {
                 newFrm.Owner = this;
-                // ShowDialog will prevent user to interact with other windows, dialog is deleted when closed
+                // ShowDialog will prevent user to interact with other windows; the closed dialog is disposed here
                 newFrm.ShowDialog();
+                newFrm.Dispose();
             } // if
         }
 
@@ -284,8 +287,9 @@ namespace cs_wfapp
             if (null != newFrm)
             {
                 newFrm.Owner = this;
-                // ShowDialog will prevent user to interact with other windows, dialog is deleted when closed
+                // ShowDialog will prevent user to interact with other windows; the closed dialog is disposed here
                 newFrm.ShowDialog();
+                newFrm.Dispose();
             } // if
         }
 
@@ -430,13 +434,15 @@ namespace cs_wfapp
         {
             if ((ModifierKeys & (Keys.Shift | Keys.Control)) != 0)
                 e.NewValue = e.CurrentValue;
-            if ( tabWatches_WatchListView.SelectedItems.Count > 1 ) 
+            // The farm list runs this guard too, so it measures the list that raised the event.
+            ListView checkedList = (ListView)sender;
+            if ( checkedList.SelectedItems.Count > 1 ) 
             {
-                ListViewItem lvi = tabWatches_WatchListView.SelectedItems[0] ;
+                ListViewItem lvi = checkedList.SelectedItems[0] ;
                 Rectangle rectListArea = lvi.GetBounds(ItemBoundsPortion.ItemOnly);
-                Rectangle recListViewScreenCoordinat = tabWatches_WatchListView.RectangleToScreen(
-                    tabWatches_WatchListView.ClientRectangle);
-                Rectangle recScreenListview = new Rectangle(recListViewScreenCoordinat.X + rectListArea.X +tabWatches_WatchListView.Columns[0].Width,
+                Rectangle recListViewScreenCoordinat = checkedList.RectangleToScreen(
+                    checkedList.ClientRectangle);
+                Rectangle recScreenListview = new Rectangle(recListViewScreenCoordinat.X + rectListArea.X +checkedList.Columns[0].Width,
                     recListViewScreenCoordinat.Y + rectListArea.Y, rectListArea.Width, rectListArea.Height);
                 Rectangle recScreenItemRowRange = new Rectangle(recListViewScreenCoordinat.X, recListViewScreenCoordinat.Y, rectListArea.Width, rectListArea.Height);
                 Point pl = Cursor.Position;
@@ -473,6 +479,7 @@ namespace cs_wfapp
         {
             AboutReqCarbonAdmin _reqSys = new AboutReqCarbonAdmin();
             _reqSys.ShowDialog();
+            _reqSys.Dispose();
         }
 
         #endregion--Methods--

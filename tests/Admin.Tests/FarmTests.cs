@@ -1,6 +1,12 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using cs_wfapp;
 using Xunit;
 
@@ -159,6 +165,34 @@ namespace Admin.Tests
         }
 
         [Fact]
+        public void AClickPutBackWithSeveralMachinesSelectedLeavesTheMachineOnTheServer()
+        {
+            CarbonIntFarm.AGENT_DESCRIPTOR[] before = ReadFarm();
+            CarbonManager manager = ConnectedWithFarm();
+            try
+            {
+                manager.Show();
+                manager.AppTabCtrl.SelectedTab = manager.tabCarbonMachines;
+                ListView list = manager.TabFarm_ListView;
+                foreach (ListViewItem item in list.Items)
+                    item.Selected = true;
+                // The pointer rests on the first selected row, right of its first column, where the
+                // check guard puts a change back (Mono's list keeps the new box state regardless).
+                Rectangle row = list.Items[0].GetBounds(ItemBoundsPortion.ItemOnly);
+                Cursor.Position = list.PointToScreen(new Point(row.X + list.Columns[0].Width + 2, row.Y + 2));
+
+                list.Items[0].Checked = false;
+
+                Assert.True(ReadFarm()[0].cfServerNodeStatus.bEnabled);
+            }
+            finally
+            {
+                AdminStart.Shutdown(manager);
+                Restore(before);
+            }
+        }
+
+        [Fact]
         public void EditNodeSettingsSavesSlotsAndPriorityAndRedrawsTheRow()
         {
             CarbonIntFarm.AGENT_DESCRIPTOR[] before = ReadFarm();
@@ -226,6 +260,74 @@ namespace Admin.Tests
                 AdminStart.Shutdown(manager);
                 Restore(before);
             }
+        }
+
+        /// <summary>
+        /// Answers one request on the API port of another loopback address with reply.
+        /// </summary>
+        static TcpListener AnswerOnce(string address, string reply)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Parse(address), AdminServer.Shared.Port);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        string head = "";
+                        for (int b; head.Count(c => c == ' ') < 2 && (b = stream.ReadByte()) >= 0; )
+                            head += (char)b;
+                        byte[] body = new byte[int.Parse(head.Split(' ')[1])];
+                        for (int read = 0; read < body.Length; )
+                            read += stream.Read(body, read, body.Length - read);
+                        byte[] frame = Encoding.UTF8.GetBytes("CarbonAPIXML1 " + Encoding.UTF8.GetByteCount(reply) + " " + reply);
+                        stream.Write(frame, 0, frame.Length);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        [Fact]
+        public void AnAgentListedByHostNameIsInTheFarmList()
+        {
+            TcpListener server = AnswerOnce("127.0.0.5", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Reply Success=\"TRUE\">" +
+                "<FarmList NrOfAgents.DWD=\"2\" AgentIP_0=\"127.0.0.1\" AgentIP_1=\"localhost\"/></Reply>");
+            try
+            {
+                CarbonIntFarm.AGENT_IDENTIFIER[] farm = new CarbonIntFarm().GetListOfFarm(null, "127.0.0.5");
+                Assert.Equal(new[] { "127.0.0.1", "localhost" }, farm.Select(a => a.strIP));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void TwoThreadsSharingAConnectorEachGetTheirOwnReplies()
+        {
+            CarbonConnector connector = new CarbonConnector(Server);
+            int failed = 0;
+            Thread[] threads = Enumerable.Range(0, 2).Select(t => new Thread(() =>
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    string reply;
+                    if (!CarbonDLLIntClass.CallCarbonAPI(connector, "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"FarmList\" />", out reply) || !reply.Contains("<FarmList "))
+                        Interlocked.Increment(ref failed);
+                }
+            })).ToArray();
+            foreach (Thread thread in threads)
+                thread.Start();
+            foreach (Thread thread in threads)
+                thread.Join();
+            Assert.Equal(0, failed);
         }
 
         [Fact]

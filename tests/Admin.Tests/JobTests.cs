@@ -320,6 +320,12 @@ namespace Admin.Tests
             // The check-in time sorts by date, then by the precise time: b was queued first.
             click.Invoke(list, new object[] { new ColumnClickEventArgs(manager.m_JobFailedList.COLUMN_TIME) });
             Assert.Equal(new[] { "sort-b", "sort-a", "sort-c" }, order());
+
+            // A check-in time that is no date sorts as the earliest.
+            ((JobListItem)Row(list, c).Tag).m_jobItem.job_statics.strCheckInTime = "no date";
+            click.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+            click.Invoke(list, new object[] { new ColumnClickEventArgs(manager.m_JobFailedList.COLUMN_TIME) });
+            Assert.Equal(new[] { "sort-c", "sort-b", "sort-a" }, order());
         }
 
         [Fact]
