@@ -25,7 +25,7 @@ namespace cs_wfapp
 
         /// <summary>
         /// strRegBase and strName are joined with a backslash to form the subkey path used by every
-        /// accessor except the port lookup.
+        /// accessor except the port's.
         /// </summary>
         public AppSettingReg(string strRegBase, string strName)
         {
@@ -64,6 +64,7 @@ namespace cs_wfapp
                 {
                     m_strLastRoleGiven = (string)regKey.GetValue("LastRole");
                 }
+                regKey.Close();
             }
             // If the key could not be created, this returns the last value read, or null when none
             // has been read yet.
@@ -78,6 +79,7 @@ namespace cs_wfapp
                 regKey.SetValue("LastRole", strValue);
                 // Re-reads so the cached field matches what was just stored.
                 GetLastRoleGiven();
+                regKey.Close();
             }
         }
         public Boolean GetShowDescription()
@@ -103,6 +105,7 @@ namespace cs_wfapp
                     regStatus = (Boolean)convertReg.ConvertFromString((string)regKey.GetValue("ShowDescription"));
                     showDescription = regStatus;
                 }
+                regKey.Close();
             }
             return showDescription;
         }
@@ -114,6 +117,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("ShowDescription", bValue);
                 GetShowDescription();
+                regKey.Close();
             }
         }
         public int GetListViewPrvTimer()
@@ -135,6 +139,7 @@ namespace cs_wfapp
                     // a value stored as text under this name would throw here.
                     listPreviewTimer = (int)regKey.GetValue("ListViewPrvTimer");
                 }
+                regKey.Close();
             }
             return listPreviewTimer;
         }
@@ -146,6 +151,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("ListViewPrvTimer", iTimer);
                 GetListViewPrvTimer();
+                regKey.Close();
             }
         }
         public int GetMaxJobQueryCount()
@@ -166,6 +172,7 @@ namespace cs_wfapp
                 {
                     iMaxJobQueryCount = (int)regKey.GetValue("MaxJobQueryCount");
                 }
+                regKey.Close();
             }
             return iMaxJobQueryCount;
         }
@@ -177,6 +184,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("MaxJobQueryCount", iMaxCount);
                 GetMaxJobQueryCount();
+                regKey.Close();
             }
         }
         public Boolean GetVerifyUpdate()
@@ -191,6 +199,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("VerifyUpdate", bValue);
                 GetVerifyUpdate();
+                regKey.Close();
             }
         }
         public Boolean GetManageRemote()
@@ -212,6 +221,7 @@ namespace cs_wfapp
                     regStatus = (Boolean)convertReg.ConvertFromString((string)regKey.GetValue("ManageRemote"));
                     m_bManageRemote = regStatus;
                 }
+                regKey.Close();
             }
             return m_bManageRemote;
             
@@ -224,6 +234,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("ManageRemote", bValue);
                 GetManageRemote();
+                regKey.Close();
             }
         }
         public Boolean GetCarbonate()
@@ -238,6 +249,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("Carbonate", bValue);
                 GetCarbonate();
+                regKey.Close();
             }
         }
         public Boolean GetShowIconView()
@@ -252,6 +264,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("ShowIconView", bValue);
                 GetShowIconView();
+                regKey.Close();
             }
         }
         public Boolean GetSupportRules()
@@ -272,6 +285,7 @@ namespace cs_wfapp
                     regStatus = (Boolean)convertReg.ConvertFromString((string)regKey.GetValue("SupportRules"));
                     m_bSupportRules = regStatus;
                 }
+                regKey.Close();
             }
             return m_bSupportRules;
         }
@@ -283,6 +297,7 @@ namespace cs_wfapp
             {
                 regKey.SetValue("SupportRules", bValue);
                 GetSupportRules();
+                regKey.Close();
             }
         }
 
@@ -293,9 +308,9 @@ namespace cs_wfapp
         /// </summary>
         public int GetNexusAPIPort()
         {
+            RegistryKey[] rks = new RegistryKey[3];
             try
             {
-                RegistryKey[] rks = new RegistryKey[3];
 
                 // Each key is opened read-only and is null when that product is not installed; a
                 // null is skipped by the loop below.
@@ -321,18 +336,23 @@ namespace cs_wfapp
                 // propagating.
                 return iNexusAPIPort;
             }
+            finally
+            {
+                foreach (RegistryKey rk in rks)
+                    if (rk != null) rk.Close();
+            }
             return iNexusAPIPort;
         }
         public void SetNexusAPIPort(int NexusAPIPort)
         {
+            // Written to the server farm key, the first one the getter reads.
             RegistryKey regKey = Registry.LocalMachine.CreateSubKey
-            (m_strReg + "\\" + m_strName);
+            ("SOFTWARE\\Lorridex\\CarbonServer Farm\\Nexus");
             if (regKey != null)
             {
                 regKey.SetValue("CarbonAPIPort", NexusAPIPort);
-                // The getter reads only the three product keys, not the key written above, so its
-                // result is not changed by this write.
                 GetNexusAPIPort();
+                regKey.Close();
             }
         }
         /// <summary>

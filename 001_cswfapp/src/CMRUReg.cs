@@ -47,6 +47,7 @@ namespace cs_wfapp
 					else
 					{
 						string Value = (string)subMRUItemKey.GetValue("Value");
+						subMRUItemKey.Close();
 						if (Value.Equals(strValue))
 						{
 							// if this one is there, we update
@@ -61,25 +62,26 @@ namespace cs_wfapp
 							{
 								// we search for the oldest one --> replace
 								i--;
-								subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
-								// The loop stops before index 0, so Mru_0 is never chosen as the
-								// oldest slot.
-								while (i != 0)
+								while (i >= 0)
 								{
+									subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
 									long MRUTime = (long)subMRUItemKey.GetValue("LastAccessed");
 									if (MRUTime < MaxTime)
 									{
 										MaxTime = MRUTime;
+										if (keywinner != null) keywinner.Close();
 										keywinner = subMRUItemKey;
 									}
+									else
+										subMRUItemKey.Close();
 									i--;
-									subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
 								}
 								break;
 							}
 						}
 					}
 				}
+				subMRUKey.Close();
 				subMRUItemKey = keywinner;
 				if (subMRUItemKey != null)
 				{
@@ -88,6 +90,7 @@ namespace cs_wfapp
 					subMRUItemKey.SetValue("LastAccessed", DateTime.Today.ToBinary(), RegistryValueKind.QWord);
 					subMRUItemKey.SetValue("Key", strKey);
 					subMRUItemKey.SetValue("Value", strValue);
+					subMRUItemKey.Close();
 
 					return true;
 				}
@@ -110,13 +113,16 @@ namespace cs_wfapp
 					RegistryKey subMRUItemKey = subMRUKey.OpenSubKey(strIndexName + i.ToString());
 					if (subMRUItemKey == null)
 						break;
+					subMRUItemKey.Close();
 					subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
 					string Value = (string)subMRUItemKey.GetValue("Value");
 					if (Value.Equals(ValueTag))
 					{
 						subMRUItemKey.SetValue("LastAccessed", DateTime.Today.ToBinary(), RegistryValueKind.QWord);
+						subMRUItemKey.Close();
 						break;
 					}
+					subMRUItemKey.Close();
 					i++;
 					if (i >= m_iMaxMRUs)
 					{
@@ -124,6 +130,7 @@ namespace cs_wfapp
 					}
 
 				}
+				subMRUKey.Close();
 			}
 		}
 		/// <summary>
@@ -137,10 +144,12 @@ namespace cs_wfapp
 			{
 				string strIndexName = "Mru_";
 				RegistryKey subMRUItemKey = subMRUKey.OpenSubKey(strIndexName + iIndex.ToString());
+				subMRUKey.Close();
 				if (subMRUItemKey != null)
 				{
 					strKey = (string)subMRUItemKey.GetValue("Key");
 					strValue = (string)subMRUItemKey.GetValue("Value");
+					subMRUItemKey.Close();
 					if (strKey != null && strValue != null)
 					{
 						return true;

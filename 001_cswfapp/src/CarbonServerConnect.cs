@@ -40,6 +40,9 @@ namespace cs_wfapp
 			if (server.stServerConnect.strServerGUID == null) return;
 			RegistryKey keySavedServers   = myBaseKey.CreateSubKey("ServerHistory");
 			RegistryKey keyActiveServerGUID = keySavedServers.CreateSubKey(server.stServerConnect.strServerGUID);
+			// Entries of an earlier, longer history are removed, so none of them is restored.
+			foreach (string strOldName in keyActiveServerGUID.GetSubKeyNames())
+				keyActiveServerGUID.DeleteSubKeyTree(strOldName);
 			// Saving stops at the first entry whose aValues is null, so no entry after it is
 			// written.
 			for (int i = 0; ((i < server.aConnectionHistory.Length) && ((server.aConnectionHistory[i].aValues != null))); i++)
@@ -58,7 +61,10 @@ namespace cs_wfapp
 					else
 						keyActiveServer.SetValue(server.aConnectionHistory[i].aValues[j].strInternalKey, "");
 				}
+				keyActiveServer.Close();
 			}
+			keyActiveServerGUID.Close();
+			keySavedServers.Close();
 		}
 		/// <summary>
 		/// Reads LastServer_0, LastServer_1 and so on until the first missing index, so a gap ends
@@ -101,9 +107,12 @@ namespace cs_wfapp
 							}
 						}
 					}
+					keyActiveServer.Close();
 					i++;
 				}
 			} catch { }
+			keyActiveServerGUID.Close();
+			keySavedServers.Close();
 
             return aHistoryEntries;
 		}
@@ -142,6 +151,7 @@ namespace cs_wfapp
 						stEntry = server.apInstances[server.apInstances.Length - 1];
 						return true;
 					}
+					NexusDLL.ReleaseInstance(ref pInstanceHandle);
 					stEntry = server.apInstances[server.apInstances.Length - 1];
 					return false;
 				}
@@ -151,6 +161,8 @@ namespace cs_wfapp
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				if (pInstanceHandle != IntPtr.Zero)
+					NexusDLL.ReleaseInstance(ref pInstanceHandle);
 			}
 			stEntry = new SERVER_INSTANCE_ENTRY();
 			return false;

@@ -6,6 +6,7 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using ListViewAdvanced;
 using System.Management;
+using System.Security;
 
 namespace cs_wfapp
 {
@@ -489,6 +490,8 @@ namespace cs_wfapp
                         // toggles.
                         int iVisible = (int)thisServerRegKey.GetValue(m_stServer.aMetaDataValues[i].strReadableName, 1);
                         thisServerRegKey.SetValue(m_stServer.aMetaDataValues[i].strReadableName, iVisible);
+                        thisServerRegKey.Close();
+                        serverRegKey.Close();
 
                         hd = m_listAssets.Columns.Add(m_stServer.aMetaDataValues[i].strReadableName);
                         hd.Tag = i + 1;
@@ -526,14 +529,16 @@ namespace cs_wfapp
                         {
                             for (int i = 0; i < astItems.Length; i++)
                             {
-                                // Sub-items are added for every metadata field, including hidden
-                                // ones. A failed query adds an empty string so the positions stay
+                                // Sub-items are added for every shown metadata field, in column
+                                // order. A failed query adds an empty string so the positions stay
                                 // aligned.
                                 ListViewItem lv1 = m_listAssets.Items.Add(astItems[i].strAssetName);
                                 lv1.Tag = astItems[i];
 
                                 for (int j = 0; j < m_stServer.aMetaDataValues.Length; j++)
                                 {
+                                    if (!((ToolStripMenuItem)m_stripCtx.Items[j]).Checked)
+                                        continue;
                                     String strResult;
                                     if (NexusDLL.GetItemMetaData(m_stEntry.pInstanceHandle, astItems[i].stAssetID, m_stServer.aMetaDataValues[j].strInternalKey, out strResult))
                                         lv1.SubItems.Add(strResult);
@@ -553,8 +558,9 @@ namespace cs_wfapp
 
         /// <summary>
         /// Applies every menu item's checked state, not only the one that changed, and saves each
-        /// change to the registry. Unchecked columns are removed. Checked ones are inserted before
-        /// the first column whose Tag is greater, or appended at the end.
+        /// change to the registry. Unchecked columns are removed with their sub-items. Checked ones
+        /// are inserted before the first column whose Tag is greater, or appended at the end, and
+        /// a newly shown one gets its sub-items.
         /// </summary>
         void item_CheckedChanged(object sender, EventArgs e)
         {
@@ -577,7 +583,10 @@ namespace cs_wfapp
                             thisServerRegKey.SetValue(hc.stHeader.Text, 0);
                             // Removing while indexing forward skips the next column. Each Tag is
                             // unique, so at most one column matches per menu item.
+                            foreach (ListViewItem lv in m_listAssets.Items)
+                                lv.SubItems.RemoveAt(j);
                             m_listAssets.Columns.Remove(hc.stHeader);
+                            hc.bIsDisplayed = false;
                         }
 
                     }
@@ -606,11 +615,22 @@ namespace cs_wfapp
                     }
                     if (!bAdded)
                         m_listAssets.Columns.Add(hc.stHeader);
+                    if (!hc.bIsDisplayed)
+                        foreach (ListViewItem lv in m_listAssets.Items)
+                        {
+                            String strResult;
+                            if (!NexusDLL.GetItemMetaData(m_stEntry.pInstanceHandle, ((SERVER_ASSET_ITEM)lv.Tag).stAssetID, m_stServer.aMetaDataValues[hc.iOrgIndex - 1].strInternalKey, out strResult))
+                                strResult = "";
+                            lv.SubItems.Insert(hc.stHeader.Index, new ListViewItem.ListViewSubItem(lv, strResult));
+                        }
+                    hc.bIsDisplayed = true;
 
                     thisServerRegKey.SetValue(hc.stHeader.Text, 1);
 
                 }
             }
+            thisServerRegKey.Close();
+            serverRegKey.Close();
         }
 
         /// <summary>
@@ -638,22 +658,21 @@ namespace cs_wfapp
 
 
         /// <summary>
-        /// Builds the module XML by concatenation without escaping. A quote or an angle bracket in
-        /// a value therefore ends up in the output as it is. Each selected asset becomes an element
-        /// named Asset_&lt;n&gt;, numbered from 0 in selection order.
+        /// Builds the module XML by concatenation, with the values escaped. Each selected asset
+        /// becomes an element named Asset_&lt;n&gt;, numbered from 0 in selection order.
         /// </summary>
         public bool GetXML(out String strXML)
         {
 
             String strTemp = "";
             for (int i = 0; i < m_stServer.stServerConnect.aConnectionValues.Length; i++)
-                strTemp += (m_stServer.stServerConnect.aConnectionValues[i].strInternalKey + "=\"" + m_stServer.stServerConnect.aConnectionValues[i].strValue + "\" ");
+                strTemp += (m_stServer.stServerConnect.aConnectionValues[i].strInternalKey + "=\"" + SecurityElement.Escape(m_stServer.stServerConnect.aConnectionValues[i].strValue) + "\" ");
 
             strTemp += "BasePath=\"";
             if (m_strCurrentFolder != null && m_strCurrentFolder.Text != null && m_strCurrentFolder.Tag != null)
-                strTemp += ((SERVER_ASSET_ITEM)m_strCurrentFolder.Tag).stAssetID;
+                strTemp += SecurityElement.Escape(((SERVER_ASSET_ITEM)m_strCurrentFolder.Tag).stAssetID);
             else
-                strTemp += m_stEntry.aiCurrentFolder.stAssetID;
+                strTemp += SecurityElement.Escape(m_stEntry.aiCurrentFolder.stAssetID);
 
             strTemp += "\" ";
 
@@ -665,18 +684,18 @@ namespace cs_wfapp
                 {
                     SERVER_ASSET_ITEM item = (SERVER_ASSET_ITEM)m_listAssets.SelectedItems[i].Tag;
 
-                    strTempAssets = strTempAssets + "<Asset_" + i + " AssetID=\"" + item.stAssetID + "\"  AssetPath=\"";
+                    strTempAssets = strTempAssets + "<Asset_" + i + " AssetID=\"" + SecurityElement.Escape(item.stAssetID) + "\"  AssetPath=\"";
                     if (m_strCurrentFolder != null && m_strCurrentFolder.Text != null && m_strCurrentFolder.Tag != null)
-                        strTempAssets += ((SERVER_ASSET_ITEM)m_strCurrentFolder.Tag).stAssetID;
+                        strTempAssets += SecurityElement.Escape(((SERVER_ASSET_ITEM)m_strCurrentFolder.Tag).stAssetID);
                     else
-                        strTempAssets += m_stEntry.aiCurrentFolder.stAssetID;
+                        strTempAssets += SecurityElement.Escape(m_stEntry.aiCurrentFolder.stAssetID);
 
                     strTempAssets += "\" />";
                 }
             }
 
             strXML = " <ModuleData " +
-                     "ServerGUID=\"" + m_stServer.stServerConnect. strServerGUID + "\" " +
+                     "ServerGUID=\"" + SecurityElement.Escape(m_stServer.stServerConnect. strServerGUID) + "\" " +
                      strTemp + " " +
                     ">" +
                     "<Assets>" +

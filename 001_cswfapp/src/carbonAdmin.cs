@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Management;
 using System.Collections.Generic;
+using System.Security;
 
 
 
@@ -91,8 +92,8 @@ namespace cs_wfapp
 		}
 
 		/// <summary>
-		/// Builds one ModuleData element with ServerType "Share". The folder and file names go in
-		/// as they are, without XML escaping. With folder C:\in and files a.mov and b.mov selected,
+		/// Builds one ModuleData element with ServerType "Share". The folder and file names are
+		/// XML-escaped. With folder C:\in and files a.mov and b.mov selected,
 		/// the assets come out as Asset_0 and Asset_1, both with AssetPath C:\in. This method
 		/// always returns true.
 		/// </summary>
@@ -103,7 +104,7 @@ namespace cs_wfapp
 			string	strAssetsTag= "";
 			{
 
-                strBaseAttr = strBaseAttr + "BasePath=\"" + m_ctrlTextFolder.Text + "\" ";
+                strBaseAttr = strBaseAttr + "BasePath=\"" + SecurityElement.Escape(m_ctrlTextFolder.Text) + "\" ";
 
 				if(m_ctrlListView!=null)
 				{
@@ -112,7 +113,7 @@ namespace cs_wfapp
 					for(int iAsset = 0;  iAsset < m_ctrlListView.SelectedItems.Count; iAsset++)
 					{
 						string	strAsset = strAssetsTag;
-						strAsset+= "<Asset_"+iAsset.ToString()+" AssetID=\""+m_ctrlListView.SelectedItems[iAsset].Text+"\"  AssetPath=\""+m_ctrlTextFolder.Text+"\""+" />";
+						strAsset+= "<Asset_"+iAsset.ToString()+" AssetID=\""+SecurityElement.Escape(m_ctrlListView.SelectedItems[iAsset].Text)+"\"  AssetPath=\""+SecurityElement.Escape(m_ctrlTextFolder.Text)+"\""+" />";
 						strAssetsTag = strAsset;
 					}
 				}

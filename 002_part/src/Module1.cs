@@ -611,9 +611,21 @@ internal partial class Module1
 
     internal unsafe static CMLString* Append(CMLString* this_, sbyte* pszString)
     {
-        // Append replaces the stored text instead of concatenating, because it simply calls
-        // SetString.
-        SetString(this_, pszString);
+        // The stored text and pszString are copied into one new buffer; an empty string just
+        // takes pszString.
+        sbyte* pszOld = Get(this_);
+        if (pszOld == null)
+        {
+            SetString(this_, pszString);
+        }
+        else if (pszString != null)
+        {
+            sbyte* ptr = (sbyte*)AllocBytes(strlen(pszOld) + strlen(pszString) + 1u);
+            strcpy(ptr, pszOld);
+            strcpy(ptr + strlen(pszOld), pszString);
+            ResetString(this_);
+            *(int*)((byte*)this_ + 4) = (int)ptr;
+        }
         CMLString* result = this_;
         return result;
     }

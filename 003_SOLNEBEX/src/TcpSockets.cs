@@ -38,6 +38,7 @@ namespace SOLNEBEX
             {
                 // Any connect failure returns null instead of throwing, and Main turns that into
                 // exit code 3.
+                sock?.Close();
                 sock = null;
             }
             if (!success)

@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using cs_wfapp;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Admin.Tests
@@ -189,6 +192,159 @@ namespace Admin.Tests
             {
                 AdminStart.Shutdown(manager);
             }
+        }
+    
+
+        [Fact]
+        public void RecentServersReplaceTheOldestEvenWhenItIsTheFirst()
+        {
+            string name = "ServerMRU" + Guid.NewGuid().ToString("N");
+            CMRUReg mru = new CMRUReg("Software\\TestCompany\\TestAdmin", name, 10);
+            for (int i = 0; i < 10; i++)
+                Assert.True(mru.AddMRU("server" + i, "server" + i));
+            // The first server was last used yesterday, the others today.
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\TestCompany\\TestAdmin\\" + name + "\\Mru_0", true))
+                key.SetValue("LastAccessed", DateTime.Today.AddDays(-1).ToBinary(), RegistryValueKind.QWord);
+            Assert.True(mru.AddMRU("server10", "server10"));
+
+            string strKey, strValue;
+            Assert.True(mru.GetMRU(0, out strKey, out strValue));
+            Assert.Equal("server10", strValue);
+            Assert.True(mru.GetMRU(9, out strKey, out strValue));
+            Assert.Equal("server9", strValue);
+
+            CMRUReg single = new CMRUReg("Software\\TestCompany\\TestAdmin", name + "-1", 1);
+            Assert.True(single.AddMRU("a", "a"));
+            Assert.True(single.AddMRU("b", "b"));
+            Assert.True(single.GetMRU(0, out strKey, out strValue));
+            Assert.Equal("b", strValue);
+        }
+
+        [Fact]
+        public void TheApiPortSetIsTheOneTheProgramConnectsTo()
+        {
+            AdminServer server = AdminServer.Shared;
+            int port = AdminServer.FreePort();
+            try
+            {
+                CarbonManager.m_CarbonAdminAppSettings.SetNexusAPIPort(port);
+                Assert.Equal(port, CarbonManager.m_CarbonAdminAppSettings.GetNexusAPIPort());
+            }
+            finally
+            {
+                AdminStart.SetApiPort(server.Port);
+            }
+        }
+
+        // A media server page on the disk plug-in, connected as the user connects it: Connect... and
+        // Connect in the dialog, with the folder as the base folder.
+        static ServerSubPageCtrl ConnectedMediaPage(Form form, string folder, string registry, out ListView assets)
+        {
+            _ = AdminServer.Shared;
+            Assert.True(NexusDLL.InitServers(Path.Combine(Application.StartupPath, "plugins")));
+            CarbonServerConnect.SERVER_CLASS_ENTRY server = CarbonServerConnect.GetServers(null).Single();
+            server.stServerConnect.aConnectionValues[0].strValue = folder;
+            ServerSelectBox box = new ServerSelectBox();
+            form.Controls.Add(box);
+            form.Show();
+            ServerSubPageCtrl page = box.CreatePageCtrl(null, registry);
+            page.SetServer(server);
+            using (new FormCloser<ServerConfig>(dialog => "", dialog => ((Button)dialog.AcceptButton).PerformClick()))
+                box.Controls.OfType<Button>().First(button => button.Text == "Connect...").PerformClick();
+            assets = box.Controls.OfType<ListView>().Single();
+            return page;
+        }
+
+        static string Shown(ListView list, string item, string column)
+        {
+            ListViewItem row = list.Items.Cast<ListViewItem>().Single(i => i.Text == item);
+            return row.SubItems[list.Columns.Cast<ColumnHeader>().Single(c => c.Text == column).Index].Text;
+        }
+
+        [Fact]
+        public void MediaServerAssetsShowEachValueUnderItsOwnColumn()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "clip.mov"), "12345");
+            string modified = File.GetLastWriteTime(Path.Combine(folder, "clip.mov")).ToString("yyyy-MM-dd HH:mm:ss");
+            string registry = "Columns" + Guid.NewGuid().ToString("N");
+            _ = AdminServer.Shared;
+            NexusDLL.InitServers(Path.Combine(Application.StartupPath, "plugins"));
+            // The user hid the Size column earlier.
+            using (RegistryKey key = CarbonManager.m_CarbonAdminAppSettings.GetAdminBaseReg().CreateSubKey(registry + "\\" + CarbonServerConnect.GetServers(null).Single().stServerConnect.strServerGUID))
+                key.SetValue("Size", 0);
+            using (Form form = new Form())
+            {
+                ListView assets;
+                ConnectedMediaPage(form, folder, registry, out assets);
+
+                Assert.Equal(new[] { "Asset", "Modified" }, assets.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+                Assert.Equal(modified, Shown(assets, "clip.mov", "Modified"));
+
+                // Shows Size again, then hides Modified, from the list's context menu.
+                ((ToolStripMenuItem)assets.ContextMenuStrip.Items[0]).PerformClick();
+                Assert.Equal("5", Shown(assets, "clip.mov", "Size"));
+                Assert.Equal(modified, Shown(assets, "clip.mov", "Modified"));
+                ((ToolStripMenuItem)assets.ContextMenuStrip.Items[1]).PerformClick();
+                Assert.Equal(new[] { "Asset", "Size" }, assets.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+                Assert.Equal("5", Shown(assets, "clip.mov", "Size"));
+            }
+            NexusDLL.ReleaseServers();
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void MediaServerModuleXmlKeepsAnAmpersandInTheFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Tom & Jerry");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "clip.mov"), "12345");
+            using (Form form = new Form())
+            {
+                ListView assets;
+                ServerSubPageCtrl page = ConnectedMediaPage(form, folder, "Columns", out assets);
+                assets.Items[0].Selected = true;
+
+                string xml;
+                Assert.True(page.GetXML(out xml));
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(xml);
+                Assert.Equal(folder, doc.SelectSingleNode("/ModuleData/@BaseFolder").Value);
+                Assert.Equal(Path.Combine(folder, "clip.mov"), doc.SelectSingleNode("/ModuleData/Assets/Asset_0/@AssetID").Value);
+            }
+            NexusDLL.ReleaseServers();
+            Directory.Delete(Path.GetDirectoryName(folder), true);
+        }
+
+        [Fact]
+        public void FolderModuleXmlKeepsAnAmpersandInTheFolderAndFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Tom & Jerry");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "cat & mouse.mov"), "12345");
+            using (Form form = new Form())
+            {
+                ListView files = new ListView();
+                TextBox text = new TextBox();
+                form.Controls.Add(files);
+                form.Controls.Add(text);
+                form.Show();
+                FileFolderSelectSubPage page = new FileFolderSelectSubPage(true, files, new Button(), new FolderBrowserDialog(), text, "LastRetrieveBrowse");
+                page.InitTab();
+                // What Browse does with the folder the user chose.
+                Assert.True(page.SetFolder(folder));
+                text.Text = folder;
+                files.Items[0].Selected = true;
+
+                string xml;
+                Assert.True(page.GetXML(out xml));
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(xml);
+                Assert.Equal(folder, doc.SelectSingleNode("/ModuleData/@BasePath").Value);
+                Assert.Equal("cat & mouse.mov", doc.SelectSingleNode("/ModuleData/Assets/Asset_0/@AssetID").Value);
+            }
+            Directory.Delete(Path.GetDirectoryName(folder), true);
         }
     }
 }
