@@ -127,6 +127,8 @@ namespace cs_wfapp
                 if (index == AppTabCtrl.TabCount)
                     index = 0;
                 AppTabCtrl.SelectedIndex = index;
+                // The tab control gets no second step from the same key.
+                e.Handled = true;
             }
         }
 
