@@ -486,7 +486,7 @@ namespace cs_wfapp
                     // is always dropped for the other agent. The other four attributes are dropped
                     // unless their propagation flag is set. Removals change ModuleData itself, so
                     // they carry over to every other agent after this one in m_AgentSel.
-                    if (n.agent.cAgentIPHostEntry.Equals(AgentIP.cIdentifier.cAgentIPHostEntry) == false)
+                    if (object.Equals(n.agent.cAgentIPHostEntry, AgentIP.cIdentifier.cAgentIPHostEntry) == false)
                     {
                         if (ModuleData.Attributes["sbipa"] != null)
                         {
@@ -526,7 +526,7 @@ namespace cs_wfapp
                         }
 
                     }
-                    myCarbonIntPreset.UpdateSetting(n.agent.cAgentIPHostEntry.Equals(AgentIP.cIdentifier.cAgentIPHostEntry) ? OwnData : ModuleData, currentServer, EngineGUID, n.agent.strIP);
+                    myCarbonIntPreset.UpdateSetting(object.Equals(n.agent.cAgentIPHostEntry, AgentIP.cIdentifier.cAgentIPHostEntry) ? OwnData : ModuleData, currentServer, EngineGUID, n.agent.strIP);
                 }
             }
 
