@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Microsoft.Win32;
 using cs_wfapp;
 using TranscodeServerStub;
@@ -44,6 +47,40 @@ namespace Admin.Tests
             int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// Answers each request on the stand-in's API port at another loopback address with
+        /// answer(request), in the program's frames.
+        /// </summary>
+        public static TcpListener AnswerOn(string address, Func<string, string> answer)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Parse(address), Shared.Port);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        {
+                            NetworkStream stream = client.GetStream();
+                            string head = "";
+                            for (int b; head.Count(c => c == ' ') < 2 && (b = stream.ReadByte()) >= 0; )
+                                head += (char)b;
+                            byte[] request = new byte[int.Parse(head.Split(' ')[1])];
+                            for (int read = 0; read < request.Length; )
+                                read += stream.Read(request, read, request.Length - read);
+                            string reply = answer(Encoding.UTF8.GetString(request));
+                            byte[] frame = Encoding.UTF8.GetBytes("CarbonAPIXML1 " + Encoding.UTF8.GetByteCount(reply) + " " + reply);
+                            stream.Write(frame, 0, frame.Length);
+                        }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
         }
 
         public void Dispose()

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
@@ -262,41 +260,10 @@ namespace Admin.Tests
             }
         }
 
-        /// <summary>
-        /// Answers one request on the API port of another loopback address with reply.
-        /// </summary>
-        static TcpListener AnswerOnce(string address, string reply)
-        {
-            TcpListener listener = new TcpListener(IPAddress.Parse(address), AdminServer.Shared.Port);
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    using (TcpClient client = listener.AcceptTcpClient())
-                    {
-                        NetworkStream stream = client.GetStream();
-                        string head = "";
-                        for (int b; head.Count(c => c == ' ') < 2 && (b = stream.ReadByte()) >= 0; )
-                            head += (char)b;
-                        byte[] body = new byte[int.Parse(head.Split(' ')[1])];
-                        for (int read = 0; read < body.Length; )
-                            read += stream.Read(body, read, body.Length - read);
-                        byte[] frame = Encoding.UTF8.GetBytes("CarbonAPIXML1 " + Encoding.UTF8.GetByteCount(reply) + " " + reply);
-                        stream.Write(frame, 0, frame.Length);
-                    }
-                }
-                catch (Exception)
-                {
-                }
-            }) { IsBackground = true }.Start();
-            return listener;
-        }
-
         [Fact]
         public void AnAgentListedByHostNameIsInTheFarmList()
         {
-            TcpListener server = AnswerOnce("127.0.0.5", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Reply Success=\"TRUE\">" +
+            TcpListener server = AdminServer.AnswerOn("127.0.0.5", request => "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Reply Success=\"TRUE\">" +
                 "<FarmList NrOfAgents.DWD=\"2\" AgentIP_0=\"127.0.0.1\" AgentIP_1=\"localhost\"/></Reply>");
             try
             {

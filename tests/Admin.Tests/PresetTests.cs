@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -121,35 +118,12 @@ namespace Admin.Tests
         // and answers with the reply laid out with line breaks and indents.
         static TcpListener IndentingServer()
         {
-            TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.2"), AdminServer.Shared.Port);
-            listener.Start();
-            new Thread(delegate()
+            return AdminServer.AnswerOn("127.0.0.2", request =>
             {
-                try
-                {
-                    while (true)
-                        using (TcpClient client = listener.AcceptTcpClient())
-                        {
-                            NetworkStream stream = client.GetStream();
-                            string head = "";
-                            while (head.Split(' ').Length < 3)
-                                head += (char)stream.ReadByte();
-                            byte[] request = new byte[int.Parse(head.Split(' ')[1])];
-                            for (int read = 0; read < request.Length; )
-                                read += stream.Read(request, read, request.Length - read);
-                            string reply;
-                            CarbonDLLIntClass.CallCarbonAPIEx(Server, Encoding.UTF8.GetString(request), out reply, false);
-                            byte[] body = Encoding.UTF8.GetBytes(XDocument.Parse(reply).ToString());
-                            byte[] frame = Encoding.ASCII.GetBytes("CarbonAPIXML1 " + body.Length + " ");
-                            stream.Write(frame, 0, frame.Length);
-                            stream.Write(body, 0, body.Length);
-                        }
-                }
-                catch (Exception)
-                {
-                }
-            }) { IsBackground = true }.Start();
-            return listener;
+                string reply;
+                CarbonDLLIntClass.CallCarbonAPIEx(Server, request, out reply, false);
+                return XDocument.Parse(reply).ToString();
+            });
         }
 
         [Fact]
