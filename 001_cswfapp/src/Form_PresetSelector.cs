@@ -903,8 +903,8 @@ namespace cs_wfapp
 
 						retXmlNode = newXmlDoc.SelectSingleNode("/Reply");
 
-						// A reply without Success="TRUE" is ignored with no message. Any exception
-						// while parsing the reply is swallowed by the empty catch.
+						// A reply without Success="TRUE" is ignored with no message. An exception
+						// while reading the reply or refreshing the list is reported.
 						if(retXmlNode.Attributes["Success"].Value == "TRUE")
 						{
 							string strGUID = retXmlNode.Attributes["GUID"].Value;
@@ -922,7 +922,7 @@ namespace cs_wfapp
 					}
 					catch
 					{
-						
+						MessageBox.Show("Error copying preset!", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}
 				// The editor is closed whatever the command's reply.

@@ -93,7 +93,7 @@ namespace PropertyGridEx
 				ChangedNode.Attributes.Append(ChangedAttr);
 				ModuleNode.AppendChild(ChangedNode);
 				// The dialog is shown only on the direct API path. Otherwise execution falls
-				// through and null is returned.
+				// through and the current value is kept.
 				if (pb.bUseDirectAPI){
 					cs_wfapp.NexusDLL.DirectAPIShowPIDialog(DirectAPIInstance,
 						DialogXml.InnerXml.ToString(),
@@ -103,7 +103,7 @@ namespace PropertyGridEx
 					return resultstr;
 				}
 			}
-            return null;
+            return value;
         }
     }
 
