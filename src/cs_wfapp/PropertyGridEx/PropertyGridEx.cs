@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
-using System.Drawing;
-using System.Drawing.Design;
 namespace PropertyGridEx
 {
 	using cs_wfapp;
@@ -38,7 +36,7 @@ namespace PropertyGridEx
 				PropertyBag pb = (PropertyBag) context.Instance;
 				// The profile entry is found by the property's name and category, so both must
 				// match an entry in the bag.
-				Profile p = (Profile) ((PropertyBag)context.Instance).Properties[context.PropertyDescriptor.Name,context.PropertyDescriptor.Category];
+				Profile p = ((PropertyBag)context.Instance).Properties[context.PropertyDescriptor.Name,context.PropertyDescriptor.Category];
 				string resultstr;
 				uint hWnd = pb.ParentHandle;
 				System.IntPtr DirectAPIInstance = pb.DirectAPIInstance;
@@ -96,7 +94,7 @@ namespace PropertyGridEx
 				// through and the current value is kept.
 				if (pb.bUseDirectAPI){
 					cs_wfapp.NexusDLL.DirectAPIShowPIDialog(DirectAPIInstance,
-						DialogXml.InnerXml.ToString(),
+						DialogXml.InnerXml,
 						out resultstr, 
 						(System.IntPtr)hWnd);
 					// The dialog's result string becomes the property value as returned.
