@@ -162,8 +162,7 @@ namespace cs_wfapp
                         {
                             // The stored value is the enum member name, converted from the
                             // attribute text.
-                            System.ComponentModel.EnumConverter a = new System.ComponentModel.EnumConverter(profile.ListEntry);
-                            profile.CurrentValue = a.ConvertFromString(TempAtt.Value).ToString();
+                            profile.CurrentValue = new System.ComponentModel.EnumConverter(profile.ListEntry).ConvertFromString(TempAtt.Value).ToString();
                         }
                         else if (val != null)
                         {

@@ -174,8 +174,7 @@ namespace cs_wfapp
 				}
 				else if (profile.Control == PropertyGridEx.ControlType.CPI_CFGTYPE_DROPDOWNLIST)
 				{
-					System.ComponentModel.EnumConverter a = new System.ComponentModel.EnumConverter(profile.ListEntry);
-					profile.CurrentValue = a.ConvertFromString(TempAtt.Value).ToString();
+					profile.CurrentValue = new System.ComponentModel.EnumConverter(profile.ListEntry).ConvertFromString(TempAtt.Value).ToString();
 				}
 				else if (suffix == "DWD" || profile.Control == PropertyGridEx.ControlType.CPI_CFGTYPE_EDITINT)
 				{
