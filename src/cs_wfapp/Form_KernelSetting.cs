@@ -16,7 +16,7 @@ namespace cs_wfapp
 
         private string currentServer = null;
         private string EngineGUID = null;
-        private CarbonIntFarm.AGENT_DESCRIPTOR AgentIP;
+        private CarbonIntFarm.AGENT_DESCRIPTOR m_Agent;
 
         public PropertyGridEx.PropertyBag myBag;
         public bool closeToSave = false;
@@ -31,7 +31,7 @@ namespace cs_wfapp
         public bool bShowKernelSetting = false;
         private System.Windows.Forms.Button ApplyToAllFarm;
 
-        public Form_KernelSetting(string m_server)
+        public Form_KernelSetting(string server)
 		{
 			InitializeComponent();
             // The agent picker is hidden because this mode updates the server only.
@@ -42,7 +42,7 @@ namespace cs_wfapp
             KernelConfigValue = new XmlDocument();
             this.panel1.Controls.Add(CarbonCFGPropertyGrid1);
 
-            currentServer = m_server;
+            currentServer = server;
 
             //Initial XML Value
             if (GetKernelSettings(null))
@@ -67,7 +67,7 @@ namespace cs_wfapp
             }
 		}
 
-        public Form_KernelSetting(string m_server, CarbonIntFarm.AGENT_DESCRIPTOR agent, CarbonIntFarm.AGENT_IDENTIFIER[] Agents)
+        public Form_KernelSetting(string server, CarbonIntFarm.AGENT_DESCRIPTOR agent, CarbonIntFarm.AGENT_IDENTIFIER[] Agents)
         {
             InitializeComponent();
             ApplyToAllFarm.Visible = true;
@@ -80,8 +80,8 @@ namespace cs_wfapp
             myBag.SetValue += new PropertyGridEx.ProfileEventHandler(myBag_SetValue);
             this.panel1.Controls.Add(CarbonCFGPropertyGrid1);
 
-            currentServer = m_server;
-            AgentIP = agent;
+            currentServer = server;
+            m_Agent = agent;
             m_Agents = Agents;
             m_AgentSel = new Agent_Selection[m_Agents.Length];
             m_Settings = new LocalKernelSettingsToBePropagated();
@@ -97,7 +97,7 @@ namespace cs_wfapp
                     m_AgentSel[i].selected = false;
             }
             //Initial XML Value
-            if (GetKernelSettings(AgentIP.cIdentifier.strIP))
+            if (GetKernelSettings(m_Agent.cIdentifier.strIP))
             {
                 XmlNode ModuleData = KernelConfigList.SelectSingleNode("/Reply/ProfileParameters/Setting/Module_0/ModuleData");
                 BuildCollection(ModuleData);
@@ -399,16 +399,16 @@ namespace cs_wfapp
 
             if (ModuleData.Attributes["maxerrcount.DWD"] != null || CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.Contains("maxerrcount"))
             {
-                int m_maxerrcount = 0;
+                int maxErrCount = 0;
                 if (CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.Contains("maxerrcount"))
                 {
                     // A pending edit wins over the stored attribute. The first matching entry in
                     // the change list is used.
-                    m_maxerrcount = Convert.ToInt32(CarbonCFGPropertyGrid1.ChangesList.valueColl[CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.IndexOf("maxerrcount")]);
+                    maxErrCount = Convert.ToInt32(CarbonCFGPropertyGrid1.ChangesList.valueColl[CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.IndexOf("maxerrcount")]);
                 }
                 else
                 {
-                    m_maxerrcount = Convert.ToInt32(ModuleData.Attributes["maxerrcount.DWD"].Value);    
+                    maxErrCount = Convert.ToInt32(ModuleData.Attributes["maxerrcount.DWD"].Value);    
                 }
             
             
@@ -417,9 +417,9 @@ namespace cs_wfapp
                 // zero, counts one extra node.
                 if (Convert.ToInt32(ModuleData.Attributes["rndr"].Value) > 0 || CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.Contains("rndr") && Convert.ToInt32(CarbonCFGPropertyGrid1.ChangesList.valueColl[CarbonCFGPropertyGrid1.ChangesList.XmlTagColl.IndexOf("rndr")]) > 0)
                     NumberOfActiveAgents++;
-                // The check applies only when the last role is not AGENT and AgentIP carries no
+                // The check applies only when the last role is not AGENT and m_Agent carries no
                 // identifier, as in the server constructor.
-                if (CarbonManager.m_CarbonAdminAppSettings.GetLastRoleGiven() != "AGENT" && AgentIP.cIdentifier == null && m_maxerrcount >= NumberOfActiveAgents)
+                if (CarbonManager.m_CarbonAdminAppSettings.GetLastRoleGiven() != "AGENT" && m_Agent.cIdentifier == null && maxErrCount >= NumberOfActiveAgents)
                 {
                     DialogResult ret = MessageBox.Show("Maximum Node Errors is larger than number of active agents, which may cause problems. \r\nDo you want to set Maximum Node Errors to the number of active agents?", "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                     switch (ret)
@@ -485,7 +485,7 @@ namespace cs_wfapp
                     // is always dropped for the other agent. The other four attributes are dropped
                     // unless their propagation flag is set. Removals change ModuleData itself, so
                     // they carry over to every other agent after this one in m_AgentSel.
-                    if (object.Equals(n.agent.cAgentIPHostEntry, AgentIP.cIdentifier.cAgentIPHostEntry) == false)
+                    if (object.Equals(n.agent.cAgentIPHostEntry, m_Agent.cIdentifier.cAgentIPHostEntry) == false)
                     {
                         if (ModuleData.Attributes["sbipa"] != null)
                         {
@@ -525,7 +525,7 @@ namespace cs_wfapp
                         }
 
                     }
-                    myCarbonIntPreset.UpdateSetting(object.Equals(n.agent.cAgentIPHostEntry, AgentIP.cIdentifier.cAgentIPHostEntry) ? OwnData : ModuleData, currentServer, EngineGUID, n.agent.strIP);
+                    myCarbonIntPreset.UpdateSetting(object.Equals(n.agent.cAgentIPHostEntry, m_Agent.cIdentifier.cAgentIPHostEntry) ? OwnData : ModuleData, currentServer, EngineGUID, n.agent.strIP);
                 }
             }
 
