@@ -195,7 +195,7 @@ namespace cs_wfapp
 			if(preset.str_name != null)
 			{
 
-				newItem = new ComboBoxItem_WithTag(preset.str_name, (object)preset);
+				newItem = new ComboBoxItem_WithTag(preset.str_name, preset);
 				TreeNodeCollection nodes = ProfileCategoryTreeView.Nodes;
 
 				if(nodes.Count > 0)
@@ -839,8 +839,8 @@ namespace cs_wfapp
 		{
 			if(ProfileListBox.SelectedItem != null)
 			{
-				IntPtr myParent;
-				myParent = IntPtr.Zero;
+				IntPtr hEditor;
+				hEditor = IntPtr.Zero;
 
 				string res;
 				res = null;
@@ -875,9 +875,9 @@ namespace cs_wfapp
 
 				XmlNode retXmlNode;
 				bool bRval;
-				bRval = (NexusDLL.DirectAPIInitEditor(((CarbonIntPresets.PRESET_DESCRIPTOR)(((ComboBoxItem_WithTag)ProfileListBox.SelectedItem).Tag)).str_guid, out myParent, out res));
+				bRval = (NexusDLL.DirectAPIInitEditor(((CarbonIntPresets.PRESET_DESCRIPTOR)(((ComboBoxItem_WithTag)ProfileListBox.SelectedItem).Tag)).str_guid, out hEditor, out res));
 				// If DirectAPIInitEditor returns false, the save goes through Form_saveAsWaitDlg.
-				// Otherwise the save request is sent to the editor handle returned in myParent.
+				// Otherwise the save request is sent to the editor handle returned in hEditor.
 				if (!bRval)
 				{
 					CallBackgroundWorker(newXmlDoc);
@@ -895,7 +895,7 @@ namespace cs_wfapp
 				}
 
 
-				if(NexusDLL.DirectAPIPresetCommand(myParent, newXmlDoc.InnerXml, out res))
+				if(NexusDLL.DirectAPIPresetCommand(hEditor, newXmlDoc.InnerXml, out res))
 				{
 					try
 					{
@@ -926,7 +926,7 @@ namespace cs_wfapp
 					}
 				}
 				// The editor is closed whatever the command's reply.
-				NexusDLL.DirectAPICloseEditor(myParent);
+				NexusDLL.DirectAPICloseEditor(hEditor);
 			}
 		}
 		public void CallBackgroundWorker(XmlDocument Xdoc)
@@ -939,9 +939,8 @@ namespace cs_wfapp
 			{
 				if (Sform.newXmlDoc != null)
 				{
-					XmlDocument doc1 = Sform.newXmlDoc;
 					CarbonIntPresets.PRESET_DESCRIPTOR preset_1 = new CarbonIntPresets.PRESET_DESCRIPTOR();
-					XmlNodeList nList = doc1.GetElementsByTagName("ProfileAttributes");
+					XmlNodeList nList = Sform.newXmlDoc.GetElementsByTagName("ProfileAttributes");
 					XmlNode profileAtt = nList[0];
 
 					preset_1.bl_isbasemodule = false;
