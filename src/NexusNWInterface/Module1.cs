@@ -208,17 +208,15 @@ internal partial class Module1
     internal static bool IsSafeForManagedCode()
     {
         // A reason of uint.MaxValue means no DllMain call is in progress, so managed code may run.
-        byte num = ((__native_dllmain_reason == uint.MaxValue) ? ((byte)0) : ((byte)1));
         bool result;
-        if (num == 0)
+        if (__native_dllmain_reason == uint.MaxValue)
         {
             result = true;
         }
         else
         {
             // A loader-lock-free initialization reason in progress also permits managed code.
-            byte b = ((__native_vcclrit_reason == uint.MaxValue) ? ((byte)0) : ((byte)1));
-            if (b != 0)
+            if (__native_vcclrit_reason != uint.MaxValue)
             {
                 result = true;
             }
@@ -226,8 +224,7 @@ internal partial class Module1
             {
                 // Inside DllMain, only reasons other than 0 and 1 (process attach and detach) are
                 // treated as permitting managed code.
-                byte b2 = ((__native_dllmain_reason != 1 && __native_dllmain_reason != 0) ? ((byte)1) : ((byte)0));
-                result = b2 != 0;
+                result = __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
             }
         }
         return result;
@@ -244,8 +241,7 @@ internal partial class Module1
     {
         // True while native or process initialization is needed but has not yet been entered; the
         // process half also requires the native startup state to still be uninitialized.
-        int num = (((NeedsNativeInit() && !_nativeInitEntered) || (NeedsProcessInit() && !_processInitEntered && __native_startup_state == __enative_startup_state.__uninitialized)) ? 1 : 0);
-        return num != 0;
+        return (NeedsNativeInit() && !_nativeInitEntered) || (NeedsProcessInit() && !_processInitEntered && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     internal static void ResetInitialized()
