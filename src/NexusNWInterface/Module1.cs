@@ -232,7 +232,7 @@ internal partial class Module1
 
     internal static unsafe int _onexit(void* cookie)
     {
-        GC.KeepAlive((object)int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -402,7 +402,7 @@ internal partial class Module1
             {
                 Cleanup(this_, null);
             }
-            ThrowModuleLoadException(get_string((StringRoot*)this_), (Exception)null);
+            ThrowModuleLoadException(get_string((StringRoot*)this_), null);
         }
     }
 
@@ -423,7 +423,7 @@ internal partial class Module1
     internal unsafe static StringRoot* initialize_handle(StringRoot* this_)
     {
         // The handle starts with a null target and is filled in later by set_string.
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc((object)null);
+        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
         *(int*)this_ = (int)intPtr;
         return this_;
     }
@@ -514,7 +514,7 @@ internal partial class Module1
         if (num != 0)
         {
             IntPtr value = new IntPtr(num);
-            return (ValueType)GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(value);
         }
         return null;
     }
@@ -556,7 +556,7 @@ internal partial class Module1
         char* ptr2 = SysAllocString(ptr);
         if (ptr != null)
         {
-            free((void*)ptr);
+            free(ptr);
         }
         char* result = ptr2;
         return result;
@@ -595,7 +595,7 @@ internal partial class Module1
     internal unsafe static int IsEqualGUID(_GUID* rguid1, _GUID* rguid2)
     {
         // GUIDs are compared byte by byte over all 16 bytes; 1 means equal and 0 means different.
-        int result = ((memcmp((void*)rguid1, (void*)rguid2, 16u) == 0) ? 1 : 0);
+        int result = ((memcmp(rguid1, rguid2, 16u) == 0) ? 1 : 0);
         return result;
     }
 
@@ -704,7 +704,7 @@ internal partial class Module1
         // pointer is dangling if it was.
         if ((flags & 1) != 0)
         {
-            delete((void*)this_);
+            delete(this_);
         }
         void* result = (void*)this_;
         return result;
