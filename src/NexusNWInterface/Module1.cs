@@ -423,8 +423,7 @@ internal partial class Module1
     internal unsafe static StringRoot* initialize_handle(StringRoot* this_)
     {
         // The handle starts with a null target and is filled in later by set_string.
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(int*)this_ = (int)intPtr;
+        *(int*)this_ = (int)(IntPtr)GCHandle.Alloc(null);
         return this_;
     }
 
@@ -475,10 +474,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
         // Returns 0 when the module state could not be made ready, leaving the list unallocated.
-        if (init_module_state() == flag)
+        if (init_module_state())
         {
             // 128 bytes hold 32 function pointers of 4 bytes each, matching the list size of 32;
             // begin equals end, so the list starts empty.
@@ -493,10 +491,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
         // Unlike _initatexit_m, this always returns 1, even when the state was not ready and no
         // list was allocated.
-        if (init_module_state() == flag)
+        if (init_module_state())
         {
             // Same 128-byte, 32-entry layout as the process-level list.
             __onexitbegin_app_domain = (delegate*<void>*)Marshal.AllocHGlobal(128).ToPointer();
@@ -538,8 +535,7 @@ internal partial class Module1
     {
         // The reference count is kept at byte offset 4 and is raised atomically; the new count is
         // returned.
-        int num = InterlockedIncrement((int*)((byte*)this_ + 4));
-        return (uint)num;
+        return (uint)InterlockedIncrement((int*)((byte*)this_ + 4));
     }
 
     internal unsafe static char* MyMakeBSTR(sbyte* pszChar)
@@ -568,8 +564,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(RuleArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(RuleArray* this_, CRule* Entry)
@@ -582,27 +577,23 @@ internal partial class Module1
 
     internal unsafe static sbyte* GetString(CMLString* this_)
     {
-        sbyte* result = (sbyte*)*(int*)((byte*)this_ + 4);
-        return result;
+        return (sbyte*)*(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static int InlineIsEqualGUID(_GUID* rguidOne, _GUID* rguidOther)
     {
-        int num = IsEqualGUID(rguidOne, rguidOther);
-        return num;
+        return IsEqualGUID(rguidOne, rguidOther);
     }
 
     internal unsafe static int IsEqualGUID(_GUID* rguid1, _GUID* rguid2)
     {
         // GUIDs are compared byte by byte over all 16 bytes; 1 means equal and 0 means different.
-        int result = ((memcmp(rguid1, rguid2, 16u) == 0) ? 1 : 0);
-        return result;
+        return (memcmp(rguid1, rguid2, 16u) == 0) ? 1 : 0;
     }
 
     internal unsafe static sbyte* Get(CMLString* this_)
     {
-        sbyte* result = (sbyte*)*(int*)((byte*)this_ + 4);
-        return result;
+        return (sbyte*)*(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static CMLString* Append(CMLString* this_, sbyte* pszString)
@@ -622,8 +613,7 @@ internal partial class Module1
             ResetString(this_);
             *(int*)((byte*)this_ + 4) = (int)ptr;
         }
-        CMLString* result = this_;
-        return result;
+        return this_;
     }
 
     internal unsafe static void SetString(CMLString* this_, sbyte* pszString)
@@ -658,8 +648,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsReady(CDLLServerManager* this_)
     {
-        bool result = true;
-        return result;
+        return true;
     }
 
     internal unsafe static ServerManagerPtr* Construct(ServerManagerPtr* this_, CDLLServerManager* _Ptr)
@@ -670,8 +659,7 @@ internal partial class Module1
 
     internal unsafe static CDLLServerManager* Get(ServerManagerPtr* this_)
     {
-        CDLLServerManager* result = get_first(this_);
-        return result;
+        return get_first(this_);
     }
 
     /// <summary>
@@ -687,14 +675,12 @@ internal partial class Module1
 
     internal unsafe static CDLLServerManager* get_first(ServerManagerPtr* this_)
     {
-        CDLLServerManager* result = (CDLLServerManager*)(*(int*)this_);
-        return result;
+        return (CDLLServerManager*)(*(int*)this_);
     }
 
     internal unsafe static CServerManager* GetServerManager(CServerContainer* this_)
     {
-        CServerManager* result = (CServerManager*)(*(int*)((byte*)this_ + 8));
-        return result;
+        return (CServerManager*)(*(int*)((byte*)this_ + 8));
     }
 
     internal unsafe static void* SafeDelete(CAssetCache* this_, uint flags)
@@ -706,8 +692,7 @@ internal partial class Module1
         {
             delete(this_);
         }
-        void* result = (void*)this_;
-        return result;
+        return this_;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -725,8 +710,7 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* value = CreateInstance(get_internal((ServerArray*)g_pstServers, iServerHandle));
-            *iInstanceHandle = (int)value;
+            *iInstanceHandle = (int)CreateInstance(get_internal((ServerArray*)g_pstServers, iServerHandle));
             result = true;
         }
         return result;
@@ -890,8 +874,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(StringArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(StringArray* this_, CMLString* Entry)
@@ -924,8 +907,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(AssetCacheArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(AssetCacheArray* this_, CAssetCache* Entry)
@@ -948,8 +930,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(InstanceArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(InstanceArray* this_, CServerInstanceContainer* Entry)
@@ -971,8 +952,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(ServerArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(ServerArray* this_, CServerContainer* Entry)
