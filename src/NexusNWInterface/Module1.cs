@@ -325,9 +325,9 @@ internal partial class Module1
         {
             // The decrement result is captured before the app exit callback so that only the
             // domain that brings the count to zero runs the last-domain teardown.
-            bool num = Interlocked.Decrement(ref _activeDomainCount) == 0;
+            bool bLastDomain = Interlocked.Decrement(ref _activeDomainCount) == 0;
             _app_exit_callback();
-            if (num)
+            if (bLastDomain)
             {
                 OnLastDomainUnload();
             }
@@ -342,9 +342,9 @@ internal partial class Module1
         {
             // Undoes the increment made in Initialize; the last domain out also runs the
             // process-wide teardown.
-            bool num = Interlocked.Decrement(ref _activeDomainCount) == 0;
+            bool bLastDomain = Interlocked.Decrement(ref _activeDomainCount) == 0;
             CallAppExitCallback();
-            if (num)
+            if (bLastDomain)
             {
                 OnLastDomainUnload();
             }
@@ -367,7 +367,7 @@ internal partial class Module1
     {
         // Records whether the domain count was raised, so a failure before that point does not
         // decrement it in Cleanup.
-        bool flag = false;
+        bool bCountRaised = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -383,13 +383,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref _activeDomainCount);
-                flag = true;
+                bCountRaised = true;
             }
             InitializeModule(this_);
         }
         catch (Exception ex)
         {
-            if (flag)
+            if (bCountRaised)
             {
                 Cleanup(this_, ex);
             }
@@ -398,7 +398,7 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (bCountRaised)
             {
                 Cleanup(this_, null);
             }
@@ -432,26 +432,23 @@ internal partial class Module1
     {
         // Frees the handle and zeroes the slot; calling this twice or before Construct would free
         // an invalid handle.
-        IntPtr value = new IntPtr(*(int*)this_);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        handle.Free();
         *(int*)this_ = 0;
     }
 
     [DebuggerStepThrough]
-    internal unsafe static StringRoot* set_string(StringRoot* other, string value)
+    internal unsafe static StringRoot* set_string(StringRoot* this_, string value)
     {
-        IntPtr value2 = new IntPtr(*(int*)other);
-        GCHandle gCHandle = (GCHandle)value2;
-        gCHandle.Target = value;
-        return other;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        handle.Target = value;
+        return this_;
     }
 
     internal unsafe static string get_string(StringRoot* this_)
     {
-        IntPtr value = new IntPtr(*(int*)this_);
-        GCHandle gCHandle = (GCHandle)value;
-        return (string)gCHandle.Target;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        return (string)handle.Target;
     }
 
     internal unsafe static void RegisterAtExitHandler()
