@@ -504,11 +504,10 @@ internal partial class Module1
     internal unsafe static ValueType GetHandle(ObjectRoot* ptr)
     {
         // A zero slot means no handle was allocated, and null is returned instead of a GCHandle.
-        uint num = *(uint*)ptr;
-        if (num != 0)
+        uint hRoot = *(uint*)ptr;
+        if (hRoot != 0)
         {
-            IntPtr value = new IntPtr(num);
-            return GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(new IntPtr(hRoot));
         }
         return null;
     }
@@ -537,22 +536,21 @@ internal partial class Module1
 
     internal unsafe static char* MyMakeBSTR(sbyte* pszChar)
     {
-        // With a -1 length the call returns the wide length including the terminator, so ptr
+        // With a -1 length the call returns the wide length including the terminator, so pszWide
         // receives a null-terminated copy.
-        int num = MultiByteToWideChar(0u, 0u, pszChar, -1, null, 0);
+        int iLength = MultiByteToWideChar(0u, 0u, pszChar, -1, null, 0);
         // One extra character is allocated beyond the returned count; for "abc" the count is 4, so
         // 10 bytes are allocated.
-        char* ptr = (char*)malloc((uint)((num + 1) * 2));
-        MultiByteToWideChar(0u, 0u, pszChar, -1, ptr, num);
+        char* pszWide = (char*)malloc((uint)((iLength + 1) * 2));
+        MultiByteToWideChar(0u, 0u, pszChar, -1, pszWide, iLength);
         // SysAllocString copies the text, so the temporary buffer can be freed; the caller owns
         // the returned BSTR.
-        char* ptr2 = SysAllocString(ptr);
-        if (ptr != null)
+        char* bstr = SysAllocString(pszWide);
+        if (pszWide != null)
         {
-            free(ptr);
+            free(pszWide);
         }
-        char* result = ptr2;
-        return result;
+        return bstr;
     }
 
     internal unsafe static void AddRule(RuleList* this_, CRule* Entry)
@@ -604,11 +602,11 @@ internal partial class Module1
         }
         else if (pszString != null)
         {
-            sbyte* ptr = (sbyte*)AllocBytes(strlen(pszOld) + strlen(pszString) + 1u);
-            strcpy(ptr, pszOld);
-            strcpy(ptr + strlen(pszOld), pszString);
+            sbyte* pszNew = (sbyte*)AllocBytes(strlen(pszOld) + strlen(pszString) + 1u);
+            strcpy(pszNew, pszOld);
+            strcpy(pszNew + strlen(pszOld), pszString);
             ResetString(this_);
-            *(int*)((byte*)this_ + 4) = (int)ptr;
+            *(int*)((byte*)this_ + 4) = (int)pszNew;
         }
         return this_;
     }
@@ -620,10 +618,10 @@ internal partial class Module1
         {
             // The copy is made before the old buffer is freed, so passing the string's own buffer
             // as pszString still copies valid text.
-            sbyte* ptr = (sbyte*)AllocBytes(strlen(pszString) + 1u);
-            strcpy(ptr, pszString);
+            sbyte* pszNew = (sbyte*)AllocBytes(strlen(pszString) + 1u);
+            strcpy(pszNew, pszString);
             ResetString(this_);
-            *(int*)((byte*)this_ + 4) = (int)ptr;
+            *(int*)((byte*)this_ + 4) = (int)pszNew;
         }
         else
         {
@@ -727,15 +725,15 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* ptr = (CServerInstanceContainer*)iInstanceHandle;
-            bool flag = Connect(ptr);
+            CServerInstanceContainer* psInstance = (CServerInstanceContainer*)iInstanceHandle;
+            bool bConnected = Connect(psInstance);
             // Folder outputs are written only when connecting succeeds, and the result is the
             // connect result, not the folder lookup result.
-            if (flag)
+            if (bConnected)
             {
-                GetCurrentFolderItem(ptr, bstrCurrentFolder, bstrCurrentID);
+                GetCurrentFolderItem(psInstance, bstrCurrentFolder, bstrCurrentID);
             }
-            result = flag;
+            result = bConnected;
         }
         return result;
     }
@@ -854,12 +852,12 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* ptr = (CServerInstanceContainer*)(*iInstanceHandle);
+            CServerInstanceContainer* psInstance = (CServerInstanceContainer*)(*iInstanceHandle);
             // The owning server container is read from offset 8 of the instance before the
             // instance is destroyed.
-            CServerContainer* ptr2 = (CServerContainer*)(*(int*)((byte*)ptr + 8));
+            CServerContainer* pServer = (CServerContainer*)(*(int*)((byte*)psInstance + 8));
             *iInstanceHandle = 0;
-            DestroyInstance(ptr2, ptr);
+            DestroyInstance(pServer, psInstance);
             result = true;
         }
         return result;
@@ -884,17 +882,11 @@ internal partial class Module1
 
     internal unsafe static void DeleteEntry(AssetCacheList* this_, CAssetCache* Entry)
     {
-        CAssetCache* aSSTINSTANCE = Entry;
-        void* value;
         // Deletes through SafeDelete with flag 1, so the entry's memory is freed as well as
         // finalized.
-        if (aSSTINSTANCE != null)
+        if (Entry != null)
         {
-            value = SafeDelete(aSSTINSTANCE, 1u);
-        }
-        else
-        {
-            value = null;
+            SafeDelete(Entry, 1u);
         }
     }
 
