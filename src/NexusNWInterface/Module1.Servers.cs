@@ -297,8 +297,8 @@ internal partial class Module1
     /// <summary>Drops a reference; the last one finalizes and deletes the object.</summary>
     internal unsafe static uint Release(CGenericRefObject* this_)
     {
-        int num = InterlockedDecrement(&this_->m_RefObject.m_iRefCount);
-        if (num == 0)
+        int iRefCount = InterlockedDecrement(&this_->m_RefObject.m_iRefCount);
+        if (iRefCount == 0)
         {
             if (this_->m_RefObject.m_iKind == KIND_SERVER)
             {
@@ -310,7 +310,7 @@ internal partial class Module1
             }
             delete(this_);
         }
-        return (uint)num;
+        return (uint)iRefCount;
     }
 
     internal unsafe static void finalize(CAssetCache* this_)
@@ -569,20 +569,20 @@ internal partial class Module1
         {
             return false;
         }
-        CServerInstanceContainer* ptr = (CServerInstanceContainer*)iInstanceHandle;
+        CServerInstanceContainer* psInstance = (CServerInstanceContainer*)iInstanceHandle;
         string strKey = new string(bstrInternalKey);
         string strValue = (bstrValue == null) ? "" : new string(bstrValue);
-        StringArray* keys = (StringArray*)ptr->m_pKeys;
+        StringArray* keys = (StringArray*)psInstance->m_pKeys;
         for (int i = 0; i < GetNumObjects(keys); i++)
         {
             if (GetManagedString(get_internal(keys, i)) == strKey)
             {
-                SetString(get_internal((StringArray*)ptr->m_pValues, i), strValue);
+                SetString(get_internal((StringArray*)psInstance->m_pValues, i), strValue);
                 return true;
             }
         }
         AppendEntry(keys, NewString(strKey));
-        AppendEntry((void*)ptr->m_pValues, NewString(strValue));
+        AppendEntry((void*)psInstance->m_pValues, NewString(strValue));
         return true;
     }
 }
