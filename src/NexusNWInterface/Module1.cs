@@ -208,17 +208,15 @@ internal partial class Module1
     internal static bool IsSafeForManagedCode()
     {
         // A reason of uint.MaxValue means no DllMain call is in progress, so managed code may run.
-        byte num = ((__native_dllmain_reason == uint.MaxValue) ? ((byte)0) : ((byte)1));
         bool result;
-        if (num == 0)
+        if (__native_dllmain_reason == uint.MaxValue)
         {
             result = true;
         }
         else
         {
             // A loader-lock-free initialization reason in progress also permits managed code.
-            byte b = ((__native_vcclrit_reason == uint.MaxValue) ? ((byte)0) : ((byte)1));
-            if (b != 0)
+            if (__native_vcclrit_reason != uint.MaxValue)
             {
                 result = true;
             }
@@ -226,8 +224,7 @@ internal partial class Module1
             {
                 // Inside DllMain, only reasons other than 0 and 1 (process attach and detach) are
                 // treated as permitting managed code.
-                byte b2 = ((__native_dllmain_reason != 1 && __native_dllmain_reason != 0) ? ((byte)1) : ((byte)0));
-                result = b2 != 0;
+                result = __native_dllmain_reason != 1 && __native_dllmain_reason != 0;
             }
         }
         return result;
@@ -235,7 +232,7 @@ internal partial class Module1
 
     internal static unsafe int _onexit(void* cookie)
     {
-        GC.KeepAlive((object)int.MaxValue);
+        GC.KeepAlive(int.MaxValue);
         return 0;
     }
 
@@ -244,8 +241,7 @@ internal partial class Module1
     {
         // True while native or process initialization is needed but has not yet been entered; the
         // process half also requires the native startup state to still be uninitialized.
-        int num = (((NeedsNativeInit() && !_nativeInitEntered) || (NeedsProcessInit() && !_processInitEntered && __native_startup_state == __enative_startup_state.__uninitialized)) ? 1 : 0);
-        return num != 0;
+        return (NeedsNativeInit() && !_nativeInitEntered) || (NeedsProcessInit() && !_processInitEntered && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     internal static void ResetInitialized()
@@ -329,9 +325,9 @@ internal partial class Module1
         {
             // The decrement result is captured before the app exit callback so that only the
             // domain that brings the count to zero runs the last-domain teardown.
-            bool num = Interlocked.Decrement(ref _activeDomainCount) == 0;
+            bool bLastDomain = Interlocked.Decrement(ref _activeDomainCount) == 0;
             _app_exit_callback();
-            if (num)
+            if (bLastDomain)
             {
                 OnLastDomainUnload();
             }
@@ -346,9 +342,9 @@ internal partial class Module1
         {
             // Undoes the increment made in Initialize; the last domain out also runs the
             // process-wide teardown.
-            bool num = Interlocked.Decrement(ref _activeDomainCount) == 0;
+            bool bLastDomain = Interlocked.Decrement(ref _activeDomainCount) == 0;
             CallAppExitCallback();
-            if (num)
+            if (bLastDomain)
             {
                 OnLastDomainUnload();
             }
@@ -371,7 +367,7 @@ internal partial class Module1
     {
         // Records whether the domain count was raised, so a failure before that point does not
         // decrement it in Cleanup.
-        bool flag = false;
+        bool bCountRaised = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -387,13 +383,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref _activeDomainCount);
-                flag = true;
+                bCountRaised = true;
             }
             InitializeModule(this_);
         }
         catch (Exception ex)
         {
-            if (flag)
+            if (bCountRaised)
             {
                 Cleanup(this_, ex);
             }
@@ -402,11 +398,11 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (bCountRaised)
             {
                 Cleanup(this_, null);
             }
-            ThrowModuleLoadException(get_string((StringRoot*)this_), (Exception)null);
+            ThrowModuleLoadException(get_string((StringRoot*)this_), null);
         }
     }
 
@@ -427,8 +423,7 @@ internal partial class Module1
     internal unsafe static StringRoot* initialize_handle(StringRoot* this_)
     {
         // The handle starts with a null target and is filled in later by set_string.
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc((object)null);
-        *(int*)this_ = (int)intPtr;
+        *(int*)this_ = (int)(IntPtr)GCHandle.Alloc(null);
         return this_;
     }
 
@@ -437,26 +432,23 @@ internal partial class Module1
     {
         // Frees the handle and zeroes the slot; calling this twice or before Construct would free
         // an invalid handle.
-        IntPtr value = new IntPtr(*(int*)this_);
-        GCHandle gCHandle = (GCHandle)value;
-        gCHandle.Free();
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        handle.Free();
         *(int*)this_ = 0;
     }
 
     [DebuggerStepThrough]
-    internal unsafe static StringRoot* set_string(StringRoot* other, string value)
+    internal unsafe static StringRoot* set_string(StringRoot* this_, string value)
     {
-        IntPtr value2 = new IntPtr(*(int*)other);
-        GCHandle gCHandle = (GCHandle)value2;
-        gCHandle.Target = value;
-        return other;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        handle.Target = value;
+        return this_;
     }
 
     internal unsafe static string get_string(StringRoot* this_)
     {
-        IntPtr value = new IntPtr(*(int*)this_);
-        GCHandle gCHandle = (GCHandle)value;
-        return (string)gCHandle.Target;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)this_);
+        return (string)handle.Target;
     }
 
     internal unsafe static void RegisterAtExitHandler()
@@ -479,10 +471,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_m()
     {
-        bool flag = true;
         int result = 0;
         // Returns 0 when the module state could not be made ready, leaving the list unallocated.
-        if (init_module_state() == flag)
+        if (init_module_state())
         {
             // 128 bytes hold 32 function pointers of 4 bytes each, matching the list size of 32;
             // begin equals end, so the list starts empty.
@@ -497,10 +488,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static int _initatexit_app_domain()
     {
-        bool flag = true;
         // Unlike _initatexit_m, this always returns 1, even when the state was not ready and no
         // list was allocated.
-        if (init_module_state() == flag)
+        if (init_module_state())
         {
             // Same 128-byte, 32-entry layout as the process-level list.
             __onexitbegin_app_domain = (delegate*<void>*)Marshal.AllocHGlobal(128).ToPointer();
@@ -514,11 +504,10 @@ internal partial class Module1
     internal unsafe static ValueType GetHandle(ObjectRoot* ptr)
     {
         // A zero slot means no handle was allocated, and null is returned instead of a GCHandle.
-        uint num = *(uint*)ptr;
-        if (num != 0)
+        uint hRoot = *(uint*)ptr;
+        if (hRoot != 0)
         {
-            IntPtr value = new IntPtr(num);
-            return (ValueType)GCHandle.FromIntPtr(value);
+            return GCHandle.FromIntPtr(new IntPtr(hRoot));
         }
         return null;
     }
@@ -542,28 +531,26 @@ internal partial class Module1
     {
         // The reference count is kept at byte offset 4 and is raised atomically; the new count is
         // returned.
-        int num = InterlockedIncrement((int*)((byte*)this_ + 4));
-        return (uint)num;
+        return (uint)InterlockedIncrement((int*)((byte*)this_ + 4));
     }
 
     internal unsafe static char* MyMakeBSTR(sbyte* pszChar)
     {
-        // With a -1 length the call returns the wide length including the terminator, so ptr
+        // With a -1 length the call returns the wide length including the terminator, so pszWide
         // receives a null-terminated copy.
-        int num = MultiByteToWideChar(0u, 0u, pszChar, -1, null, 0);
+        int iLength = MultiByteToWideChar(0u, 0u, pszChar, -1, null, 0);
         // One extra character is allocated beyond the returned count; for "abc" the count is 4, so
         // 10 bytes are allocated.
-        char* ptr = (char*)malloc((uint)((num + 1) * 2));
-        MultiByteToWideChar(0u, 0u, pszChar, -1, ptr, num);
+        char* pszWide = (char*)malloc((uint)((iLength + 1) * 2));
+        MultiByteToWideChar(0u, 0u, pszChar, -1, pszWide, iLength);
         // SysAllocString copies the text, so the temporary buffer can be freed; the caller owns
         // the returned BSTR.
-        char* ptr2 = SysAllocString(ptr);
-        if (ptr != null)
+        char* bstr = SysAllocString(pszWide);
+        if (pszWide != null)
         {
-            free((void*)ptr);
+            free(pszWide);
         }
-        char* result = ptr2;
-        return result;
+        return bstr;
     }
 
     internal unsafe static void AddRule(RuleList* this_, CRule* Entry)
@@ -572,8 +559,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(RuleArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(RuleArray* this_, CRule* Entry)
@@ -586,27 +572,23 @@ internal partial class Module1
 
     internal unsafe static sbyte* GetString(CMLString* this_)
     {
-        sbyte* result = (sbyte*)*(int*)((byte*)this_ + 4);
-        return result;
+        return (sbyte*)*(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static int InlineIsEqualGUID(_GUID* rguidOne, _GUID* rguidOther)
     {
-        int num = IsEqualGUID(rguidOne, rguidOther);
-        return num;
+        return IsEqualGUID(rguidOne, rguidOther);
     }
 
     internal unsafe static int IsEqualGUID(_GUID* rguid1, _GUID* rguid2)
     {
         // GUIDs are compared byte by byte over all 16 bytes; 1 means equal and 0 means different.
-        int result = ((memcmp((void*)rguid1, (void*)rguid2, 16u) == 0) ? 1 : 0);
-        return result;
+        return (memcmp(rguid1, rguid2, 16u) == 0) ? 1 : 0;
     }
 
     internal unsafe static sbyte* Get(CMLString* this_)
     {
-        sbyte* result = (sbyte*)*(int*)((byte*)this_ + 4);
-        return result;
+        return (sbyte*)*(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static CMLString* Append(CMLString* this_, sbyte* pszString)
@@ -620,14 +602,13 @@ internal partial class Module1
         }
         else if (pszString != null)
         {
-            sbyte* ptr = (sbyte*)AllocBytes(strlen(pszOld) + strlen(pszString) + 1u);
-            strcpy(ptr, pszOld);
-            strcpy(ptr + strlen(pszOld), pszString);
+            sbyte* pszNew = (sbyte*)AllocBytes(strlen(pszOld) + strlen(pszString) + 1u);
+            strcpy(pszNew, pszOld);
+            strcpy(pszNew + strlen(pszOld), pszString);
             ResetString(this_);
-            *(int*)((byte*)this_ + 4) = (int)ptr;
+            *(int*)((byte*)this_ + 4) = (int)pszNew;
         }
-        CMLString* result = this_;
-        return result;
+        return this_;
     }
 
     internal unsafe static void SetString(CMLString* this_, sbyte* pszString)
@@ -637,10 +618,10 @@ internal partial class Module1
         {
             // The copy is made before the old buffer is freed, so passing the string's own buffer
             // as pszString still copies valid text.
-            sbyte* ptr = (sbyte*)AllocBytes(strlen(pszString) + 1u);
-            strcpy(ptr, pszString);
+            sbyte* pszNew = (sbyte*)AllocBytes(strlen(pszString) + 1u);
+            strcpy(pszNew, pszString);
             ResetString(this_);
-            *(int*)((byte*)this_ + 4) = (int)ptr;
+            *(int*)((byte*)this_ + 4) = (int)pszNew;
         }
         else
         {
@@ -662,8 +643,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool IsReady(CDLLServerManager* this_)
     {
-        bool result = true;
-        return result;
+        return true;
     }
 
     internal unsafe static ServerManagerPtr* Construct(ServerManagerPtr* this_, CDLLServerManager* _Ptr)
@@ -674,8 +654,7 @@ internal partial class Module1
 
     internal unsafe static CDLLServerManager* Get(ServerManagerPtr* this_)
     {
-        CDLLServerManager* result = get_first(this_);
-        return result;
+        return get_first(this_);
     }
 
     /// <summary>
@@ -691,14 +670,12 @@ internal partial class Module1
 
     internal unsafe static CDLLServerManager* get_first(ServerManagerPtr* this_)
     {
-        CDLLServerManager* result = (CDLLServerManager*)(*(int*)this_);
-        return result;
+        return (CDLLServerManager*)(*(int*)this_);
     }
 
     internal unsafe static CServerManager* GetServerManager(CServerContainer* this_)
     {
-        CServerManager* result = (CServerManager*)(*(int*)((byte*)this_ + 8));
-        return result;
+        return (CServerManager*)(*(int*)((byte*)this_ + 8));
     }
 
     internal unsafe static void* SafeDelete(CAssetCache* this_, uint flags)
@@ -708,10 +685,9 @@ internal partial class Module1
         // pointer is dangling if it was.
         if ((flags & 1) != 0)
         {
-            delete((void*)this_);
+            delete(this_);
         }
-        void* result = (void*)this_;
-        return result;
+        return this_;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -729,8 +705,7 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* value = CreateInstance(get_internal((ServerArray*)g_pstServers, iServerHandle));
-            *iInstanceHandle = (int)value;
+            *iInstanceHandle = (int)CreateInstance(get_internal((ServerArray*)g_pstServers, iServerHandle));
             result = true;
         }
         return result;
@@ -750,15 +725,15 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* ptr = (CServerInstanceContainer*)iInstanceHandle;
-            bool flag = Connect(ptr);
+            CServerInstanceContainer* psInstance = (CServerInstanceContainer*)iInstanceHandle;
+            bool bConnected = Connect(psInstance);
             // Folder outputs are written only when connecting succeeds, and the result is the
             // connect result, not the folder lookup result.
-            if (flag)
+            if (bConnected)
             {
-                GetCurrentFolderItem(ptr, bstrCurrentFolder, bstrCurrentID);
+                GetCurrentFolderItem(psInstance, bstrCurrentFolder, bstrCurrentID);
             }
-            result = flag;
+            result = bConnected;
         }
         return result;
     }
@@ -877,12 +852,12 @@ internal partial class Module1
         }
         else
         {
-            CServerInstanceContainer* ptr = (CServerInstanceContainer*)(*iInstanceHandle);
+            CServerInstanceContainer* psInstance = (CServerInstanceContainer*)(*iInstanceHandle);
             // The owning server container is read from offset 8 of the instance before the
             // instance is destroyed.
-            CServerContainer* ptr2 = (CServerContainer*)(*(int*)((byte*)ptr + 8));
+            CServerContainer* pServer = (CServerContainer*)(*(int*)((byte*)psInstance + 8));
             *iInstanceHandle = 0;
-            DestroyInstance(ptr2, ptr);
+            DestroyInstance(pServer, psInstance);
             result = true;
         }
         return result;
@@ -894,8 +869,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(StringArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(StringArray* this_, CMLString* Entry)
@@ -908,17 +882,11 @@ internal partial class Module1
 
     internal unsafe static void DeleteEntry(AssetCacheList* this_, CAssetCache* Entry)
     {
-        CAssetCache* aSSTINSTANCE = Entry;
-        void* value;
         // Deletes through SafeDelete with flag 1, so the entry's memory is freed as well as
         // finalized.
-        if (aSSTINSTANCE != null)
+        if (Entry != null)
         {
-            value = SafeDelete(aSSTINSTANCE, 1u);
-        }
-        else
-        {
-            value = null;
+            SafeDelete(Entry, 1u);
         }
     }
 
@@ -928,8 +896,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(AssetCacheArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(AssetCacheArray* this_, CAssetCache* Entry)
@@ -952,8 +919,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(InstanceArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(InstanceArray* this_, CServerInstanceContainer* Entry)
@@ -975,8 +941,7 @@ internal partial class Module1
 
     internal unsafe static int GetNumObjects(ServerArray* this_)
     {
-        int result = *(int*)((byte*)this_ + 4);
-        return result;
+        return *(int*)((byte*)this_ + 4);
     }
 
     internal unsafe static void Add(ServerArray* this_, CServerContainer* Entry)
