@@ -114,12 +114,12 @@ namespace cs_wfapp
             }
             if (e.Control && e.KeyCode == Keys.A)
             {
-                this.selectAllToolStripMenuItem_Click(sender, (EventArgs)e);
+                this.selectAllToolStripMenuItem_Click(sender, e);
             }
 
             if (e.KeyCode == Keys.Delete)
             {
-                this.jobListContext_KillJob_Click(sender, (EventArgs)e);
+                this.jobListContext_KillJob_Click(sender, e);
             }
             if (e.Control && e.KeyCode == Keys.Tab)
             {
@@ -183,7 +183,7 @@ namespace cs_wfapp
 
                             // need to update local copy or listview would not reflect correct checked status if we had to wait for next
                             // server UI refresh
-                            o.Tag = (object)a;
+                            o.Tag = a;
 
                         } // if
                     } // if
@@ -467,7 +467,7 @@ namespace cs_wfapp
             if ( e.Button == MouseButtons.Left && e.Clicks == 2 ) 
             {
                 tabWatches_WatchListView.SuspendLayout();
-                contextMenuWatchList_edit_Click(sender, (EventArgs) e );
+                contextMenuWatchList_edit_Click(sender, e );
                 tabWatches_WatchListView.ResumeLayout();
             }
         }

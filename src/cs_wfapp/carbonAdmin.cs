@@ -384,14 +384,14 @@ namespace cs_wfapp
 		public	void    UpdateJobs(CarbonIntJobs.JOB_ITEM[] jobs, Form_WaitDlg waitDlg)
 		{
 			int iCurr  = 0;
-			double dTotCount = (double)jobs.Length;
+			double dTotCount = jobs.Length;
 			foreach(CarbonIntJobs.JOB_ITEM job in jobs)
 			{
 				iCurr++;
 				if(waitDlg!=null)
 				{
 					// With 3 jobs, the second call reports 2*100/3.0 = 66.67 percent.
-					waitDlg.UpdateProgress((double)((iCurr*100)/(dTotCount)), "Adding Job "+ iCurr.ToString());
+					waitDlg.UpdateProgress((iCurr*100)/(dTotCount), "Adding Job "+ iCurr.ToString());
 				}
 				UpdateJob(job);
 			}
