@@ -101,7 +101,7 @@ namespace cs_wfapp
 
             m_MaintainThread_JobSummary.Start();
             // Four fast job lists are expected. A slot without a query thread is skipped.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)TS_THREADSELECT.TS_MAX; i++)
             {
                 if (m_MaintainThread_FastJobLists[i].m_queryThread != null)
                     m_MaintainThread_FastJobLists[i].m_queryThread.Start();

@@ -70,10 +70,10 @@ namespace cs_wfapp
 				{
 				m_GetNodeDetailsThread.Stop();
 				}
-			// The loop bound 4 must match the size of m_MaintainThread_FastJobLists; the null
+			// The loop bound TS_MAX must match the size of m_MaintainThread_FastJobLists; the null
 			// checks cover a close or refresh that happens before the constructor has built the
 			// array.
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < (int)TS_THREADSELECT.TS_MAX; i++)
 				{
 				if (m_MaintainThread_FastJobLists != null && m_MaintainThread_FastJobLists[i] != null && m_MaintainThread_FastJobLists[i].m_queryThread != null)
 					{
@@ -371,32 +371,32 @@ namespace cs_wfapp
 			
 			// Index order matters: 0 queued, 1 active, 2 completed, 3 failed.
 			// StopBackgroundRetrievals walks all four.
-			m_MaintainThread_FastJobLists	= new CarbonManager.CJobQuery[4];
+			m_MaintainThread_FastJobLists	= new CarbonManager.CJobQuery[(int)TS_THREADSELECT.TS_MAX];
 			
 			//queued jobs
-			m_MaintainThread_FastJobLists[0]	=	new CarbonManager.CJobQuery( lblQueuedUpdateMode, btnQueueManualUpdate );
-			m_MaintainThread_FastJobLists[0].iBreakInterval	= 500;
-			m_MaintainThread_FastJobLists[0].dwStatusMask	= 1;
-			m_MaintainThread_FastJobLists[0].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[0], "QueuedFastUpdate");
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED]	=	new CarbonManager.CJobQuery( lblQueuedUpdateMode, btnQueueManualUpdate );
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED].iBreakInterval	= 500;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED].dwStatusMask	= 1;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED], "QueuedFastUpdate");
 
-			m_MaintainThread_FastJobLists[1]	=	new CarbonManager.CJobQuery( null, null ); //active
-			m_MaintainThread_FastJobLists[1].iBreakInterval	=	500;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_ACTIVE]	=	new CarbonManager.CJobQuery( null, null ); //active
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_ACTIVE].iBreakInterval	=	500;
 			// 140 is 4+8+128, so the active poll fetches several running states at once; it has no
 			// label or button because it never switches to manual update.
-			m_MaintainThread_FastJobLists[1].dwStatusMask	= 140;
-			m_MaintainThread_FastJobLists[1].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[1], "ActiveFastUpdate");
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_ACTIVE].dwStatusMask	= 140;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_ACTIVE].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_ACTIVE], "ActiveFastUpdate");
 
-			m_MaintainThread_FastJobLists[2]	=	new CarbonManager.CJobQuery( lblCompletedUpdateMode, btnCompletedManualUpdate ); //completed
-			m_MaintainThread_FastJobLists[2].iBreakInterval =	2000;
-			m_MaintainThread_FastJobLists[2].dwStatusMask	= 512;
-			m_MaintainThread_FastJobLists[2].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[2], "CompletedFastUpdate");
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED]	=	new CarbonManager.CJobQuery( lblCompletedUpdateMode, btnCompletedManualUpdate ); //completed
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED].iBreakInterval =	2000;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED].dwStatusMask	= 512;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED], "CompletedFastUpdate");
 
-			m_MaintainThread_FastJobLists[3] 	=	new CarbonManager.CJobQuery( lblFailedUpdateMode, btnFailedManualUpdate ); //Logically groups together failed jobs
-			m_MaintainThread_FastJobLists[3].iBreakInterval =	5000;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED] 	=	new CarbonManager.CJobQuery( lblFailedUpdateMode, btnFailedManualUpdate ); //Logically groups together failed jobs
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED].iBreakInterval =	5000;
 			// 1280 is 256+1024, a subset of the failed list's 3328; the failed tab polls every
 			// 5000 ms because those jobs change least often.
-			m_MaintainThread_FastJobLists[3].dwStatusMask	= 1280;
-			m_MaintainThread_FastJobLists[3].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[3], "FailedFastUpdate");
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED].dwStatusMask	= 1280;
+			m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED].m_queryThread	= new BackgroundThreadParam( new System.Threading.ParameterizedThreadStart(this.FastJobListUpdateThreadEx), m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED], "FailedFastUpdate");
 
 			m_GetWatchDetailsThread			=	new BackgroundThread( new System.Threading.ThreadStart(this.GetWatchDetailsThread), "GetWatchDetails" );
 			m_GetNodeDetailsThread			=	new BackgroundThread(new System.Threading.ThreadStart(this.GetNodeDetailsThread), "GetNodeDetails"); //Carbon farm

@@ -261,7 +261,7 @@ namespace cs_wfapp
             // Slot 0 of m_MaintainThread_FastJobLists serves the queued list. The failed and
             // completed handlers use slots 3 and 2, so the array order must stay in step with
             // these three handlers.
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[0]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
@@ -273,7 +273,7 @@ namespace cs_wfapp
 
         private void btnFailedManualUpdate_Click(object sender, EventArgs e)
         {
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[3]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
@@ -285,7 +285,7 @@ namespace cs_wfapp
 
         private void btnCompletedManualUpdate_Click(object sender, EventArgs e)
         {
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[2]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
