@@ -392,10 +392,10 @@ namespace cs_wfapp
         private void jobListContextMenu_Opening(object sender, CancelEventArgs e)
         {
             // nothing to offer if no job is selected in the current job tab
-            if ((AppTabCtrl.SelectedIndex == 0 && tabJobs_JobActiveListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 1 && tabJobs_JobQueuedListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 2 && tabJobs_JobCompletedListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 3 && tabJobs_JobErrorListView.SelectedItems.Count == 0))
+            if ((AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsActive && tabJobs_JobActiveListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsQueued && tabJobs_JobQueuedListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsComplete && tabJobs_JobCompletedListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsError && tabJobs_JobErrorListView.SelectedItems.Count == 0))
             {
                 e.Cancel = true;
             }
@@ -444,10 +444,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             // Each job gets its own try/catch, so one failed command does not stop the others.
@@ -468,10 +468,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             // Nothing to delete means no dialog is shown.
             if (jobListView == null || jobListView.SelectedItems.Count == 0) return;
 
@@ -488,10 +488,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)
@@ -512,10 +512,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)
@@ -529,7 +529,7 @@ namespace cs_wfapp
                         _intJob.SetJobPriority(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, 255);
                         // Tab 0 holds running jobs, which keep running. Jobs on other tabs are
                         // requeued so the new priority takes effect.
-                        if (iTab != 0)
+                        if (iTab != (int)eTabsIndex.tiJobsActive)
                             _intJob.JobNoParamCommand(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, "Requeue");
                     }
                 }
@@ -542,10 +542,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.Items)
@@ -571,10 +571,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)

@@ -26,7 +26,7 @@ namespace cs_wfapp
 
             if (this.AppTabCtrl.SelectedIndex >= 0 && this.AppTabCtrl.SelectedIndex <= 3)
             {
-                if (AppTabCtrl.SelectedIndex == 0)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsActive)
                 {
                     requeueToolStripMenuItem.Visible = false;
                     jobListContext_KillJob.Visible = true;
@@ -35,7 +35,7 @@ namespace cs_wfapp
                     startNowToolStripMenuItem.Visible = false;
                 }
 
-                if (AppTabCtrl.SelectedIndex == 1)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsQueued)
                 {
                     requeueToolStripMenuItem.Visible = false;
                     jobListContext_KillJob.Visible = true;
@@ -44,7 +44,7 @@ namespace cs_wfapp
                     startNowToolStripMenuItem.Visible = true;
                 }
 
-                if (AppTabCtrl.SelectedIndex == 2)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsComplete)
                 {
                     requeueToolStripMenuItem.Visible = true;
                     jobListContext_KillJob.Visible = true;
@@ -52,7 +52,7 @@ namespace cs_wfapp
                     setPriorityToolStripMenuItem.Visible = false;
                     startNowToolStripMenuItem.Visible = false;
                 }
-                if (AppTabCtrl.SelectedIndex == 3)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsError)
                 {
                     requeueToolStripMenuItem.Visible = true;
                     jobListContext_KillJob.Visible = true;
