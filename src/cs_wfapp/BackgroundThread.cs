@@ -61,7 +61,7 @@ namespace cs_wfapp
         Thread m_UpdateThread;
         ParameterizedThreadStart m_startProc;
         string m_name;
-        object someparam;
+        object m_param;
         public BackgroundThreadParam(ParameterizedThreadStart startProc, object param, string name)
         {
             m_name = name;
@@ -69,7 +69,7 @@ namespace cs_wfapp
             m_bStopped = true;
             m_startProc = startProc;
             
-            someparam = param;
+            m_param = param;
         }
         public bool ShallStop()
         {
@@ -93,7 +93,7 @@ namespace cs_wfapp
             m_bStopped = false;
             m_bStopping = false;
             m_UpdateThread = new Thread(m_startProc);
-            m_UpdateThread.Start(someparam);
+            m_UpdateThread.Start(m_param);
 		}
 
 

@@ -176,14 +176,14 @@ namespace cs_wfapp
 			try
 			{
 				//get the files in the selected folder
-				string[] folders = System.IO.Directory.GetFiles(directory);
+				string[] files = System.IO.Directory.GetFiles(directory);
           
 				this.m_ctrlListView.Items.Clear();
-				for (int i = 0; i < folders.Length; i++)
+				for (int i = 0; i < files.Length; i++)
 				{
-					FileInfo fileInfo = new FileInfo(folders[i]);
+					FileInfo fileInfo = new FileInfo(files[i]);
 
-					ListViewItem item = this.m_ctrlListView.Items.Add(Path.GetFileName(folders[i]));
+					ListViewItem item = this.m_ctrlListView.Items.Add(Path.GetFileName(files[i]));
               
 					item.SubItems.Add(CSTools.FileSizeHumanReadable(fileInfo.Length));
 					// The date shown is the file's creation time in local short date and time
@@ -334,13 +334,13 @@ namespace cs_wfapp
 					}
 				}
 				string[] jobs = new string[iCount];
-				int iStartedJob = 0;
+				int iNonStartedJob = 0;
 				for(int iJob = 0; iJob < m_Jobs.Count; iJob++)
 				{
 					if( m_Jobs[iJob].m_jobItem.job_variables.iStatus != JOB_STATUS_STARTED)
 					{
-						jobs[iStartedJob] = m_Jobs[iJob].m_jobItem.job_descriptor.str_guid;
-						iStartedJob++;
+						jobs[iNonStartedJob] = m_Jobs[iJob].m_jobItem.job_descriptor.str_guid;
+						iNonStartedJob++;
 					}
 				}
 				return jobs;
@@ -594,15 +594,15 @@ namespace cs_wfapp
 			}
 		} 
 
-		public void UpdateJobPicture(JobListItem strGUID, Image iPicture)
+		public void UpdateJobPicture(JobListItem job, Image iPicture)
 		{
-			if(strGUID ==null || strGUID.m_listEntries==null)
+			if(job ==null || job.m_listEntries==null)
 				return;
-			for(int i = 0; i < strGUID.m_listEntries.Count; i++)
+			for(int i = 0; i < job.m_listEntries.Count; i++)
 			{
-				lock(strGUID.m_listEntries[i])
+				lock(job.m_listEntries[i])
 				{
-					strGUID.m_listEntries[i].m_picture.Image =          iPicture;
+					job.m_listEntries[i].m_picture.Image =          iPicture;
 				}
 			}
 		}
