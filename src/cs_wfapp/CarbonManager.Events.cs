@@ -150,7 +150,7 @@ This message indicates that either the transcoding service is in the process of 
 Please check your dongle or try again in a short while.", "Dongle Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             else
             {
-                Form_KernelSetting _this = new Form_KernelSetting(m_strCurrentServer);
+                Form_KernelSetting kernelSettingsForm = new Form_KernelSetting(m_strCurrentServer);
             }
         }
 
@@ -455,7 +455,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
             CarbonIntJobs CarbonJobs = new CarbonIntJobs();
 
-            JobListItem i = (JobListItem)tabJobs_JobActiveListView.SelectedItems[0].Tag;
+            JobListItem jobItem = (JobListItem)tabJobs_JobActiveListView.SelectedItems[0].Tag;
 
             System.Drawing.Size picSize = ctrlPreviewPicture.ClientSize;
 
@@ -471,7 +471,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                 ctrlPreviewPicture.SizeMode = PictureBoxSizeMode.Zoom;
 
             MemoryStream stream;
-            if (CarbonJobs.GetJobPreviewJPG(m_strCurrentServer, i.m_jobItem.job_descriptor.str_guid, picSize.Width, picSize.Height, out stream))
+            if (CarbonJobs.GetJobPreviewJPG(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, picSize.Width, picSize.Height, out stream))
             {
                 Image img = System.Drawing.Image.FromStream(stream);
                 if (ctrlPreviewPicture.SizeMode == PictureBoxSizeMode.Zoom)

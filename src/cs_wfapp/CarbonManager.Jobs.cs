@@ -62,9 +62,9 @@ namespace cs_wfapp
         {
             WaitForInvokeHandle();
 
-            string user, host, role;
+            string version, dongleInfo, role;
             // 1st: Ping
-            bool isAlive = CarbonDLLIntClass.Ping(m_strCurrentServer, out user, out host, out role);
+            bool isAlive = CarbonDLLIntClass.Ping(m_strCurrentServer, out version, out dongleInfo, out role);
             // The stop event is polled with a zero timeout. A pending server switch aborts here,
             // just as an unreachable host does.
             if (!isAlive || m_EventStopSwitchServerThread.WaitOne(0, true))

@@ -658,10 +658,10 @@ namespace cs_wfapp
                 this.tabWatches_WatchListView.Items.Clear();       // delete old content
                 if (watches != null)
                 {
-                    int   iUsers = watches.GetLength(0);
+                    int   iWatches = watches.GetLength(0);
 
                     // Now populate Gui
-                    for (int idx = 0; idx < iUsers; idx++)
+                    for (int idx = 0; idx < iWatches; idx++)
                     {
                         // Descriptors with a null name get no row, so they never get details or
                         // appear in the detail view.
