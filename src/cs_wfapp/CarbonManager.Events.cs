@@ -640,7 +640,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
             }
 
             DateTime dtPre = DateTime.Now;
-            long lSmall = dtPre.Ticks;
+            long lPreTicks = dtPre.Ticks;
 
             // Layout of the visible tab is suspended while the list and labels are rebuilt, and
             // resumed afterwards.
@@ -656,7 +656,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
             this.AppTabCtrl.SelectedTab.ResumeLayout();
 
             DateTime dtPost = DateTime.Now;
-            long lInterval = (dtPost.Ticks - lSmall) / (TimeSpan.TicksPerMillisecond);
+            long lInterval = (dtPost.Ticks - lPreTicks) / (TimeSpan.TicksPerMillisecond);
 
             lock ("m_bMaintainJobListProcessing")
             {

@@ -887,8 +887,7 @@ namespace cs_wfapp
 					}
 				}
 
-			ComboBoxItem_WithTag temp = (ComboBoxItem_WithTag)(AppCombo_ServerSelect.Items[AppCombo_ServerSelect.SelectedIndex]);
-			m_strCurrentServer = (string)temp.Tag;
+			m_strCurrentServer = (string)((ComboBoxItem_WithTag)AppCombo_ServerSelect.Items[AppCombo_ServerSelect.SelectedIndex]).Tag;
 
 			if (m_CarbonMachinesMRU != null)
 				{
