@@ -150,17 +150,17 @@ namespace cs_wfapp
             try
             {
                 // update server to enable/disable
-                ListViewItem o = this.TabFarm_ListView.Items[e.Index];
+                ListViewItem farmItem = this.TabFarm_ListView.Items[e.Index];
 
-                if (null != o)
+                if (null != farmItem)
                 {
-                    if (null != o.Tag)
+                    if (null != farmItem.Tag)
                     {
-                        CarbonIntFarm.AGENT_DESCRIPTOR a = (CarbonIntFarm.AGENT_DESCRIPTOR)o.Tag;
+                        CarbonIntFarm.AGENT_DESCRIPTOR agent = (CarbonIntFarm.AGENT_DESCRIPTOR)farmItem.Tag;
 
                         // verify that we need to update it
-                        if (((CheckState.Checked == e.CurrentValue) && (a.cfServerNodeStatus.bEnabled == true))
-                            || ((CheckState.Unchecked == e.CurrentValue) && (a.cfServerNodeStatus.bEnabled == false)))
+                        if (((CheckState.Checked == e.CurrentValue) && (agent.cfServerNodeStatus.bEnabled == true))
+                            || ((CheckState.Unchecked == e.CurrentValue) && (agent.cfServerNodeStatus.bEnabled == false)))
                         {
 
                             // e.CurrentValue is the state before the click. The server is only
@@ -173,17 +173,17 @@ namespace cs_wfapp
                             Cursor.Current = Cursors.WaitCursor;
 
                             // update server
-                            fm.EnableNode(m_strCurrentServer, a, !a.cfServerNodeStatus.bEnabled);
+                            fm.EnableNode(m_strCurrentServer, agent, !agent.cfServerNodeStatus.bEnabled);
 
                             // update local memory copy
-                            a.cfServerNodeStatus.bEnabled = !a.cfServerNodeStatus.bEnabled;
+                            agent.cfServerNodeStatus.bEnabled = !agent.cfServerNodeStatus.bEnabled;
 
                             // restore mouse icon
                             Cursor.Current = oldCursor;
 
                             // need to update local copy or listview would not reflect correct checked status if we had to wait for next
                             // server UI refresh
-                            o.Tag = a;
+                            farmItem.Tag = agent;
 
                         } // if
                     } // if
