@@ -627,14 +627,14 @@ namespace cs_wfapp
                     // bug: need to refresh visible entry
                     //
 
-                    this.tabWatches_WatchListView.Items[idx].SubItems[1].Text = watch.m_OneWatch.strWatchName;
-                    this.tabWatches_WatchListView.Items[idx].SubItems[2].Text = watch.m_OneWatch.strWatchFolder;
-                    this.tabWatches_WatchListView.Items[idx].SubItems[3].Text = watch.m_OneWatch.iPriority.ToString();
-                    this.tabWatches_WatchListView.Items[idx].SubItems[4].Text = watch.m_Targets.Length.ToString();
+                    this.tabWatches_WatchListView.Items[idx].SubItems[WCOLUMN_WNAME].Text = watch.m_OneWatch.strWatchName;
+                    this.tabWatches_WatchListView.Items[idx].SubItems[WCOLUMN_WPATH].Text = watch.m_OneWatch.strWatchFolder;
+                    this.tabWatches_WatchListView.Items[idx].SubItems[WCOLUMN_WPRIORITY].Text = watch.m_OneWatch.iPriority.ToString();
+                    this.tabWatches_WatchListView.Items[idx].SubItems[WCOLUMN_WNOTARGETS].Text = watch.m_Targets.Length.ToString();
                     // The retrieval column is the sum of file, server and FTP retrievals. For
                     // example 2 + 1 + 0 shows "3". All three arrays must be non-null.
                     int iRetrievals = watch.m_FileRetrievals.Length + watch.m_ServerRetrievals.Length + watch.m_FTPRetrievals.Length;
-                    this.tabWatches_WatchListView.Items[idx].SubItems[5].Text = iRetrievals.ToString();
+                    this.tabWatches_WatchListView.Items[idx].SubItems[WCOLUMN_WNORETRIEVALS].Text = iRetrievals.ToString();
 
                     this.tabWatches_WatchListView.Items[idx].Selected = true;
                 }
