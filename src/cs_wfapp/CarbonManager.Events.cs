@@ -555,7 +555,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                 tabJobs_JobActiveListView.SetPictureControlSize(0, 0, 0, 0);
                 m_iJobListcolumnWidth = 0;
                 tabJobs_JobActiveListView.SetImageHeight(0);
-                tabJobs_JobActiveListView.Columns[1].Width = 0;
+                tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width = 0;
             }
             else
             {
@@ -572,7 +572,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
                 // The column is 2 pixels wider than the picture, so 48 gives 66. The column width
                 // handler inverts this formula: 66 becomes (3 * 64) / 4 = 48.
-                tabJobs_JobActiveListView.Columns[1].Width = ((iSize * 4) / 3) + 2;
+                tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width = ((iSize * 4) / 3) + 2;
             }
             m_bInJobListcolumnAdjustment = false;
         }
@@ -611,7 +611,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                         // The user has dragged the picture column to a width inside the 24..256
                         // range. Derive the row height from that width: for example, 66 becomes
                         // 48, and anything below 16 is raised to 16.
-                        int tmpSize = (3 * (tabJobs_JobActiveListView.Columns[1].Width - 2)) / 4;
+                        int tmpSize = (3 * (tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width - 2)) / 4;
                         if (tmpSize < 16) tmpSize = 16;
                         this.SetJoblistSize(tmpSize);
                     }
