@@ -682,10 +682,10 @@ namespace cs_wfapp
 							{
 							for( int index=0; index< AppCombo_ServerSelect.Items.Count; index++ )
 								{
-								ComboBoxItem_WithTag comittm = (ComboBoxItem_WithTag)AppCombo_ServerSelect.Items[index];
+								ComboBoxItem_WithTag comboItem = (ComboBoxItem_WithTag)AppCombo_ServerSelect.Items[index];
 								// Entries are matched on their Tag, the bare address, not on the
 								// display text.
-								if( ((string)(comittm.Tag)).Equals( recentservername ) )
+								if( ((string)(comboItem.Tag)).Equals( recentservername ) )
 									{
 									AppCombo_ServerSelect.SelectedIndex = index;
 									break;
@@ -938,7 +938,7 @@ namespace cs_wfapp
 				{
 				// The message is matched by its registered id, but the value read here is not
 				// used.
-				long nLParam = m.WParam.ToInt64();
+				long nWParam = m.WParam.ToInt64();
 				}
 
 			base.WndProc(ref m);
