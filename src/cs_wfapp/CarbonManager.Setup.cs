@@ -729,9 +729,9 @@ namespace cs_wfapp
 				this.toolStripProgressBar.Style = ProgressBarStyle.Continuous;
 
 				string VersionOut;
-				string serverMachineName;
+				string dongleInfo;
 				string roleOut;
-				if (bSuccess && CarbonDLLIntClass.Ping(m_strCurrentServer, out VersionOut, out serverMachineName, out roleOut))
+				if (bSuccess && CarbonDLLIntClass.Ping(m_strCurrentServer, out VersionOut, out dongleInfo, out roleOut))
 					{
 					toolStripStatusLabel.Text = "Connected.";
 
