@@ -336,8 +336,8 @@ public void SetJobList(ListViewAdvanced.ListViewAdvanced listView)
     // The picture column has zero width, so it is hidden but still takes index 1.
     if (COLUMN_PICTURE != -1)
     {
-        ColumnHeader hd99 = m_JobListView.Columns.Add ("");
-        hd99.Width = 0;
+        ColumnHeader hdPicture = m_JobListView.Columns.Add ("");
+        hdPicture.Width = 0;
     }
     
     if (COLUMN_DESCRIPTION != -1)

@@ -156,14 +156,14 @@ namespace cs_wfapp
 		{
 			m_ctrlListView.Clear();
 				
-			ColumnHeader column1Name = m_ctrlListView.Columns.Add("File");
-			column1Name.Width = 300;
+			ColumnHeader columnFile = m_ctrlListView.Columns.Add("File");
+			columnFile.Width = 300;
 
 			ColumnHeader columnSize = m_ctrlListView.Columns.Add("Size");
 			columnSize.Width = 80;
 
-			ColumnHeader column2Name = m_ctrlListView.Columns.Add("Date");
-			column2Name.Width = 130;
+			ColumnHeader columnDate = m_ctrlListView.Columns.Add("Date");
+			columnDate.Width = 130;
 		}
 
 		/// <summary>
