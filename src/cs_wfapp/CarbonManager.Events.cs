@@ -150,7 +150,7 @@ This message indicates that either the transcoding service is in the process of 
 Please check your dongle or try again in a short while.", "Dongle Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             else
             {
-                Form_KernelSetting _this = new Form_KernelSetting(m_strCurrentServer);
+                Form_KernelSetting kernelSettingsForm = new Form_KernelSetting(m_strCurrentServer);
             }
         }
 
@@ -455,7 +455,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
             CarbonIntJobs CarbonJobs = new CarbonIntJobs();
 
-            JobListItem i = (JobListItem)tabJobs_JobActiveListView.SelectedItems[0].Tag;
+            JobListItem jobItem = (JobListItem)tabJobs_JobActiveListView.SelectedItems[0].Tag;
 
             System.Drawing.Size picSize = ctrlPreviewPicture.ClientSize;
 
@@ -471,7 +471,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                 ctrlPreviewPicture.SizeMode = PictureBoxSizeMode.Zoom;
 
             MemoryStream stream;
-            if (CarbonJobs.GetJobPreviewJPG(m_strCurrentServer, i.m_jobItem.job_descriptor.str_guid, picSize.Width, picSize.Height, out stream))
+            if (CarbonJobs.GetJobPreviewJPG(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, picSize.Width, picSize.Height, out stream))
             {
                 Image img = System.Drawing.Image.FromStream(stream);
                 if (ctrlPreviewPicture.SizeMode == PictureBoxSizeMode.Zoom)
@@ -555,7 +555,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                 tabJobs_JobActiveListView.SetPictureControlSize(0, 0, 0, 0);
                 m_iJobListcolumnWidth = 0;
                 tabJobs_JobActiveListView.SetImageHeight(0);
-                tabJobs_JobActiveListView.Columns[1].Width = 0;
+                tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width = 0;
             }
             else
             {
@@ -572,7 +572,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
 
                 // The column is 2 pixels wider than the picture, so 48 gives 66. The column width
                 // handler inverts this formula: 66 becomes (3 * 64) / 4 = 48.
-                tabJobs_JobActiveListView.Columns[1].Width = ((iSize * 4) / 3) + 2;
+                tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width = ((iSize * 4) / 3) + 2;
             }
             m_bInJobListcolumnAdjustment = false;
         }
@@ -611,7 +611,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
                         // The user has dragged the picture column to a width inside the 24..256
                         // range. Derive the row height from that width: for example, 66 becomes
                         // 48, and anything below 16 is raised to 16.
-                        int tmpSize = (3 * (tabJobs_JobActiveListView.Columns[1].Width - 2)) / 4;
+                        int tmpSize = (3 * (tabJobs_JobActiveListView.Columns[m_JobActiveList.COLUMN_PICTURE].Width - 2)) / 4;
                         if (tmpSize < 16) tmpSize = 16;
                         this.SetJoblistSize(tmpSize);
                     }
@@ -640,7 +640,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
             }
 
             DateTime dtPre = DateTime.Now;
-            long lSmall = dtPre.Ticks;
+            long lPreTicks = dtPre.Ticks;
 
             // Layout of the visible tab is suspended while the list and labels are rebuilt, and
             // resumed afterwards.
@@ -656,7 +656,7 @@ Please check your dongle or try again in a short while.", "Dongle Error", Messag
             this.AppTabCtrl.SelectedTab.ResumeLayout();
 
             DateTime dtPost = DateTime.Now;
-            long lInterval = (dtPost.Ticks - lSmall) / (TimeSpan.TicksPerMillisecond);
+            long lInterval = (dtPost.Ticks - lPreTicks) / (TimeSpan.TicksPerMillisecond);
 
             lock ("m_bMaintainJobListProcessing")
             {

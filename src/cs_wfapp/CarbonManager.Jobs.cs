@@ -62,9 +62,9 @@ namespace cs_wfapp
         {
             WaitForInvokeHandle();
 
-            string user, host, role;
+            string version, dongleInfo, role;
             // 1st: Ping
-            bool isAlive = CarbonDLLIntClass.Ping(m_strCurrentServer, out user, out host, out role);
+            bool isAlive = CarbonDLLIntClass.Ping(m_strCurrentServer, out version, out dongleInfo, out role);
             // The stop event is polled with a zero timeout. A pending server switch aborts here,
             // just as an unreachable host does.
             if (!isAlive || m_EventStopSwitchServerThread.WaitOne(0, true))
@@ -101,7 +101,7 @@ namespace cs_wfapp
 
             m_MaintainThread_JobSummary.Start();
             // Four fast job lists are expected. A slot without a query thread is skipped.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)TS_THREADSELECT.TS_MAX; i++)
             {
                 if (m_MaintainThread_FastJobLists[i].m_queryThread != null)
                     m_MaintainThread_FastJobLists[i].m_queryThread.Start();
@@ -392,10 +392,10 @@ namespace cs_wfapp
         private void jobListContextMenu_Opening(object sender, CancelEventArgs e)
         {
             // nothing to offer if no job is selected in the current job tab
-            if ((AppTabCtrl.SelectedIndex == 0 && tabJobs_JobActiveListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 1 && tabJobs_JobQueuedListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 2 && tabJobs_JobCompletedListView.SelectedItems.Count == 0) ||
-                (AppTabCtrl.SelectedIndex == 3 && tabJobs_JobErrorListView.SelectedItems.Count == 0))
+            if ((AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsActive && tabJobs_JobActiveListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsQueued && tabJobs_JobQueuedListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsComplete && tabJobs_JobCompletedListView.SelectedItems.Count == 0) ||
+                (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsError && tabJobs_JobErrorListView.SelectedItems.Count == 0))
             {
                 e.Cancel = true;
             }
@@ -444,10 +444,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             // Each job gets its own try/catch, so one failed command does not stop the others.
@@ -468,10 +468,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             // Nothing to delete means no dialog is shown.
             if (jobListView == null || jobListView.SelectedItems.Count == 0) return;
 
@@ -488,10 +488,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)
@@ -512,10 +512,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)
@@ -529,7 +529,7 @@ namespace cs_wfapp
                         _intJob.SetJobPriority(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, 255);
                         // Tab 0 holds running jobs, which keep running. Jobs on other tabs are
                         // requeued so the new priority takes effect.
-                        if (iTab != 0)
+                        if (iTab != (int)eTabsIndex.tiJobsActive)
                             _intJob.JobNoParamCommand(m_strCurrentServer, jobItem.m_jobItem.job_descriptor.str_guid, "Requeue");
                     }
                 }
@@ -542,10 +542,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.Items)
@@ -571,10 +571,10 @@ namespace cs_wfapp
             int iTab = AppTabCtrl.SelectedIndex;
 
             ListViewAdvanced.ListViewAdvanced jobListView = null;
-            if (iTab == 0) jobListView = tabJobs_JobActiveListView;
-            else if (iTab == 1) jobListView = tabJobs_JobQueuedListView;
-            else if (iTab == 2) jobListView = tabJobs_JobCompletedListView;
-            else if (iTab == 3) jobListView = tabJobs_JobErrorListView;
+            if (iTab == (int)eTabsIndex.tiJobsActive) jobListView = tabJobs_JobActiveListView;
+            else if (iTab == (int)eTabsIndex.tiJobsQueued) jobListView = tabJobs_JobQueuedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsComplete) jobListView = tabJobs_JobCompletedListView;
+            else if (iTab == (int)eTabsIndex.tiJobsError) jobListView = tabJobs_JobErrorListView;
             if (jobListView == null) return;
 
             foreach (ListViewItem item in jobListView.SelectedItems)

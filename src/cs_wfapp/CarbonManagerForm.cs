@@ -26,7 +26,7 @@ namespace cs_wfapp
 
             if (this.AppTabCtrl.SelectedIndex >= 0 && this.AppTabCtrl.SelectedIndex <= 3)
             {
-                if (AppTabCtrl.SelectedIndex == 0)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsActive)
                 {
                     requeueToolStripMenuItem.Visible = false;
                     jobListContext_KillJob.Visible = true;
@@ -35,7 +35,7 @@ namespace cs_wfapp
                     startNowToolStripMenuItem.Visible = false;
                 }
 
-                if (AppTabCtrl.SelectedIndex == 1)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsQueued)
                 {
                     requeueToolStripMenuItem.Visible = false;
                     jobListContext_KillJob.Visible = true;
@@ -44,7 +44,7 @@ namespace cs_wfapp
                     startNowToolStripMenuItem.Visible = true;
                 }
 
-                if (AppTabCtrl.SelectedIndex == 2)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsComplete)
                 {
                     requeueToolStripMenuItem.Visible = true;
                     jobListContext_KillJob.Visible = true;
@@ -52,7 +52,7 @@ namespace cs_wfapp
                     setPriorityToolStripMenuItem.Visible = false;
                     startNowToolStripMenuItem.Visible = false;
                 }
-                if (AppTabCtrl.SelectedIndex == 3)
+                if (AppTabCtrl.SelectedIndex == (int)eTabsIndex.tiJobsError)
                 {
                     requeueToolStripMenuItem.Visible = true;
                     jobListContext_KillJob.Visible = true;
@@ -114,12 +114,12 @@ namespace cs_wfapp
             }
             if (e.Control && e.KeyCode == Keys.A)
             {
-                this.selectAllToolStripMenuItem_Click(sender, (EventArgs)e);
+                this.selectAllToolStripMenuItem_Click(sender, e);
             }
 
             if (e.KeyCode == Keys.Delete)
             {
-                this.jobListContext_KillJob_Click(sender, (EventArgs)e);
+                this.jobListContext_KillJob_Click(sender, e);
             }
             if (e.Control && e.KeyCode == Keys.Tab)
             {
@@ -150,17 +150,17 @@ namespace cs_wfapp
             try
             {
                 // update server to enable/disable
-                ListViewItem o = this.TabFarm_ListView.Items[e.Index];
+                ListViewItem farmItem = this.TabFarm_ListView.Items[e.Index];
 
-                if (null != o)
+                if (null != farmItem)
                 {
-                    if (null != o.Tag)
+                    if (null != farmItem.Tag)
                     {
-                        CarbonIntFarm.AGENT_DESCRIPTOR a = (CarbonIntFarm.AGENT_DESCRIPTOR)o.Tag;
+                        CarbonIntFarm.AGENT_DESCRIPTOR agent = (CarbonIntFarm.AGENT_DESCRIPTOR)farmItem.Tag;
 
                         // verify that we need to update it
-                        if (((CheckState.Checked == e.CurrentValue) && (a.cfServerNodeStatus.bEnabled == true))
-                            || ((CheckState.Unchecked == e.CurrentValue) && (a.cfServerNodeStatus.bEnabled == false)))
+                        if (((CheckState.Checked == e.CurrentValue) && (agent.cfServerNodeStatus.bEnabled == true))
+                            || ((CheckState.Unchecked == e.CurrentValue) && (agent.cfServerNodeStatus.bEnabled == false)))
                         {
 
                             // e.CurrentValue is the state before the click. The server is only
@@ -173,17 +173,17 @@ namespace cs_wfapp
                             Cursor.Current = Cursors.WaitCursor;
 
                             // update server
-                            fm.EnableNode(m_strCurrentServer, a, !a.cfServerNodeStatus.bEnabled);
+                            fm.EnableNode(m_strCurrentServer, agent, !agent.cfServerNodeStatus.bEnabled);
 
                             // update local memory copy
-                            a.cfServerNodeStatus.bEnabled = !a.cfServerNodeStatus.bEnabled;
+                            agent.cfServerNodeStatus.bEnabled = !agent.cfServerNodeStatus.bEnabled;
 
                             // restore mouse icon
                             Cursor.Current = oldCursor;
 
                             // need to update local copy or listview would not reflect correct checked status if we had to wait for next
                             // server UI refresh
-                            o.Tag = (object)a;
+                            farmItem.Tag = agent;
 
                         } // if
                     } // if
@@ -261,7 +261,7 @@ namespace cs_wfapp
             // Slot 0 of m_MaintainThread_FastJobLists serves the queued list. The failed and
             // completed handlers use slots 3 and 2, so the array order must stay in step with
             // these three handlers.
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[0]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_QUEUED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
@@ -273,7 +273,7 @@ namespace cs_wfapp
 
         private void btnFailedManualUpdate_Click(object sender, EventArgs e)
         {
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[3]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_FAILED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
@@ -285,7 +285,7 @@ namespace cs_wfapp
 
         private void btnCompletedManualUpdate_Click(object sender, EventArgs e)
         {
-            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[2]);
+            Form_WaitUpdateJobs newFrm = new Form_WaitUpdateJobs(this, m_MaintainThread_FastJobLists[(int)TS_THREADSELECT.TS_COMPLETED]);
             if (null != newFrm)
             {
                 newFrm.Owner = this;
@@ -467,7 +467,7 @@ namespace cs_wfapp
             if ( e.Button == MouseButtons.Left && e.Clicks == 2 ) 
             {
                 tabWatches_WatchListView.SuspendLayout();
-                contextMenuWatchList_edit_Click(sender, (EventArgs) e );
+                contextMenuWatchList_edit_Click(sender, e );
                 tabWatches_WatchListView.ResumeLayout();
             }
         }

@@ -156,14 +156,14 @@ namespace cs_wfapp
 		{
 			m_ctrlListView.Clear();
 				
-			ColumnHeader column1Name = m_ctrlListView.Columns.Add("File");
-			column1Name.Width = 300;
+			ColumnHeader columnFile = m_ctrlListView.Columns.Add("File");
+			columnFile.Width = 300;
 
 			ColumnHeader columnSize = m_ctrlListView.Columns.Add("Size");
 			columnSize.Width = 80;
 
-			ColumnHeader column2Name = m_ctrlListView.Columns.Add("Date");
-			column2Name.Width = 130;
+			ColumnHeader columnDate = m_ctrlListView.Columns.Add("Date");
+			columnDate.Width = 130;
 		}
 
 		/// <summary>
@@ -176,14 +176,14 @@ namespace cs_wfapp
 			try
 			{
 				//get the files in the selected folder
-				string[] folders = System.IO.Directory.GetFiles(directory);
+				string[] files = System.IO.Directory.GetFiles(directory);
           
 				this.m_ctrlListView.Items.Clear();
-				for (int i = 0; i < folders.Length; i++)
+				for (int i = 0; i < files.Length; i++)
 				{
-					FileInfo fileInfo = new FileInfo(folders[i]);
+					FileInfo fileInfo = new FileInfo(files[i]);
 
-					ListViewItem item = this.m_ctrlListView.Items.Add(Path.GetFileName(folders[i]));
+					ListViewItem item = this.m_ctrlListView.Items.Add(Path.GetFileName(files[i]));
               
 					item.SubItems.Add(CSTools.FileSizeHumanReadable(fileInfo.Length));
 					// The date shown is the file's creation time in local short date and time
@@ -334,13 +334,13 @@ namespace cs_wfapp
 					}
 				}
 				string[] jobs = new string[iCount];
-				int iStartedJob = 0;
+				int iNonStartedJob = 0;
 				for(int iJob = 0; iJob < m_Jobs.Count; iJob++)
 				{
 					if( m_Jobs[iJob].m_jobItem.job_variables.iStatus != JOB_STATUS_STARTED)
 					{
-						jobs[iStartedJob] = m_Jobs[iJob].m_jobItem.job_descriptor.str_guid;
-						iStartedJob++;
+						jobs[iNonStartedJob] = m_Jobs[iJob].m_jobItem.job_descriptor.str_guid;
+						iNonStartedJob++;
 					}
 				}
 				return jobs;
@@ -384,14 +384,14 @@ namespace cs_wfapp
 		public	void    UpdateJobs(CarbonIntJobs.JOB_ITEM[] jobs, Form_WaitDlg waitDlg)
 		{
 			int iCurr  = 0;
-			double dTotCount = (double)jobs.Length;
+			double dTotCount = jobs.Length;
 			foreach(CarbonIntJobs.JOB_ITEM job in jobs)
 			{
 				iCurr++;
 				if(waitDlg!=null)
 				{
 					// With 3 jobs, the second call reports 2*100/3.0 = 66.67 percent.
-					waitDlg.UpdateProgress((double)((iCurr*100)/(dTotCount)), "Adding Job "+ iCurr.ToString());
+					waitDlg.UpdateProgress((iCurr*100)/(dTotCount), "Adding Job "+ iCurr.ToString());
 				}
 				UpdateJob(job);
 			}
@@ -594,15 +594,15 @@ namespace cs_wfapp
 			}
 		} 
 
-		public void UpdateJobPicture(JobListItem strGUID, Image iPicture)
+		public void UpdateJobPicture(JobListItem job, Image iPicture)
 		{
-			if(strGUID ==null || strGUID.m_listEntries==null)
+			if(job ==null || job.m_listEntries==null)
 				return;
-			for(int i = 0; i < strGUID.m_listEntries.Count; i++)
+			for(int i = 0; i < job.m_listEntries.Count; i++)
 			{
-				lock(strGUID.m_listEntries[i])
+				lock(job.m_listEntries[i])
 				{
-					strGUID.m_listEntries[i].m_picture.Image =          iPicture;
+					job.m_listEntries[i].m_picture.Image =          iPicture;
 				}
 			}
 		}
