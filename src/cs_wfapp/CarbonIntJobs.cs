@@ -929,18 +929,18 @@ namespace cs_wfapp
         /// </summary>
         private int GetPrettyStateString(string strstate, out string strresult)
         {
-            if (strstate.Equals("NEX_JOB_COMPLETED")) { strresult = "Completed"; return 512; }
-            if (strstate.Equals("NEX_JOB_QUEUE")) { strresult = "Queued"; return 1; }
-            if (strstate.Equals("NEX_JOB_ERROR")) { strresult = "Error"; return 1024; }
-            if (strstate.Equals("NEX_JOB_STARTED")) { strresult = "Started"; return 8; }
-            if (strstate.Equals("NEX_JOB_STOPPED")) { strresult = "Stopped"; return 256; }
-            if (strstate.Equals("NEX_JOB_PREPARING")) { strresult = "Preparing"; return 2; }
-            if (strstate.Equals("NEX_JOB_STARTING")) { strresult = "Starting"; return 4; }
-            if (strstate.Equals("NEX_JOB_STOPPING")) { strresult = "Stopping"; return 128; }
-            if (strstate.Equals("NEX_JOB_PAUSING")) { strresult = "Pausing"; return 16; }
-            if (strstate.Equals("NEX_JOB_PAUSED")) { strresult = "Paused"; return 32; }
-            if (strstate.Equals("NEX_JOB_RESUMING")) { strresult = "Resuming"; return 64; }
-            if (strstate.Equals("NEX_JOB_INVALID")) { strresult = "Invalid"; return 2048; }
+            if (strstate.Equals("NEX_JOB_COMPLETED")) { strresult = "Completed"; return NexusDefines.NEX_JOB_COMPLETED; }
+            if (strstate.Equals("NEX_JOB_QUEUE")) { strresult = "Queued"; return NexusDefines.NEX_JOB_QUEUE; }
+            if (strstate.Equals("NEX_JOB_ERROR")) { strresult = "Error"; return NexusDefines.NEX_JOB_ERROR; }
+            if (strstate.Equals("NEX_JOB_STARTED")) { strresult = "Started"; return NexusDefines.NEX_JOB_STARTED; }
+            if (strstate.Equals("NEX_JOB_STOPPED")) { strresult = "Stopped"; return NexusDefines.NEX_JOB_STOPPED; }
+            if (strstate.Equals("NEX_JOB_PREPARING")) { strresult = "Preparing"; return NexusDefines.NEX_JOB_PREPARING; }
+            if (strstate.Equals("NEX_JOB_STARTING")) { strresult = "Starting"; return NexusDefines.NEX_JOB_STARTING; }
+            if (strstate.Equals("NEX_JOB_STOPPING")) { strresult = "Stopping"; return NexusDefines.NEX_JOB_STOPPING; }
+            if (strstate.Equals("NEX_JOB_PAUSING")) { strresult = "Pausing"; return NexusDefines.NEX_JOB_PAUSING; }
+            if (strstate.Equals("NEX_JOB_PAUSED")) { strresult = "Paused"; return NexusDefines.NEX_JOB_PAUSED; }
+            if (strstate.Equals("NEX_JOB_RESUMING")) { strresult = "Resuming"; return NexusDefines.NEX_JOB_RESUMING; }
+            if (strstate.Equals("NEX_JOB_INVALID")) { strresult = "Invalid"; return NexusDefines.NEX_JOB_INVALID; }
 
             strresult = "Unknown";
             return 0;
