@@ -579,8 +579,7 @@ namespace cs_wfapp
 
             if (thisNode.Attributes["State"] != null)
             {
-                string s = thisNode.Attributes["State"].Value;
-                job.job_variables.iStatus = GetPrettyStateString(s, out job.job_variables.strStatus);
+                job.job_variables.iStatus = GetPrettyStateString(thisNode.Attributes["State"].Value, out job.job_variables.strStatus);
             }
 
             if (thisNode.Attributes["AgentIP"] != null)
@@ -646,10 +645,7 @@ namespace cs_wfapp
 
             string strResult;
 
-            string strtarget;
-            strtarget = strServer;
-
-            if (!CarbonDLLIntClass.CallCarbonAPI(strtarget, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
                 "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"FastJobsUpdate\" StatusMask.DWD=\"" + dwStatusMask + "\" >" +
                 strKnownJobs + "</cnpsXML>", out strResult))
                 return;
@@ -750,8 +746,7 @@ namespace cs_wfapp
 
                                 if (curNode.Attributes["State"] != null)
                                 {
-                                    string s = curNode.Attributes["State"].Value;
-                                    updatedJobs[updatedJobs.Length - 1].job_variables.iStatus = GetPrettyStateString(s, out updatedJobs[updatedJobs.Length - 1].job_variables.strStatus);
+                                    updatedJobs[updatedJobs.Length - 1].job_variables.iStatus = GetPrettyStateString(curNode.Attributes["State"].Value, out updatedJobs[updatedJobs.Length - 1].job_variables.strStatus);
                                 }
 
                                 if (curNode.Attributes["AgentIP"] != null)
