@@ -592,8 +592,7 @@ namespace cs_wfapp
         {
             int nProfileFlags = System.Convert.ToInt32(ProfileFlags);
 
-            bool ret = System.Convert.ToBoolean(nProfileFlags & 2);
-            return ret;
+            return System.Convert.ToBoolean(nProfileFlags & 2);
         }
 
         /// <summary>
@@ -603,8 +602,7 @@ namespace cs_wfapp
         {
             int nProfileFlags = System.Convert.ToInt32(ProfileFlags);
 
-            bool ret = System.Convert.ToBoolean(nProfileFlags & 4);
-            return ret;
+            return System.Convert.ToBoolean(nProfileFlags & 4);
         }
 
         /// <summary>
