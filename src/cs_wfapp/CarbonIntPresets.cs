@@ -447,11 +447,11 @@ namespace cs_wfapp
         /// Sends the same Query command used by isPresetReady. Null and empty-document returns
         /// follow the same rules as GetConfigListXml.
         /// </summary>
-        public static XmlDocument GetConfigValueXml(string p, string strServer)
+        public static XmlDocument GetConfigValueXml(string GUID, string strServer)
         {
             string strCommand = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
                        "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"ProfileCommand\">" +
-                       "<ProfileCommand Command=\"Query\" GUID=\"" + EscapeXmlValue(p) + "\" /></cnpsXML>";
+                       "<ProfileCommand Command=\"Query\" GUID=\"" + EscapeXmlValue(GUID) + "\" /></cnpsXML>";
 
             string strOutXML;
             if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strCommand, out strOutXML))
