@@ -313,11 +313,11 @@ namespace cs_wfapp
 		/// Sends the server-node status with the cached priority and slots, so stale values
 		/// overwrite any that changed on the server since they were read.
 		/// </summary>
-		internal void EnableNode(string m_strCurrentServer, AGENT_DESCRIPTOR stDec, bool p)
+		internal void EnableNode(string m_strCurrentServer, AGENT_DESCRIPTOR stDec, bool bEnable)
 		{
 			string strMsg = "";
 			string strReturn;
-			if ( p == true ) 
+			if ( bEnable == true ) 
 			{
 				strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
 					"<NodeCommand Command=\"SetServerNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
