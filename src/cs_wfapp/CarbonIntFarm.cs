@@ -346,21 +346,21 @@ namespace cs_wfapp
 		public static void SetNodeAndServerStatus(string m_strCurrentServer, CarbonIntFarm.AGENT_DESCRIPTOR stDec)
 		{
 
-            string bEnabled;
+            string strEnabled;
             if (stDec.cfServerNodeStatus.bEnabled == true)
             {
-                bEnabled = "1";
+                strEnabled = "1";
             }
             else
             {
-                bEnabled = "0";
+                strEnabled = "0";
             }
 
             string strMsg = "";
             string strReturn;
             strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
                 "<NodeCommand Command=\"SetServerNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
-                "\"><ServerNodeStatus Enabled.DWD=\"" + bEnabled + "\" Priority.DWD=\"" +
+                "\"><ServerNodeStatus Enabled.DWD=\"" + strEnabled + "\" Priority.DWD=\"" +
                 SecurityElement.Escape(stDec.cfServerNodeStatus.strPriority) + "\" Slots.DWD=\"" + SecurityElement.Escape(stDec.cfServerNodeStatus.strSlots) +
                 "\" /></NodeCommand></cnpsXML>";
 
@@ -368,16 +368,16 @@ namespace cs_wfapp
 
             if (stDec.cfNodeStatus.bEnabled == true)
             {
-                bEnabled = "1";
+                strEnabled = "1";
             }
             else
             {
-                bEnabled = "0";
+                strEnabled = "0";
             }
 
             strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
                 "<NodeCommand Command=\"SetNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
-                "\"><NodeStatus Enabled.DWD=\"" + bEnabled + "\" Priority.DWD=\"" +
+                "\"><NodeStatus Enabled.DWD=\"" + strEnabled + "\" Priority.DWD=\"" +
                 SecurityElement.Escape(stDec.cfNodeStatus.strPriority) + "\" Slots.DWD=\"" + SecurityElement.Escape(stDec.cfNodeStatus.strSlots) +
                 "\" /></NodeCommand></cnpsXML>";
 
