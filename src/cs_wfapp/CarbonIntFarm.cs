@@ -297,16 +297,16 @@ namespace cs_wfapp
 
 		private CarbonIntFarm.FarmNodeProperties getNodeProperties(XmlNode xmlNode)
 		{
-			CarbonIntFarm.FarmNodeProperties cNodeStatus = new CarbonIntFarm.FarmNodeProperties();
+			CarbonIntFarm.FarmNodeProperties cNodeProperties = new CarbonIntFarm.FarmNodeProperties();
 
 			if ( xmlNode == null )
-				return cNodeStatus;
+				return cNodeProperties;
 
-			cNodeStatus.strVersion = xmlNode.Attributes["Version"].Value;
-			cNodeStatus.strTags = xmlNode.Attributes["Tags"].Value;
-			cNodeStatus.strMandatoryTags = xmlNode.Attributes["MandatoryTags"].Value;
+			cNodeProperties.strVersion = xmlNode.Attributes["Version"].Value;
+			cNodeProperties.strTags = xmlNode.Attributes["Tags"].Value;
+			cNodeProperties.strMandatoryTags = xmlNode.Attributes["MandatoryTags"].Value;
 
-			return cNodeStatus;
+			return cNodeProperties;
 		}
 
 		/// <summary>
