@@ -439,13 +439,13 @@ namespace cs_wfapp
       [MarshalAs(UnmanagedType.BStr)] out string bstrArguments,
       [MarshalAs(UnmanagedType.BStr)] out string bstrDLL)
     {
-      System.IntPtr bstr1, bstr2, bstr3, bstr4, bstr5;
-      bool bResult = NexusNWInterface.Exports.CMLRuleGetRule(iNr, out bstr1, out bstr2, out bstr3, out bstr4, out bstr5);
-      bstrGUID = FromBSTR(bstr1);
-      bstrTitle = FromBSTR(bstr2);
-      bstrDesc = FromBSTR(bstr3);
-      bstrArguments = FromBSTR(bstr4);
-      bstrDLL = FromBSTR(bstr5);
+      System.IntPtr pGUID, pTitle, pDesc, pArguments, pDLL;
+      bool bResult = NexusNWInterface.Exports.CMLRuleGetRule(iNr, out pGUID, out pTitle, out pDesc, out pArguments, out pDLL);
+      bstrGUID = FromBSTR(pGUID);
+      bstrTitle = FromBSTR(pTitle);
+      bstrDesc = FromBSTR(pDesc);
+      bstrArguments = FromBSTR(pArguments);
+      bstrDLL = FromBSTR(pDLL);
       return bResult;
     }
     #endregion
