@@ -516,16 +516,16 @@ namespace cs_wfapp
                     {
                         for (int j = 0; j < watch.m_Targets[i].m_ServerDelivery.Length; j++)
                         {
-                            string s1 = "";
+                            string strConnectionAttrs = "";
                             for (int k = 0; k < watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues.Length; k++)
                             {
                                 // The connection key is used as an attribute name without
                                 // escaping, so it must already be a valid XML name.
-                                s1 = s1 + watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strValue) + "\" ";
+                                strConnectionAttrs = strConnectionAttrs + watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strValue) + "\" ";
                             }
-                            string s2 = " <ModuleData ServerGUID=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.strServerGUID) + "\" " + s1 + " ></ModuleData>";
-                            string s3 = " <ServerUpload_" + j.ToString() + " RemoteServerFolder=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].aiTargetFolder.stAssetID) + "\">" + s2 + "</ServerUpload_" + j.ToString() + ">";
-                            additionalPathElements += s3;
+                            string strModuleData = " <ModuleData ServerGUID=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.strServerGUID) + "\" " + strConnectionAttrs + " ></ModuleData>";
+                            string strServerUpload = " <ServerUpload_" + j.ToString() + " RemoteServerFolder=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].aiTargetFolder.stAssetID) + "\">" + strModuleData + "</ServerUpload_" + j.ToString() + ">";
+                            additionalPathElements += strServerUpload;
                         }
                     }
                     if (watch.m_Targets[i].bDeleteAfterDelivery)
@@ -628,14 +628,14 @@ namespace cs_wfapp
                     string watchsettingsString = CreateRetrievalSettingsXML(watch.m_ServerRetrievals[i].cSharedSettings, ref submitWatchXmlDoc);
 
                     XmlDocumentFragment xmlFileD = submitWatchXmlDoc.CreateDocumentFragment();
-                    string s1 = "";
+                    string strConnectionAttrs = "";
                     for (int k = 0; k < watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues.Length; k++)
                     {
-                        s1 = s1 + watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strValue) + "\" ";
+                        strConnectionAttrs = strConnectionAttrs + watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strValue) + "\" ";
                     }
-                    s1 = s1 + "BasePath=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\"";
-                    string s4 = "<ModuleData ServerGUID=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.strServerGUID) + "\" " + s1 + "></ModuleData>";
-                    string fileftpdwnString = "<ServerDownload " + " RemoteServerFolder=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\">" + s4 + "</ServerDownload>";
+                    strConnectionAttrs = strConnectionAttrs + "BasePath=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\"";
+                    string strModuleData = "<ModuleData ServerGUID=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.strServerGUID) + "\" " + strConnectionAttrs + "></ModuleData>";
+                    string fileftpdwnString = "<ServerDownload " + " RemoteServerFolder=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\">" + strModuleData + "</ServerDownload>";
 
                     string wholeStringRetr = "<AquisitionWatch_" + iAcqNr.ToString() + " WatchMethod=\"WatchServer\" >" + watchsettingsString + fileftpdwnString + "</AquisitionWatch_" + iAcqNr.ToString() + ">";
 
@@ -658,13 +658,13 @@ namespace cs_wfapp
             }
             string strSubmitXML = submitWatchXmlDoc.OuterXml;
             //Submit the entire thing
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSubmitXML, out string strV1))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSubmitXML, out string strReply))
                 return null;
 
             XmlDocument replyWatchXmlDoc = new XmlDocument();
             try
             {
-                replyWatchXmlDoc.LoadXml(strV1);
+                replyWatchXmlDoc.LoadXml(strReply);
                 XmlNode replyNode = replyWatchXmlDoc.SelectSingleNode("/Reply");
                 // Only the exact value "TRUE" counts as success; a missing or different value is
                 // reported as an error.
