@@ -860,15 +860,15 @@ namespace cs_wfapp
         //External call to get watch folder complete lists from the API
         public CCompleteWatch GetWatchStruct(string strServer, string str_guid)
         {
-            string s = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>";
+            string strQuery = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>";
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, s, out string strV1))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strQuery, out string strReply))
                 return null;
             //XML f or complete watch
             XmlDocument wsrcDoc = new XmlDocument();
             try
             {
-                wsrcDoc.LoadXml(strV1);
+                wsrcDoc.LoadXml(strReply);
             }
             catch(XmlException)
             {
@@ -986,25 +986,25 @@ namespace cs_wfapp
                 ParseFilters(ref cWatch.m_SourceFilters, msrcTNode);
 
             //Check for multi target split and macro grid
-            XmlNode msrcTNode1;
-            msrcTNode1 = wsrcDoc.SelectSingleNode("Reply/Watch/ProjectSettings");
-            if (msrcTNode1 != null)
+            XmlNode projectSettingsNode;
+            projectSettingsNode = wsrcDoc.SelectSingleNode("Reply/Watch/ProjectSettings");
+            if (projectSettingsNode != null)
             {
-                if (msrcTNode1.Attributes["MultiTargetSplitting.DWD"] != null)
-                    cWatch.m_OneWatch.bOneJobPerTarget = (msrcTNode1.Attributes["MultiTargetSplitting.DWD"].Value.Equals("1"));
+                if (projectSettingsNode.Attributes["MultiTargetSplitting.DWD"] != null)
+                    cWatch.m_OneWatch.bOneJobPerTarget = (projectSettingsNode.Attributes["MultiTargetSplitting.DWD"].Value.Equals("1"));
                 else
                     cWatch.m_OneWatch.bOneJobPerTarget = false;
 
-                if (msrcTNode1.Attributes["RenderMacroGrid.DWD"] != null)
-                    cWatch.m_OneWatch.bAllowGridEncoding = (msrcTNode1.Attributes["RenderMacroGrid.DWD"].Value.Equals("1"));
+                if (projectSettingsNode.Attributes["RenderMacroGrid.DWD"] != null)
+                    cWatch.m_OneWatch.bAllowGridEncoding = (projectSettingsNode.Attributes["RenderMacroGrid.DWD"].Value.Equals("1"));
                 else
                     cWatch.m_OneWatch.bAllowGridEncoding = false;
 
-                if (msrcTNode1.Attributes["MacroGridSegments.DWD"] != null)
+                if (projectSettingsNode.Attributes["MacroGridSegments.DWD"] != null)
                 {
                     // Segments above 31 become 31, but values below 1 become 8 rather than 1. If
                     // ProjectSettings is absent, the count stays 0.
-                    cWatch.m_OneWatch.iNrOfSegments = Convert.ToInt32(msrcTNode1.Attributes["MacroGridSegments.DWD"].Value);
+                    cWatch.m_OneWatch.iNrOfSegments = Convert.ToInt32(projectSettingsNode.Attributes["MacroGridSegments.DWD"].Value);
                     if (cWatch.m_OneWatch.iNrOfSegments > 31)
                         cWatch.m_OneWatch.iNrOfSegments = 31;
                     else if (cWatch.m_OneWatch.iNrOfSegments < 1)
@@ -1019,20 +1019,20 @@ namespace cs_wfapp
 
            
             //Check if there are watch folder rules and retrieve them (new recommended method)
-            XmlNode msrcTNode2;
-            msrcTNode2 = wsrcDoc.SelectSingleNode("Reply/Watch/Rules");  
-            if (msrcTNode2 != null)            
+            XmlNode rulesNode;
+            rulesNode = wsrcDoc.SelectSingleNode("Reply/Watch/Rules");  
+            if (rulesNode != null)            
             {
                 //Determine how many watch rules are there
                 int iNrOfRules = 0;
                 string strSearch = "Rule_" + iNrOfRules.ToString();
-                XmlNode srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                XmlNode srcRuleNode = rulesNode.SelectSingleNode(strSearch);
 
                 while (srcRuleNode != null)
                 {
                     iNrOfRules++;
                     strSearch = "Rule_" + iNrOfRules.ToString();
-                    srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                    srcRuleNode = rulesNode.SelectSingleNode(strSearch);
                 }
 
                 if (iNrOfRules > 0)
@@ -1041,7 +1041,7 @@ namespace cs_wfapp
 
                     iNrOfRules = 0;
                     strSearch = "Rule_" + iNrOfRules.ToString();
-                    srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                    srcRuleNode = rulesNode.SelectSingleNode(strSearch);
 
                     while (srcRuleNode != null)
                     {
@@ -1080,39 +1080,39 @@ namespace cs_wfapp
 
                         iNrOfRules++;
                         strSearch = "Rule_" + iNrOfRules.ToString();
-                        srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                        srcRuleNode = rulesNode.SelectSingleNode(strSearch);
                     }
                 }
 
             }
 
             //Root for destinations
-            XmlNode wsrcDoc2 = wsrcDoc.SelectSingleNode("Reply/Watch/Destinations");
+            XmlNode destinationsNode = wsrcDoc.SelectSingleNode("Reply/Watch/Destinations");
 
 
-            if (wsrcDoc2 != null)
+            if (destinationsNode != null)
             {
                 
                 //Determine how many destinations there are
                 int iNrOfDests = 0;
                 string strSearch = "Module_" + iNrOfDests.ToString();
-                XmlNode tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                XmlNode tDestNode = destinationsNode.SelectSingleNode(strSearch);
                 // Each index tries Module_n first and then Preset_n, so a list that mixes both
                 // names is still counted as one run.
                 if (tDestNode == null)
                 {
                     strSearch = "Preset_" + iNrOfDests.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                 }
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Module_" + iNrOfDests.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     if (tDestNode == null)
                     {
                         strSearch = "Preset_" + iNrOfDests.ToString();
-                        tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                        tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     }
                     
                 }
@@ -1123,11 +1123,11 @@ namespace cs_wfapp
                 for (int i = 0; i < iNrOfDests; i++)
                 {
                     strSearch = "Module_" + i.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     if (tDestNode == null)
                     {
                         strSearch = "Preset_" + i.ToString();
-                        tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                        tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     }
                     // A missing target fails the whole watch, not just that target.
                     if (tDestNode == null)
@@ -1179,20 +1179,20 @@ namespace cs_wfapp
                     //notifiers for end of transcode task
                     ParseFilters(ref cWatch.m_Targets[i].m_TargetFilters, tDestNode);
 
-                    XmlNode msrcTNode4;
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/PostTaskNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_CompletedNotifiers, msrcTNode4);
+                    XmlNode notifyNode;
+                    notifyNode = tDestNode.SelectSingleNode("Notify/PostTaskNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_CompletedNotifiers, notifyNode);
 
                     //notifiers for start of transcode task
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/PreTaskNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_StartNotifiers, msrcTNode4);
+                    notifyNode = tDestNode.SelectSingleNode("Notify/PreTaskNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_StartNotifiers, notifyNode);
 
                     //notifiers for failed transcode task
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/TaskErrorNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_ErrorNotifiers, msrcTNode4);
+                    notifyNode = tDestNode.SelectSingleNode("Notify/TaskErrorNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_ErrorNotifiers, notifyNode);
 
                     //Delivery details
                     XmlNode tPostNode = tDestNode.SelectSingleNode("PostconversionTasks");
