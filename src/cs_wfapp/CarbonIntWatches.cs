@@ -1760,16 +1760,16 @@ namespace cs_wfapp
         /// </summary>
         public WATCH_DESCRIPTOR[] GetWatchList(string strServer)
         {
-            string strV4;
+            string strReply;
 
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchList\" />", out strV4))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchList\" />", out strReply))
                 return null;
 
-            XmlDocument xmlDoc4 = new XmlDocument();
+            XmlDocument xmlDoc = new XmlDocument();
             try
             {
-                xmlDoc4.LoadXml(strV4);
+                xmlDoc.LoadXml(strReply);
             }
             catch(XmlException)
             {
@@ -1777,7 +1777,7 @@ namespace cs_wfapp
             }
 
 
-            XmlNodeList xmlList = xmlDoc4.GetElementsByTagName("WatchList");
+            XmlNodeList xmlList = xmlDoc.GetElementsByTagName("WatchList");
             
             XmlNodeList node = null;
 
@@ -1794,14 +1794,14 @@ namespace cs_wfapp
                 return null;
             }
             WATCH_DESCRIPTOR[] watch_descs = null;
-            int num = node.Count;
-            if (num <= 0)
+            int iNrOfWatches = node.Count;
+            if (iNrOfWatches <= 0)
             {
                 return null;
             }
-            watch_descs = new WATCH_DESCRIPTOR[num];
+            watch_descs = new WATCH_DESCRIPTOR[iNrOfWatches];
             XmlNode curNode = null;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < iNrOfWatches; i++)
             {
 
                 curNode = node[i];
@@ -1831,33 +1831,33 @@ namespace cs_wfapp
 
             WATCH_ITEM[] watch_items = null;
 
-            string str;
+            string strReply;
             watch_items = new WATCH_ITEM[watchDescriptor.Length];
             for (int i = 0; i < watchDescriptor.Length; i++)
             {
 
-                if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor[i].str_guid) + "\" /></cnpsXML>", out str))
+                if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor[i].str_guid) + "\" /></cnpsXML>", out strReply))
                     return null;
-                XmlDocument xmlDoc5 = new XmlDocument();
+                XmlDocument xmlDoc = new XmlDocument();
                 
                 try
                 {
-                    xmlDoc5.LoadXml(str);
+                    xmlDoc.LoadXml(strReply);
                 }
                 catch(XmlException)
                 {
                     return null;
                 }
 
-                XmlNodeList xmlList = xmlDoc5.GetElementsByTagName("WatchSource");
+                XmlNodeList xmlList = xmlDoc.GetElementsByTagName("WatchSource");
 
                 XmlNode node = xmlList[0];
                 
                 if (node == null)
                     return null;
-                watch_items[i].str_watchXML = str;
+                watch_items[i].str_watchXML = strReply;
 
-                XmlNode n = xmlDoc5.SelectSingleNode("Reply/Watch/WatchSource");
+                XmlNode n = xmlDoc.SelectSingleNode("Reply/Watch/WatchSource");
                 if (n != null)
                 {
                     if (n.Attributes["Enabled.DWD"] != null)
@@ -1868,37 +1868,37 @@ namespace cs_wfapp
 
                 int iNrOfDests = 0;
                 string strSearch = "Reply/Watch/Destinations/Module_" + iNrOfDests.ToString();
-                XmlNode tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                XmlNode tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/Destinations/Module_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
 
                 // The Preset_n count continues from the index where Module_n stopped. For example,
                 // Module_0, Module_1 and Preset_2 give 3 targets.
                 strSearch = "Reply/Watch/Destinations/Preset_" + iNrOfDests.ToString();
-                tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/Destinations/Preset_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
 
                 watch_items[i].i_nrOfTargets = iNrOfDests;
                 iNrOfDests = 0;
                 strSearch = "Reply/Watch/AquisitionWatches/AquisitionWatch_" + iNrOfDests.ToString();
-                tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/AquisitionWatches/AquisitionWatch_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
                 watch_items[i].i_noOfRetrievals = iNrOfDests;
                 watch_items[i].watch_descriptor = watchDescriptor[i];
@@ -1934,7 +1934,7 @@ namespace cs_wfapp
         {
 
             string strSend = "";
-            string strV6;
+            string strReply;
 
             if (bEnabled)
                 strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Enable\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" Enabled.DWD=\"1\" /></cnpsXML>";
@@ -1942,7 +1942,7 @@ namespace cs_wfapp
                 strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Enable\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" Enabled.DWD=\"0\" /></cnpsXML>";
 
             // The reply is ignored, so a failed enable or disable is not reported.
-            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strV6);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply);
         }
 
         /// <summary>
@@ -1952,14 +1952,14 @@ namespace cs_wfapp
         public WATCH_STATUS GetWatchStatus(string strServer, string str_guid)
         {
             WATCH_STATUS ws = new WATCH_STATUS();
-            string str;
+            string strReply;
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"QueryStatus\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>", out str))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"QueryStatus\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>", out strReply))
                 return ws;
             XmlDocument xmlDoc = new XmlDocument();
             try
             {
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(strReply);
             }
             catch (XmlException)
             {
@@ -1987,10 +1987,10 @@ namespace cs_wfapp
         public void DeleteWatch(string strServer, WATCH_DESCRIPTOR watchDescriptor)
         {          
             string strSend = "";
-            string strV6;
+            string strReply;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Remove\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" /></cnpsXML>";
-            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strV6);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply);
         }
 
         /// <summary>
@@ -2000,7 +2000,7 @@ namespace cs_wfapp
         public void CopyWatch(string strServer, WATCH_DESCRIPTOR watchDescriptor, WATCH_DESCRIPTOR[] currentWatches)
         {
             string strSend = "";
-            string reply,strV7;
+            string reply,strCopyReply;
             int i;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" /></cnpsXML>";
@@ -2062,7 +2062,7 @@ namespace cs_wfapp
             XmlAttribute nguid = node.SelectSingleNode("/Reply/Watch/WatchSource").Attributes["GUID"];
             if (nguid != null)
                 nguid.OwnerElement.RemoveAttribute("GUID");
-            CarbonDLLIntClass.CallCarbonAPI(strServer, node.InnerXml, out strV7);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, node.InnerXml, out strCopyReply);
         }
 
 
@@ -2073,7 +2073,7 @@ namespace cs_wfapp
         public bool CheckKernelAccess(string strServer, string strFolder, bool bWrite, string strUser, string strPassword)
         {
             string strSend = "";
-            string str;
+            string strReply;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"ItemEvaluate\"><Folders><Item_0";
 
@@ -2087,14 +2087,14 @@ namespace cs_wfapp
 
             strSend = strSend + " /></Folders></cnpsXML>";
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out str))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply))
                 return false;
 
             XmlDocument xmlDoc = new XmlDocument();
             
             try
             {
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(strReply);
             }     
             catch(XmlException)
             {
