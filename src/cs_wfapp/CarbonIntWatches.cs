@@ -1562,9 +1562,9 @@ namespace cs_wfapp
                                     target.m_ServerDelivery[j].cServerConnect.aConnectionValues = stServerItem[k].stServerConnect.aConnectionValues;
                                     for (int l = 0; l < stServerItem[k].stServerConnect.aConnectionValues.Length; l++)
                                     {
-                                        string str = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
-                                        if(eleServerSettings.Attributes[str] != null)
-                                            target.m_ServerDelivery[j].cServerConnect.aConnectionValues[l].strValue = eleServerSettings.Attributes[str].Value;                                        
+                                        string strKey = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
+                                        if(eleServerSettings.Attributes[strKey] != null)
+                                            target.m_ServerDelivery[j].cServerConnect.aConnectionValues[l].strValue = eleServerSettings.Attributes[strKey].Value;                                        
                                     }
                                 }
                             }
@@ -1733,9 +1733,9 @@ namespace cs_wfapp
                                                             cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues = stServerItem[k].stServerConnect.aConnectionValues;
                                                             for (int l = 0; l < stServerItem[k].stServerConnect.aConnectionValues.Length; l++)
                                                             {
-                                                                string str = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
-                                                                if (eleServerSetting.Attributes[str] != null)
-                                                                    cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues[l].strValue = eleServerSetting.Attributes[str].Value;
+                                                                string strKey = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
+                                                                if (eleServerSetting.Attributes[strKey] != null)
+                                                                    cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues[l].strValue = eleServerSetting.Attributes[strKey].Value;
                                                             }
                                                         }
                                                     }
