@@ -713,48 +713,48 @@ namespace cs_wfapp
         /// ParseFilters. Filter_1 is always created, even for a null collection, while Filter_0 is
         /// created only when the collection is non-null.
         /// </summary>
-        private static void CreateFilterXML(ref CFilterCollection cNotifiers, XmlDocument submitWatchXmlDoc, XmlNode eleNotifierRoot)
+        private static void CreateFilterXML(ref CFilterCollection cFilters, XmlDocument submitWatchXmlDoc, XmlNode eleFilterRoot)
         {
             XmlElement eleFilt1 = submitWatchXmlDoc.CreateElement("Filter_1");
-            eleNotifierRoot.InsertAfter(eleFilt1, eleNotifierRoot.LastChild);
-            if (cNotifiers != null)
+            eleFilterRoot.InsertAfter(eleFilt1, eleFilterRoot.LastChild);
+            if (cFilters != null)
             {
-                if (cNotifiers.m_AudioFilters != null)
+                if (cFilters.m_AudioFilters != null)
                 {
-                    if (cNotifiers.m_AudioFilters.Length > 0)
+                    if (cFilters.m_AudioFilters.Length > 0)
                     {
-                        for (int i = 0; i < cNotifiers.m_AudioFilters.Length; i++)
+                        for (int i = 0; i < cFilters.m_AudioFilters.Length; i++)
                         {
                             string tmpFilterStr = "Module_" + i.ToString();
                             XmlElement eleFiltr = submitWatchXmlDoc.CreateElement(tmpFilterStr);
                             eleFilt1.InsertAfter(eleFiltr, eleFilt1.LastChild);
                             XmlAttribute attrFilt = submitWatchXmlDoc.CreateAttribute("PresetGUID");
-                            attrFilt.Value = cNotifiers.m_AudioFilters[i].strGUID;
+                            attrFilt.Value = cFilters.m_AudioFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt);
 
                             XmlAttribute attrFilt1 = submitWatchXmlDoc.CreateAttribute("ModuleGUID");
-                            attrFilt1.Value = cNotifiers.m_AudioFilters[i].strGUID;
+                            attrFilt1.Value = cFilters.m_AudioFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt1);
                         }
                     }
                 }
                 XmlElement eleFilt0 = submitWatchXmlDoc.CreateElement("Filter_0");
-                eleNotifierRoot.InsertAfter(eleFilt0, eleNotifierRoot.LastChild);
-                if (cNotifiers.m_VideoFilters != null)
+                eleFilterRoot.InsertAfter(eleFilt0, eleFilterRoot.LastChild);
+                if (cFilters.m_VideoFilters != null)
                 {
-                    if (cNotifiers.m_VideoFilters.Length > 0)
+                    if (cFilters.m_VideoFilters.Length > 0)
                     {
-                        for (int i = 0; i < cNotifiers.m_VideoFilters.Length; i++)
+                        for (int i = 0; i < cFilters.m_VideoFilters.Length; i++)
                         {
                             string tmpFilterStr = "Module_" + i.ToString();
                             XmlElement eleFiltr = submitWatchXmlDoc.CreateElement(tmpFilterStr);
                             eleFilt0.InsertAfter(eleFiltr, eleFilt0.LastChild);
                             XmlAttribute attrFilt = submitWatchXmlDoc.CreateAttribute("PresetGUID");
-                            attrFilt.Value = cNotifiers.m_VideoFilters[i].strGUID;
+                            attrFilt.Value = cFilters.m_VideoFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt);
 
                             XmlAttribute attrFilt1 = submitWatchXmlDoc.CreateAttribute("ModuleGUID");
-                            attrFilt1.Value = cNotifiers.m_VideoFilters[i].strGUID;
+                            attrFilt1.Value = cFilters.m_VideoFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt1);
 
                         }
@@ -1328,11 +1328,11 @@ namespace cs_wfapp
                 }
             }
         }
-        private static void ParseFilters(ref CFilterCollection cNotifiers, XmlNode msrcTNode)
+        private static void ParseFilters(ref CFilterCollection cFilters, XmlNode msrcTNode)
         {
             if (msrcTNode != null)
             {
-                cNotifiers = new CFilterCollection();
+                cFilters = new CFilterCollection();
 
                 //preconditions
                 string strSearch;
@@ -1351,22 +1351,22 @@ namespace cs_wfapp
                     }
                     if (iNrOfFilters != 0)
                     {
-                        cNotifiers.m_AudioFilters = new CSingleFilter[iNrOfFilters];
+                        cFilters.m_AudioFilters = new CSingleFilter[iNrOfFilters];
                         for (int j = 0; j < iNrOfFilters; j++)
                         {
                             strSearch = "Module_" + j.ToString();
                             msrcFilter = msrcFilters.SelectSingleNode(strSearch);
                             if (msrcFilter != null)
                             {
-                                cNotifiers.m_AudioFilters[j] = new CSingleFilter();
+                                cFilters.m_AudioFilters[j] = new CSingleFilter();
                                 if (msrcFilter.Attributes["PresetGUID"] != null)
-                                    cNotifiers.m_AudioFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
+                                    cFilters.m_AudioFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
                                 else
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
-                                        cNotifiers.m_AudioFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
+                                        cFilters.m_AudioFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
                                     {
-                                        cNotifiers = null;
+                                        cFilters = null;
                                         return;
                                     }
                             }
@@ -1390,22 +1390,22 @@ namespace cs_wfapp
                     }
                     if (iNrOfFilters != 0)
                     {
-                        cNotifiers.m_VideoFilters = new CSingleFilter[iNrOfFilters];
+                        cFilters.m_VideoFilters = new CSingleFilter[iNrOfFilters];
                         for (int j = 0; j < iNrOfFilters; j++)
                         {
                             strSearch = "Module_" + j.ToString();
                             msrcFilter = msrcFilters.SelectSingleNode(strSearch);
                             if (msrcFilter != null)
                             {
-                                cNotifiers.m_VideoFilters[j] = new CSingleFilter();
+                                cFilters.m_VideoFilters[j] = new CSingleFilter();
                                 if (msrcFilter.Attributes["PresetGUID"] != null)
-                                    cNotifiers.m_VideoFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
+                                    cFilters.m_VideoFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
                                 else
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
-                                        cNotifiers.m_VideoFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
+                                        cFilters.m_VideoFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
                                     {
-                                        cNotifiers = null;
+                                        cFilters = null;
                                         return;
                                     }
                             }
