@@ -2028,24 +2028,24 @@ namespace cs_wfapp
             {
                 if (nmn.Value == currentWatches[i].str_WatchName)
                 {
-                    bool bA = true;
-                    int ii = 1;
-                    while (bA)
+                    bool bNameTaken = true;
+                    int iCopyNr = 1;
+                    while (bNameTaken)
                     {
                         // Index 8 is just after "Copy of ", so a clash turns "Copy of A" into
                         // "Copy of (1) A", then (2), and so on until the name is unused.
-                        string nwstr = nmn.Value.Insert(8, "(" + ii + ") ");
-                        bA = false;
+                        string nwstr = nmn.Value.Insert(8, "(" + iCopyNr + ") ");
+                        bNameTaken = false;
                         for (int j = 0; j < currentWatches.Length; j++)
                         {
                             if (currentWatches[j].str_WatchName == nwstr)
                             {
-                                ii++;
-                                bA = true;
+                                iCopyNr++;
+                                bNameTaken = true;
                                 break;
                             }
                         }
-                        if (!bA)
+                        if (!bNameTaken)
                         {
                             nmn.Value = nwstr;
                         }
