@@ -29,7 +29,7 @@ namespace cs_wfapp
 
 			if (subMRUKey != null)
 			{
-				long MaxTime = DateTime.MaxValue.ToBinary();
+				long OldestTime = DateTime.MaxValue.ToBinary();
 				string strIndexName = "Mru_";
 				int i = 0;
 				RegistryKey subMRUItemKey;
@@ -66,9 +66,9 @@ namespace cs_wfapp
 								{
 									subMRUItemKey = subMRUKey.CreateSubKey(strIndexName + i.ToString());
 									long MRUTime = (long)subMRUItemKey.GetValue("LastAccessed");
-									if (MRUTime < MaxTime)
+									if (MRUTime < OldestTime)
 									{
-										MaxTime = MRUTime;
+										OldestTime = MRUTime;
 										if (keywinner != null) keywinner.Close();
 										keywinner = subMRUItemKey;
 									}
