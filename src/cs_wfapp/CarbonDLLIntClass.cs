@@ -245,12 +245,12 @@ namespace cs_wfapp
 			string strReturn;
 			// The window handle is sent as its decimal IntPtr value so the server can post
 			// notifications to this window. The reply is ignored.
-			string strTest = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
+			string strCommand = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
 				"<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"BackdoorCommand\">" +
 				"<BackdoorCommand Command=\"SetNexusToAppHWND\" HWND.QWD=\"" + pHandle.ToString() + "\" />" +
 				"</cnpsXML>";
 
-			CallCarbonAPI(strAddr, strTest, out strReturn);
+			CallCarbonAPI(strAddr, strCommand, out strReturn);
 		}
 
 		static public bool Ping(string strServer, out string strVersion, out string strDongleInfo, out string strRole)
@@ -259,7 +259,7 @@ namespace cs_wfapp
 			strVersion = null;
 			strRole = null;
 
-			Ping p1;
+			Ping pingSender;
 			PingOptions ops;
 			string strData;
 			byte[] bytes;
@@ -267,7 +267,7 @@ namespace cs_wfapp
 			PingReply reply;
 			try
 			{
-				p1 = new Ping();
+				pingSender = new Ping();
 				ops = new PingOptions();
 				// ICMP echo with a 32-byte payload and a 120 ms timeout. A host that blocks ICMP
 				// is reported unreachable even if its API port is open.
@@ -275,7 +275,7 @@ namespace cs_wfapp
 				strData = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
 				bytes = Encoding.ASCII.GetBytes(strData);
 				iTimeout = 120;
-				reply = p1.Send(strServer, iTimeout, bytes, ops);
+				reply = pingSender.Send(strServer, iTimeout, bytes, ops);
 				if ( reply.Status != IPStatus.Success )
 				{
 					return false;
