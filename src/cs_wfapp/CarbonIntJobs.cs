@@ -120,14 +120,13 @@ namespace cs_wfapp
                 if (destNode.Attributes["StartTime_CNLT"] != null)
                 {
                     SrcItem = ctrlListView.Items.Add("Duration");
-                    // The names are swapped: "start" holds the completed time and "end" the start
-                    // time, so start.Subtract(end) is completed minus started and the duration is
+                    // completed.Subtract(started) is completed minus started, so the duration is
                     // positive. Example: started 10:00:00, completed 10:05:30 gives 00:05:30.
                     // Convert.ToDateTime parses with the current culture and throws
                     // FormatException if a value does not parse.
-                    DateTime start = Convert.ToDateTime(destNode.Attributes["CompletedTime_CNLT"].Value);
-                    DateTime end = Convert.ToDateTime(destNode.Attributes["StartTime_CNLT"].Value);
-                    TimeSpan span = start.Subtract(end);
+                    DateTime completed = Convert.ToDateTime(destNode.Attributes["CompletedTime_CNLT"].Value);
+                    DateTime started = Convert.ToDateTime(destNode.Attributes["StartTime_CNLT"].Value);
+                    TimeSpan span = completed.Subtract(started);
                     SrcItem.SubItems.Add(span.ToString());
                 }
             }
