@@ -297,27 +297,27 @@ namespace cs_wfapp
 
 		private CarbonIntFarm.FarmNodeProperties getNodeProperties(XmlNode xmlNode)
 		{
-			CarbonIntFarm.FarmNodeProperties cNodeStatus = new CarbonIntFarm.FarmNodeProperties();
+			CarbonIntFarm.FarmNodeProperties cNodeProperties = new CarbonIntFarm.FarmNodeProperties();
 
 			if ( xmlNode == null )
-				return cNodeStatus;
+				return cNodeProperties;
 
-			cNodeStatus.strVersion = xmlNode.Attributes["Version"].Value;
-			cNodeStatus.strTags = xmlNode.Attributes["Tags"].Value;
-			cNodeStatus.strMandatoryTags = xmlNode.Attributes["MandatoryTags"].Value;
+			cNodeProperties.strVersion = xmlNode.Attributes["Version"].Value;
+			cNodeProperties.strTags = xmlNode.Attributes["Tags"].Value;
+			cNodeProperties.strMandatoryTags = xmlNode.Attributes["MandatoryTags"].Value;
 
-			return cNodeStatus;
+			return cNodeProperties;
 		}
 
 		/// <summary>
 		/// Sends the server-node status with the cached priority and slots, so stale values
 		/// overwrite any that changed on the server since they were read.
 		/// </summary>
-		internal void EnableNode(string m_strCurrentServer, AGENT_DESCRIPTOR stDec, bool p)
+		internal void EnableNode(string m_strCurrentServer, AGENT_DESCRIPTOR stDec, bool bEnable)
 		{
 			string strMsg = "";
 			string strReturn;
-			if ( p == true ) 
+			if ( bEnable == true ) 
 			{
 				strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
 					"<NodeCommand Command=\"SetServerNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
@@ -346,21 +346,21 @@ namespace cs_wfapp
 		public static void SetNodeAndServerStatus(string m_strCurrentServer, CarbonIntFarm.AGENT_DESCRIPTOR stDec)
 		{
 
-            string bEnabled;
+            string strEnabled;
             if (stDec.cfServerNodeStatus.bEnabled == true)
             {
-                bEnabled = "1";
+                strEnabled = "1";
             }
             else
             {
-                bEnabled = "0";
+                strEnabled = "0";
             }
 
             string strMsg = "";
             string strReturn;
             strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
                 "<NodeCommand Command=\"SetServerNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
-                "\"><ServerNodeStatus Enabled.DWD=\"" + bEnabled + "\" Priority.DWD=\"" +
+                "\"><ServerNodeStatus Enabled.DWD=\"" + strEnabled + "\" Priority.DWD=\"" +
                 SecurityElement.Escape(stDec.cfServerNodeStatus.strPriority) + "\" Slots.DWD=\"" + SecurityElement.Escape(stDec.cfServerNodeStatus.strSlots) +
                 "\" /></NodeCommand></cnpsXML>";
 
@@ -368,16 +368,16 @@ namespace cs_wfapp
 
             if (stDec.cfNodeStatus.bEnabled == true)
             {
-                bEnabled = "1";
+                strEnabled = "1";
             }
             else
             {
-                bEnabled = "0";
+                strEnabled = "0";
             }
 
             strMsg = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"NodeCommand\">" +
                 "<NodeCommand Command=\"SetNodeStatus\" NodeIP=\"" + SecurityElement.Escape(stDec.cIdentifier.strIP) +
-                "\"><NodeStatus Enabled.DWD=\"" + bEnabled + "\" Priority.DWD=\"" +
+                "\"><NodeStatus Enabled.DWD=\"" + strEnabled + "\" Priority.DWD=\"" +
                 SecurityElement.Escape(stDec.cfNodeStatus.strPriority) + "\" Slots.DWD=\"" + SecurityElement.Escape(stDec.cfNodeStatus.strSlots) +
                 "\" /></NodeCommand></cnpsXML>";
 

@@ -120,14 +120,13 @@ namespace cs_wfapp
                 if (destNode.Attributes["StartTime_CNLT"] != null)
                 {
                     SrcItem = ctrlListView.Items.Add("Duration");
-                    // The names are swapped: "start" holds the completed time and "end" the start
-                    // time, so start.Subtract(end) is completed minus started and the duration is
+                    // completed.Subtract(started) is completed minus started, so the duration is
                     // positive. Example: started 10:00:00, completed 10:05:30 gives 00:05:30.
                     // Convert.ToDateTime parses with the current culture and throws
                     // FormatException if a value does not parse.
-                    DateTime start = Convert.ToDateTime(destNode.Attributes["CompletedTime_CNLT"].Value);
-                    DateTime end = Convert.ToDateTime(destNode.Attributes["StartTime_CNLT"].Value);
-                    TimeSpan span = start.Subtract(end);
+                    DateTime completed = Convert.ToDateTime(destNode.Attributes["CompletedTime_CNLT"].Value);
+                    DateTime started = Convert.ToDateTime(destNode.Attributes["StartTime_CNLT"].Value);
+                    TimeSpan span = completed.Subtract(started);
                     SrcItem.SubItems.Add(span.ToString());
                 }
             }
@@ -579,8 +578,7 @@ namespace cs_wfapp
 
             if (thisNode.Attributes["State"] != null)
             {
-                string s = thisNode.Attributes["State"].Value;
-                job.job_variables.iStatus = GetPrettyStateString(s, out job.job_variables.strStatus);
+                job.job_variables.iStatus = GetPrettyStateString(thisNode.Attributes["State"].Value, out job.job_variables.strStatus);
             }
 
             if (thisNode.Attributes["AgentIP"] != null)
@@ -646,10 +644,7 @@ namespace cs_wfapp
 
             string strResult;
 
-            string strtarget;
-            strtarget = strServer;
-
-            if (!CarbonDLLIntClass.CallCarbonAPI(strtarget, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
                 "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"FastJobsUpdate\" StatusMask.DWD=\"" + dwStatusMask + "\" >" +
                 strKnownJobs + "</cnpsXML>", out strResult))
                 return;
@@ -750,8 +745,7 @@ namespace cs_wfapp
 
                                 if (curNode.Attributes["State"] != null)
                                 {
-                                    string s = curNode.Attributes["State"].Value;
-                                    updatedJobs[updatedJobs.Length - 1].job_variables.iStatus = GetPrettyStateString(s, out updatedJobs[updatedJobs.Length - 1].job_variables.strStatus);
+                                    updatedJobs[updatedJobs.Length - 1].job_variables.iStatus = GetPrettyStateString(curNode.Attributes["State"].Value, out updatedJobs[updatedJobs.Length - 1].job_variables.strStatus);
                                 }
 
                                 if (curNode.Attributes["AgentIP"] != null)
@@ -929,18 +923,18 @@ namespace cs_wfapp
         /// </summary>
         private int GetPrettyStateString(string strstate, out string strresult)
         {
-            if (strstate.Equals("NEX_JOB_COMPLETED")) { strresult = "Completed"; return 512; }
-            if (strstate.Equals("NEX_JOB_QUEUE")) { strresult = "Queued"; return 1; }
-            if (strstate.Equals("NEX_JOB_ERROR")) { strresult = "Error"; return 1024; }
-            if (strstate.Equals("NEX_JOB_STARTED")) { strresult = "Started"; return 8; }
-            if (strstate.Equals("NEX_JOB_STOPPED")) { strresult = "Stopped"; return 256; }
-            if (strstate.Equals("NEX_JOB_PREPARING")) { strresult = "Preparing"; return 2; }
-            if (strstate.Equals("NEX_JOB_STARTING")) { strresult = "Starting"; return 4; }
-            if (strstate.Equals("NEX_JOB_STOPPING")) { strresult = "Stopping"; return 128; }
-            if (strstate.Equals("NEX_JOB_PAUSING")) { strresult = "Pausing"; return 16; }
-            if (strstate.Equals("NEX_JOB_PAUSED")) { strresult = "Paused"; return 32; }
-            if (strstate.Equals("NEX_JOB_RESUMING")) { strresult = "Resuming"; return 64; }
-            if (strstate.Equals("NEX_JOB_INVALID")) { strresult = "Invalid"; return 2048; }
+            if (strstate.Equals("NEX_JOB_COMPLETED")) { strresult = "Completed"; return NexusDefines.NEX_JOB_COMPLETED; }
+            if (strstate.Equals("NEX_JOB_QUEUE")) { strresult = "Queued"; return NexusDefines.NEX_JOB_QUEUE; }
+            if (strstate.Equals("NEX_JOB_ERROR")) { strresult = "Error"; return NexusDefines.NEX_JOB_ERROR; }
+            if (strstate.Equals("NEX_JOB_STARTED")) { strresult = "Started"; return NexusDefines.NEX_JOB_STARTED; }
+            if (strstate.Equals("NEX_JOB_STOPPED")) { strresult = "Stopped"; return NexusDefines.NEX_JOB_STOPPED; }
+            if (strstate.Equals("NEX_JOB_PREPARING")) { strresult = "Preparing"; return NexusDefines.NEX_JOB_PREPARING; }
+            if (strstate.Equals("NEX_JOB_STARTING")) { strresult = "Starting"; return NexusDefines.NEX_JOB_STARTING; }
+            if (strstate.Equals("NEX_JOB_STOPPING")) { strresult = "Stopping"; return NexusDefines.NEX_JOB_STOPPING; }
+            if (strstate.Equals("NEX_JOB_PAUSING")) { strresult = "Pausing"; return NexusDefines.NEX_JOB_PAUSING; }
+            if (strstate.Equals("NEX_JOB_PAUSED")) { strresult = "Paused"; return NexusDefines.NEX_JOB_PAUSED; }
+            if (strstate.Equals("NEX_JOB_RESUMING")) { strresult = "Resuming"; return NexusDefines.NEX_JOB_RESUMING; }
+            if (strstate.Equals("NEX_JOB_INVALID")) { strresult = "Invalid"; return NexusDefines.NEX_JOB_INVALID; }
 
             strresult = "Unknown";
             return 0;

@@ -447,11 +447,11 @@ namespace cs_wfapp
         /// Sends the same Query command used by isPresetReady. Null and empty-document returns
         /// follow the same rules as GetConfigListXml.
         /// </summary>
-        public static XmlDocument GetConfigValueXml(string p, string strServer)
+        public static XmlDocument GetConfigValueXml(string GUID, string strServer)
         {
             string strCommand = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?>" +
                        "<cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"ProfileCommand\">" +
-                       "<ProfileCommand Command=\"Query\" GUID=\"" + EscapeXmlValue(p) + "\" /></cnpsXML>";
+                       "<ProfileCommand Command=\"Query\" GUID=\"" + EscapeXmlValue(GUID) + "\" /></cnpsXML>";
 
             string strOutXML;
             if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strCommand, out strOutXML))
@@ -592,8 +592,7 @@ namespace cs_wfapp
         {
             int nProfileFlags = System.Convert.ToInt32(ProfileFlags);
 
-            bool ret = System.Convert.ToBoolean(nProfileFlags & 2);
-            return ret;
+            return System.Convert.ToBoolean(nProfileFlags & 2);
         }
 
         /// <summary>
@@ -603,8 +602,7 @@ namespace cs_wfapp
         {
             int nProfileFlags = System.Convert.ToInt32(ProfileFlags);
 
-            bool ret = System.Convert.ToBoolean(nProfileFlags & 4);
-            return ret;
+            return System.Convert.ToBoolean(nProfileFlags & 4);
         }
 
         /// <summary>

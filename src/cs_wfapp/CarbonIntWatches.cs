@@ -516,16 +516,16 @@ namespace cs_wfapp
                     {
                         for (int j = 0; j < watch.m_Targets[i].m_ServerDelivery.Length; j++)
                         {
-                            string s1 = "";
+                            string strConnectionAttrs = "";
                             for (int k = 0; k < watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues.Length; k++)
                             {
                                 // The connection key is used as an attribute name without
                                 // escaping, so it must already be a valid XML name.
-                                s1 = s1 + watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strValue) + "\" ";
+                                strConnectionAttrs = strConnectionAttrs + watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.aConnectionValues[k].strValue) + "\" ";
                             }
-                            string s2 = " <ModuleData ServerGUID=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.strServerGUID) + "\" " + s1 + " ></ModuleData>";
-                            string s3 = " <ServerUpload_" + j.ToString() + " RemoteServerFolder=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].aiTargetFolder.stAssetID) + "\">" + s2 + "</ServerUpload_" + j.ToString() + ">";
-                            additionalPathElements += s3;
+                            string strModuleData = " <ModuleData ServerGUID=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].cServerConnect.strServerGUID) + "\" " + strConnectionAttrs + " ></ModuleData>";
+                            string strServerUpload = " <ServerUpload_" + j.ToString() + " RemoteServerFolder=\"" + EscapeAttr(watch.m_Targets[i].m_ServerDelivery[j].aiTargetFolder.stAssetID) + "\">" + strModuleData + "</ServerUpload_" + j.ToString() + ">";
+                            additionalPathElements += strServerUpload;
                         }
                     }
                     if (watch.m_Targets[i].bDeleteAfterDelivery)
@@ -628,14 +628,14 @@ namespace cs_wfapp
                     string watchsettingsString = CreateRetrievalSettingsXML(watch.m_ServerRetrievals[i].cSharedSettings, ref submitWatchXmlDoc);
 
                     XmlDocumentFragment xmlFileD = submitWatchXmlDoc.CreateDocumentFragment();
-                    string s1 = "";
+                    string strConnectionAttrs = "";
                     for (int k = 0; k < watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues.Length; k++)
                     {
-                        s1 = s1 + watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strValue) + "\" ";
+                        strConnectionAttrs = strConnectionAttrs + watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strInternalKey + "=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aConnectionValues[k].strValue) + "\" ";
                     }
-                    s1 = s1 + "BasePath=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\"";
-                    string s4 = "<ModuleData ServerGUID=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.strServerGUID) + "\" " + s1 + "></ModuleData>";
-                    string fileftpdwnString = "<ServerDownload " + " RemoteServerFolder=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\">" + s4 + "</ServerDownload>";
+                    strConnectionAttrs = strConnectionAttrs + "BasePath=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\"";
+                    string strModuleData = "<ModuleData ServerGUID=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.strServerGUID) + "\" " + strConnectionAttrs + "></ModuleData>";
+                    string fileftpdwnString = "<ServerDownload " + " RemoteServerFolder=\"" + EscapeAttr(watch.m_ServerRetrievals[i].cServerConnect.aiCurrentFolder.stAssetID) + "\">" + strModuleData + "</ServerDownload>";
 
                     string wholeStringRetr = "<AquisitionWatch_" + iAcqNr.ToString() + " WatchMethod=\"WatchServer\" >" + watchsettingsString + fileftpdwnString + "</AquisitionWatch_" + iAcqNr.ToString() + ">";
 
@@ -658,13 +658,13 @@ namespace cs_wfapp
             }
             string strSubmitXML = submitWatchXmlDoc.OuterXml;
             //Submit the entire thing
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSubmitXML, out string strV1))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSubmitXML, out string strReply))
                 return null;
 
             XmlDocument replyWatchXmlDoc = new XmlDocument();
             try
             {
-                replyWatchXmlDoc.LoadXml(strV1);
+                replyWatchXmlDoc.LoadXml(strReply);
                 XmlNode replyNode = replyWatchXmlDoc.SelectSingleNode("/Reply");
                 // Only the exact value "TRUE" counts as success; a missing or different value is
                 // reported as an error.
@@ -713,48 +713,48 @@ namespace cs_wfapp
         /// ParseFilters. Filter_1 is always created, even for a null collection, while Filter_0 is
         /// created only when the collection is non-null.
         /// </summary>
-        private static void CreateFilterXML(ref CFilterCollection cNotifiers, XmlDocument submitWatchXmlDoc, XmlNode eleNotifierRoot)
+        private static void CreateFilterXML(ref CFilterCollection cFilters, XmlDocument submitWatchXmlDoc, XmlNode eleFilterRoot)
         {
             XmlElement eleFilt1 = submitWatchXmlDoc.CreateElement("Filter_1");
-            eleNotifierRoot.InsertAfter(eleFilt1, eleNotifierRoot.LastChild);
-            if (cNotifiers != null)
+            eleFilterRoot.InsertAfter(eleFilt1, eleFilterRoot.LastChild);
+            if (cFilters != null)
             {
-                if (cNotifiers.m_AudioFilters != null)
+                if (cFilters.m_AudioFilters != null)
                 {
-                    if (cNotifiers.m_AudioFilters.Length > 0)
+                    if (cFilters.m_AudioFilters.Length > 0)
                     {
-                        for (int i = 0; i < cNotifiers.m_AudioFilters.Length; i++)
+                        for (int i = 0; i < cFilters.m_AudioFilters.Length; i++)
                         {
                             string tmpFilterStr = "Module_" + i.ToString();
                             XmlElement eleFiltr = submitWatchXmlDoc.CreateElement(tmpFilterStr);
                             eleFilt1.InsertAfter(eleFiltr, eleFilt1.LastChild);
                             XmlAttribute attrFilt = submitWatchXmlDoc.CreateAttribute("PresetGUID");
-                            attrFilt.Value = cNotifiers.m_AudioFilters[i].strGUID;
+                            attrFilt.Value = cFilters.m_AudioFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt);
 
                             XmlAttribute attrFilt1 = submitWatchXmlDoc.CreateAttribute("ModuleGUID");
-                            attrFilt1.Value = cNotifiers.m_AudioFilters[i].strGUID;
+                            attrFilt1.Value = cFilters.m_AudioFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt1);
                         }
                     }
                 }
                 XmlElement eleFilt0 = submitWatchXmlDoc.CreateElement("Filter_0");
-                eleNotifierRoot.InsertAfter(eleFilt0, eleNotifierRoot.LastChild);
-                if (cNotifiers.m_VideoFilters != null)
+                eleFilterRoot.InsertAfter(eleFilt0, eleFilterRoot.LastChild);
+                if (cFilters.m_VideoFilters != null)
                 {
-                    if (cNotifiers.m_VideoFilters.Length > 0)
+                    if (cFilters.m_VideoFilters.Length > 0)
                     {
-                        for (int i = 0; i < cNotifiers.m_VideoFilters.Length; i++)
+                        for (int i = 0; i < cFilters.m_VideoFilters.Length; i++)
                         {
                             string tmpFilterStr = "Module_" + i.ToString();
                             XmlElement eleFiltr = submitWatchXmlDoc.CreateElement(tmpFilterStr);
                             eleFilt0.InsertAfter(eleFiltr, eleFilt0.LastChild);
                             XmlAttribute attrFilt = submitWatchXmlDoc.CreateAttribute("PresetGUID");
-                            attrFilt.Value = cNotifiers.m_VideoFilters[i].strGUID;
+                            attrFilt.Value = cFilters.m_VideoFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt);
 
                             XmlAttribute attrFilt1 = submitWatchXmlDoc.CreateAttribute("ModuleGUID");
-                            attrFilt1.Value = cNotifiers.m_VideoFilters[i].strGUID;
+                            attrFilt1.Value = cFilters.m_VideoFilters[i].strGUID;
                             eleFiltr.SetAttributeNode(attrFilt1);
 
                         }
@@ -860,15 +860,15 @@ namespace cs_wfapp
         //External call to get watch folder complete lists from the API
         public CCompleteWatch GetWatchStruct(string strServer, string str_guid)
         {
-            string s = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>";
+            string strQuery = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>";
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, s, out string strV1))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strQuery, out string strReply))
                 return null;
             //XML f or complete watch
             XmlDocument wsrcDoc = new XmlDocument();
             try
             {
-                wsrcDoc.LoadXml(strV1);
+                wsrcDoc.LoadXml(strReply);
             }
             catch(XmlException)
             {
@@ -986,25 +986,25 @@ namespace cs_wfapp
                 ParseFilters(ref cWatch.m_SourceFilters, msrcTNode);
 
             //Check for multi target split and macro grid
-            XmlNode msrcTNode1;
-            msrcTNode1 = wsrcDoc.SelectSingleNode("Reply/Watch/ProjectSettings");
-            if (msrcTNode1 != null)
+            XmlNode projectSettingsNode;
+            projectSettingsNode = wsrcDoc.SelectSingleNode("Reply/Watch/ProjectSettings");
+            if (projectSettingsNode != null)
             {
-                if (msrcTNode1.Attributes["MultiTargetSplitting.DWD"] != null)
-                    cWatch.m_OneWatch.bOneJobPerTarget = (msrcTNode1.Attributes["MultiTargetSplitting.DWD"].Value.Equals("1"));
+                if (projectSettingsNode.Attributes["MultiTargetSplitting.DWD"] != null)
+                    cWatch.m_OneWatch.bOneJobPerTarget = (projectSettingsNode.Attributes["MultiTargetSplitting.DWD"].Value.Equals("1"));
                 else
                     cWatch.m_OneWatch.bOneJobPerTarget = false;
 
-                if (msrcTNode1.Attributes["RenderMacroGrid.DWD"] != null)
-                    cWatch.m_OneWatch.bAllowGridEncoding = (msrcTNode1.Attributes["RenderMacroGrid.DWD"].Value.Equals("1"));
+                if (projectSettingsNode.Attributes["RenderMacroGrid.DWD"] != null)
+                    cWatch.m_OneWatch.bAllowGridEncoding = (projectSettingsNode.Attributes["RenderMacroGrid.DWD"].Value.Equals("1"));
                 else
                     cWatch.m_OneWatch.bAllowGridEncoding = false;
 
-                if (msrcTNode1.Attributes["MacroGridSegments.DWD"] != null)
+                if (projectSettingsNode.Attributes["MacroGridSegments.DWD"] != null)
                 {
                     // Segments above 31 become 31, but values below 1 become 8 rather than 1. If
                     // ProjectSettings is absent, the count stays 0.
-                    cWatch.m_OneWatch.iNrOfSegments = Convert.ToInt32(msrcTNode1.Attributes["MacroGridSegments.DWD"].Value);
+                    cWatch.m_OneWatch.iNrOfSegments = Convert.ToInt32(projectSettingsNode.Attributes["MacroGridSegments.DWD"].Value);
                     if (cWatch.m_OneWatch.iNrOfSegments > 31)
                         cWatch.m_OneWatch.iNrOfSegments = 31;
                     else if (cWatch.m_OneWatch.iNrOfSegments < 1)
@@ -1019,20 +1019,20 @@ namespace cs_wfapp
 
            
             //Check if there are watch folder rules and retrieve them (new recommended method)
-            XmlNode msrcTNode2;
-            msrcTNode2 = wsrcDoc.SelectSingleNode("Reply/Watch/Rules");  
-            if (msrcTNode2 != null)            
+            XmlNode rulesNode;
+            rulesNode = wsrcDoc.SelectSingleNode("Reply/Watch/Rules");  
+            if (rulesNode != null)            
             {
                 //Determine how many watch rules are there
                 int iNrOfRules = 0;
                 string strSearch = "Rule_" + iNrOfRules.ToString();
-                XmlNode srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                XmlNode srcRuleNode = rulesNode.SelectSingleNode(strSearch);
 
                 while (srcRuleNode != null)
                 {
                     iNrOfRules++;
                     strSearch = "Rule_" + iNrOfRules.ToString();
-                    srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                    srcRuleNode = rulesNode.SelectSingleNode(strSearch);
                 }
 
                 if (iNrOfRules > 0)
@@ -1041,7 +1041,7 @@ namespace cs_wfapp
 
                     iNrOfRules = 0;
                     strSearch = "Rule_" + iNrOfRules.ToString();
-                    srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                    srcRuleNode = rulesNode.SelectSingleNode(strSearch);
 
                     while (srcRuleNode != null)
                     {
@@ -1080,39 +1080,39 @@ namespace cs_wfapp
 
                         iNrOfRules++;
                         strSearch = "Rule_" + iNrOfRules.ToString();
-                        srcRuleNode = msrcTNode2.SelectSingleNode(strSearch);
+                        srcRuleNode = rulesNode.SelectSingleNode(strSearch);
                     }
                 }
 
             }
 
             //Root for destinations
-            XmlNode wsrcDoc2 = wsrcDoc.SelectSingleNode("Reply/Watch/Destinations");
+            XmlNode destinationsNode = wsrcDoc.SelectSingleNode("Reply/Watch/Destinations");
 
 
-            if (wsrcDoc2 != null)
+            if (destinationsNode != null)
             {
                 
                 //Determine how many destinations there are
                 int iNrOfDests = 0;
                 string strSearch = "Module_" + iNrOfDests.ToString();
-                XmlNode tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                XmlNode tDestNode = destinationsNode.SelectSingleNode(strSearch);
                 // Each index tries Module_n first and then Preset_n, so a list that mixes both
                 // names is still counted as one run.
                 if (tDestNode == null)
                 {
                     strSearch = "Preset_" + iNrOfDests.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                 }
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Module_" + iNrOfDests.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     if (tDestNode == null)
                     {
                         strSearch = "Preset_" + iNrOfDests.ToString();
-                        tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                        tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     }
                     
                 }
@@ -1123,11 +1123,11 @@ namespace cs_wfapp
                 for (int i = 0; i < iNrOfDests; i++)
                 {
                     strSearch = "Module_" + i.ToString();
-                    tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                    tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     if (tDestNode == null)
                     {
                         strSearch = "Preset_" + i.ToString();
-                        tDestNode = wsrcDoc2.SelectSingleNode(strSearch);
+                        tDestNode = destinationsNode.SelectSingleNode(strSearch);
                     }
                     // A missing target fails the whole watch, not just that target.
                     if (tDestNode == null)
@@ -1179,20 +1179,20 @@ namespace cs_wfapp
                     //notifiers for end of transcode task
                     ParseFilters(ref cWatch.m_Targets[i].m_TargetFilters, tDestNode);
 
-                    XmlNode msrcTNode4;
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/PostTaskNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_CompletedNotifiers, msrcTNode4);
+                    XmlNode notifyNode;
+                    notifyNode = tDestNode.SelectSingleNode("Notify/PostTaskNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_CompletedNotifiers, notifyNode);
 
                     //notifiers for start of transcode task
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/PreTaskNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_StartNotifiers, msrcTNode4);
+                    notifyNode = tDestNode.SelectSingleNode("Notify/PreTaskNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_StartNotifiers, notifyNode);
 
                     //notifiers for failed transcode task
-                    msrcTNode4 = tDestNode.SelectSingleNode("Notify/TaskErrorNotify");
-                    if (msrcTNode4 != null)
-                        ParseNotifier(ref cWatch.m_Targets[i].m_ErrorNotifiers, msrcTNode4);
+                    notifyNode = tDestNode.SelectSingleNode("Notify/TaskErrorNotify");
+                    if (notifyNode != null)
+                        ParseNotifier(ref cWatch.m_Targets[i].m_ErrorNotifiers, notifyNode);
 
                     //Delivery details
                     XmlNode tPostNode = tDestNode.SelectSingleNode("PostconversionTasks");
@@ -1328,11 +1328,11 @@ namespace cs_wfapp
                 }
             }
         }
-        private static void ParseFilters(ref CFilterCollection cNotifiers, XmlNode msrcTNode)
+        private static void ParseFilters(ref CFilterCollection cFilters, XmlNode msrcTNode)
         {
             if (msrcTNode != null)
             {
-                cNotifiers = new CFilterCollection();
+                cFilters = new CFilterCollection();
 
                 //preconditions
                 string strSearch;
@@ -1351,22 +1351,22 @@ namespace cs_wfapp
                     }
                     if (iNrOfFilters != 0)
                     {
-                        cNotifiers.m_AudioFilters = new CSingleFilter[iNrOfFilters];
+                        cFilters.m_AudioFilters = new CSingleFilter[iNrOfFilters];
                         for (int j = 0; j < iNrOfFilters; j++)
                         {
                             strSearch = "Module_" + j.ToString();
                             msrcFilter = msrcFilters.SelectSingleNode(strSearch);
                             if (msrcFilter != null)
                             {
-                                cNotifiers.m_AudioFilters[j] = new CSingleFilter();
+                                cFilters.m_AudioFilters[j] = new CSingleFilter();
                                 if (msrcFilter.Attributes["PresetGUID"] != null)
-                                    cNotifiers.m_AudioFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
+                                    cFilters.m_AudioFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
                                 else
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
-                                        cNotifiers.m_AudioFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
+                                        cFilters.m_AudioFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
                                     {
-                                        cNotifiers = null;
+                                        cFilters = null;
                                         return;
                                     }
                             }
@@ -1390,22 +1390,22 @@ namespace cs_wfapp
                     }
                     if (iNrOfFilters != 0)
                     {
-                        cNotifiers.m_VideoFilters = new CSingleFilter[iNrOfFilters];
+                        cFilters.m_VideoFilters = new CSingleFilter[iNrOfFilters];
                         for (int j = 0; j < iNrOfFilters; j++)
                         {
                             strSearch = "Module_" + j.ToString();
                             msrcFilter = msrcFilters.SelectSingleNode(strSearch);
                             if (msrcFilter != null)
                             {
-                                cNotifiers.m_VideoFilters[j] = new CSingleFilter();
+                                cFilters.m_VideoFilters[j] = new CSingleFilter();
                                 if (msrcFilter.Attributes["PresetGUID"] != null)
-                                    cNotifiers.m_VideoFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
+                                    cFilters.m_VideoFilters[j].strGUID = msrcFilter.Attributes["PresetGUID"].Value.ToString();
                                 else
                                     if (msrcFilter.Attributes["ModuleGUID"] != null)
-                                        cNotifiers.m_VideoFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
+                                        cFilters.m_VideoFilters[j].strGUID = msrcFilter.Attributes["ModuleGUID"].Value.ToString();
                                     else
                                     {
-                                        cNotifiers = null;
+                                        cFilters = null;
                                         return;
                                     }
                             }
@@ -1562,9 +1562,9 @@ namespace cs_wfapp
                                     target.m_ServerDelivery[j].cServerConnect.aConnectionValues = stServerItem[k].stServerConnect.aConnectionValues;
                                     for (int l = 0; l < stServerItem[k].stServerConnect.aConnectionValues.Length; l++)
                                     {
-                                        string str = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
-                                        if(eleServerSettings.Attributes[str] != null)
-                                            target.m_ServerDelivery[j].cServerConnect.aConnectionValues[l].strValue = eleServerSettings.Attributes[str].Value;                                        
+                                        string strKey = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
+                                        if(eleServerSettings.Attributes[strKey] != null)
+                                            target.m_ServerDelivery[j].cServerConnect.aConnectionValues[l].strValue = eleServerSettings.Attributes[strKey].Value;                                        
                                     }
                                 }
                             }
@@ -1733,9 +1733,9 @@ namespace cs_wfapp
                                                             cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues = stServerItem[k].stServerConnect.aConnectionValues;
                                                             for (int l = 0; l < stServerItem[k].stServerConnect.aConnectionValues.Length; l++)
                                                             {
-                                                                string str = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
-                                                                if (eleServerSetting.Attributes[str] != null)
-                                                                    cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues[l].strValue = eleServerSetting.Attributes[str].Value;
+                                                                string strKey = stServerItem[k].stServerConnect.aConnectionValues[l].strInternalKey;
+                                                                if (eleServerSetting.Attributes[strKey] != null)
+                                                                    cWatch.m_ServerRetrievals[iNrOfServerRetrievals].cServerConnect.aConnectionValues[l].strValue = eleServerSetting.Attributes[strKey].Value;
                                                             }
                                                         }
                                                     }
@@ -1760,16 +1760,16 @@ namespace cs_wfapp
         /// </summary>
         public WATCH_DESCRIPTOR[] GetWatchList(string strServer)
         {
-            string strV4;
+            string strReply;
 
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchList\" />", out strV4))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchList\" />", out strReply))
                 return null;
 
-            XmlDocument xmlDoc4 = new XmlDocument();
+            XmlDocument xmlDoc = new XmlDocument();
             try
             {
-                xmlDoc4.LoadXml(strV4);
+                xmlDoc.LoadXml(strReply);
             }
             catch(XmlException)
             {
@@ -1777,7 +1777,7 @@ namespace cs_wfapp
             }
 
 
-            XmlNodeList xmlList = xmlDoc4.GetElementsByTagName("WatchList");
+            XmlNodeList xmlList = xmlDoc.GetElementsByTagName("WatchList");
             
             XmlNodeList node = null;
 
@@ -1794,14 +1794,14 @@ namespace cs_wfapp
                 return null;
             }
             WATCH_DESCRIPTOR[] watch_descs = null;
-            int num = node.Count;
-            if (num <= 0)
+            int iNrOfWatches = node.Count;
+            if (iNrOfWatches <= 0)
             {
                 return null;
             }
-            watch_descs = new WATCH_DESCRIPTOR[num];
+            watch_descs = new WATCH_DESCRIPTOR[iNrOfWatches];
             XmlNode curNode = null;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < iNrOfWatches; i++)
             {
 
                 curNode = node[i];
@@ -1831,33 +1831,33 @@ namespace cs_wfapp
 
             WATCH_ITEM[] watch_items = null;
 
-            string str;
+            string strReply;
             watch_items = new WATCH_ITEM[watchDescriptor.Length];
             for (int i = 0; i < watchDescriptor.Length; i++)
             {
 
-                if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor[i].str_guid) + "\" /></cnpsXML>", out str))
+                if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor[i].str_guid) + "\" /></cnpsXML>", out strReply))
                     return null;
-                XmlDocument xmlDoc5 = new XmlDocument();
+                XmlDocument xmlDoc = new XmlDocument();
                 
                 try
                 {
-                    xmlDoc5.LoadXml(str);
+                    xmlDoc.LoadXml(strReply);
                 }
                 catch(XmlException)
                 {
                     return null;
                 }
 
-                XmlNodeList xmlList = xmlDoc5.GetElementsByTagName("WatchSource");
+                XmlNodeList xmlList = xmlDoc.GetElementsByTagName("WatchSource");
 
                 XmlNode node = xmlList[0];
                 
                 if (node == null)
                     return null;
-                watch_items[i].str_watchXML = str;
+                watch_items[i].str_watchXML = strReply;
 
-                XmlNode n = xmlDoc5.SelectSingleNode("Reply/Watch/WatchSource");
+                XmlNode n = xmlDoc.SelectSingleNode("Reply/Watch/WatchSource");
                 if (n != null)
                 {
                     if (n.Attributes["Enabled.DWD"] != null)
@@ -1868,37 +1868,37 @@ namespace cs_wfapp
 
                 int iNrOfDests = 0;
                 string strSearch = "Reply/Watch/Destinations/Module_" + iNrOfDests.ToString();
-                XmlNode tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                XmlNode tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/Destinations/Module_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
 
                 // The Preset_n count continues from the index where Module_n stopped. For example,
                 // Module_0, Module_1 and Preset_2 give 3 targets.
                 strSearch = "Reply/Watch/Destinations/Preset_" + iNrOfDests.ToString();
-                tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/Destinations/Preset_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
 
                 watch_items[i].i_nrOfTargets = iNrOfDests;
                 iNrOfDests = 0;
                 strSearch = "Reply/Watch/AquisitionWatches/AquisitionWatch_" + iNrOfDests.ToString();
-                tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                tDestNode = xmlDoc.SelectSingleNode(strSearch);
 
                 while (tDestNode != null)
                 {
                     iNrOfDests++;
                     strSearch = "Reply/Watch/AquisitionWatches/AquisitionWatch_" + iNrOfDests.ToString();
-                    tDestNode = xmlDoc5.SelectSingleNode(strSearch);
+                    tDestNode = xmlDoc.SelectSingleNode(strSearch);
                 }
                 watch_items[i].i_noOfRetrievals = iNrOfDests;
                 watch_items[i].watch_descriptor = watchDescriptor[i];
@@ -1934,7 +1934,7 @@ namespace cs_wfapp
         {
 
             string strSend = "";
-            string strV6;
+            string strReply;
 
             if (bEnabled)
                 strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Enable\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" Enabled.DWD=\"1\" /></cnpsXML>";
@@ -1942,7 +1942,7 @@ namespace cs_wfapp
                 strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Enable\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" Enabled.DWD=\"0\" /></cnpsXML>";
 
             // The reply is ignored, so a failed enable or disable is not reported.
-            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strV6);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply);
         }
 
         /// <summary>
@@ -1952,14 +1952,14 @@ namespace cs_wfapp
         public WATCH_STATUS GetWatchStatus(string strServer, string str_guid)
         {
             WATCH_STATUS ws = new WATCH_STATUS();
-            string str;
+            string strReply;
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"QueryStatus\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>", out str))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"QueryStatus\" GUID=\"" + EscapeAttr(str_guid) + "\" /></cnpsXML>", out strReply))
                 return ws;
             XmlDocument xmlDoc = new XmlDocument();
             try
             {
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(strReply);
             }
             catch (XmlException)
             {
@@ -1987,10 +1987,10 @@ namespace cs_wfapp
         public void DeleteWatch(string strServer, WATCH_DESCRIPTOR watchDescriptor)
         {          
             string strSend = "";
-            string strV6;
+            string strReply;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Remove\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" /></cnpsXML>";
-            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strV6);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply);
         }
 
         /// <summary>
@@ -2000,7 +2000,7 @@ namespace cs_wfapp
         public void CopyWatch(string strServer, WATCH_DESCRIPTOR watchDescriptor, WATCH_DESCRIPTOR[] currentWatches)
         {
             string strSend = "";
-            string reply,strV7;
+            string reply,strCopyReply;
             int i;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"WatchCommand\"><WatchCommand Command=\"Query\" GUID=\"" + EscapeAttr(watchDescriptor.str_guid) + "\" /></cnpsXML>";
@@ -2028,24 +2028,24 @@ namespace cs_wfapp
             {
                 if (nmn.Value == currentWatches[i].str_WatchName)
                 {
-                    bool bA = true;
-                    int ii = 1;
-                    while (bA)
+                    bool bNameTaken = true;
+                    int iCopyNr = 1;
+                    while (bNameTaken)
                     {
                         // Index 8 is just after "Copy of ", so a clash turns "Copy of A" into
                         // "Copy of (1) A", then (2), and so on until the name is unused.
-                        string nwstr = nmn.Value.Insert(8, "(" + ii + ") ");
-                        bA = false;
+                        string nwstr = nmn.Value.Insert(8, "(" + iCopyNr + ") ");
+                        bNameTaken = false;
                         for (int j = 0; j < currentWatches.Length; j++)
                         {
                             if (currentWatches[j].str_WatchName == nwstr)
                             {
-                                ii++;
-                                bA = true;
+                                iCopyNr++;
+                                bNameTaken = true;
                                 break;
                             }
                         }
-                        if (!bA)
+                        if (!bNameTaken)
                         {
                             nmn.Value = nwstr;
                         }
@@ -2062,7 +2062,7 @@ namespace cs_wfapp
             XmlAttribute nguid = node.SelectSingleNode("/Reply/Watch/WatchSource").Attributes["GUID"];
             if (nguid != null)
                 nguid.OwnerElement.RemoveAttribute("GUID");
-            CarbonDLLIntClass.CallCarbonAPI(strServer, node.InnerXml, out strV7);
+            CarbonDLLIntClass.CallCarbonAPI(strServer, node.InnerXml, out strCopyReply);
         }
 
 
@@ -2073,7 +2073,7 @@ namespace cs_wfapp
         public bool CheckKernelAccess(string strServer, string strFolder, bool bWrite, string strUser, string strPassword)
         {
             string strSend = "";
-            string str;
+            string strReply;
 
             strSend = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"no\" ?><cnpsXML CarbonAPIVer=\"1.2\" TaskType=\"ItemEvaluate\"><Folders><Item_0";
 
@@ -2087,14 +2087,14 @@ namespace cs_wfapp
 
             strSend = strSend + " /></Folders></cnpsXML>";
 
-            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out str))
+            if (!CarbonDLLIntClass.CallCarbonAPI(strServer, strSend, out strReply))
                 return false;
 
             XmlDocument xmlDoc = new XmlDocument();
             
             try
             {
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(strReply);
             }     
             catch(XmlException)
             {
