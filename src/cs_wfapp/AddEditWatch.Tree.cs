@@ -688,7 +688,7 @@ namespace cs_wfapp
         /// <summary>
         /// Same flow as AOU_RetrievalFolder for legacy FTP, labelled "server(remote folder)".
         /// </summary>
-        public void AUO_RetrievalFTP(Form_TabFormBaseClass myform, CWatchLeaf myleaf, CarbonIntWatches.CLegacyFTPRetrieval cContainer, bool bIsSilent)
+        public void AOU_RetrievalFTP(Form_TabFormBaseClass myform, CWatchLeaf myleaf, CarbonIntWatches.CLegacyFTPRetrieval cContainer, bool bIsSilent)
         {
             TabPage tp = myform != null ? myform.GetTabPage() : null;
             if (myform == myleaf.m_NewForm || myform==null)

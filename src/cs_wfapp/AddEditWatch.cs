@@ -449,7 +449,7 @@ namespace cs_wfapp
 			{
 				if (aFTPRetrievals[i] != null)
 				{
-					AUO_RetrievalFTP(null, m_retrieval_data.m_RetrieveFTP, aFTPRetrievals[i], true);
+					AOU_RetrievalFTP(null, m_retrieval_data.m_RetrieveFTP, aFTPRetrievals[i], true);
 				}
 			}
 

@@ -128,7 +128,7 @@ namespace cs_wfapp
 			CarbonIntWatches.CLegacyFTPRetrieval cContainer = new CarbonIntWatches.CLegacyFTPRetrieval();
 			FillContainerFromForm(ref cContainer);
 
-			m_ifctAddRetrieval.AUO_RetrievalFTP(this, GetLeaf(), cContainer, false);
+			m_ifctAddRetrieval.AOU_RetrievalFTP(this, GetLeaf(), cContainer, false);
 
 			InitFormFromContainer(cContainer);
 			b_init = false;

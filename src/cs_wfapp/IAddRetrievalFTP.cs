@@ -15,6 +15,6 @@ namespace cs_wfapp
     /// <param name="myleaf">tree element</param>
     /// <param name="cContainer">the passed in FTP instance or null when none for update</param>
     /// <param name="bIsSilent">edit mode or not</param>
-    void AUO_RetrievalFTP(Form_TabFormBaseClass myform, CWatchLeaf myleaf, CLegacyFTPRetrieval cContainer, bool bIsSilent);
+    void AOU_RetrievalFTP(Form_TabFormBaseClass myform, CWatchLeaf myleaf, CLegacyFTPRetrieval cContainer, bool bIsSilent);
   }
 }
