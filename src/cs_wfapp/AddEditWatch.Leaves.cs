@@ -54,8 +54,8 @@ namespace cs_wfapp
 
 			// The Tag on each of these three nodes must be a CNodeContainer whose form is a
 			// Form_TabNodeListview; anything else throws InvalidCastException.
-			CNodeContainer rule_nc = ( CNodeContainer )myleaf.m_node_Root.Tag;
-			Form_TabNodeListview theform = ( Form_TabNodeListview )rule_nc.m_Form;
+			CNodeContainer leaf_nc = ( CNodeContainer )myleaf.m_node_Root.Tag;
+			Form_TabNodeListview theform = ( Form_TabNodeListview )leaf_nc.m_Form;
 			theform.AddNotifyProcess( cContainer, the_tabPage );
 			
 			// update parent nodes
@@ -113,8 +113,8 @@ namespace cs_wfapp
 				UpdateLeafString( myform, myleaf, cContainer.strURL );
 			}
 
-			CNodeContainer rule_nc = ( CNodeContainer )myleaf.m_node_Root.Tag;
-			Form_TabNodeListview theform = ( Form_TabNodeListview )rule_nc.m_Form;
+			CNodeContainer leaf_nc = ( CNodeContainer )myleaf.m_node_Root.Tag;
+			Form_TabNodeListview theform = ( Form_TabNodeListview )leaf_nc.m_Form;
 			theform.AddNotifyWeb( cContainer, the_tabPage );
 			
 			// update parent nodes
@@ -175,8 +175,8 @@ namespace cs_wfapp
 				UpdateLeafString( myform, myleaf, cContainer.strReceipient );
 			}
 
-			CNodeContainer rule_nc = ( CNodeContainer ) myleaf.m_node_Root.Tag;
-			Form_TabNodeListview theform = ( Form_TabNodeListview ) rule_nc.m_Form;
+			CNodeContainer leaf_nc = ( CNodeContainer ) myleaf.m_node_Root.Tag;
+			Form_TabNodeListview theform = ( Form_TabNodeListview ) leaf_nc.m_Form;
 			theform.AddNotifyEmail( cContainer, the_tabPage );
 			
 			// update parent nodes
@@ -211,44 +211,44 @@ namespace cs_wfapp
 			int loop_index = 0;
 			string strRuleGUID	= null;
 			string strRuleName	= null;
-			string strName		= null;
-			string strAuthor	= null;
-			string strDllGUID	= null;
+			string strDesc		= null;
+			string strArguments	= null;
+			string strRuleDLL	= null;
 			string strDLL		= cContainer.strDLL;
 
 			string target_guid = cContainer.strRuleGUID;
-			bool should_add_dll = false;
+			bool rule_found = false;
 			// Walks the rule catalogue by index until CMLRuleGetRule returns false. loop_index is
 			// kept so the second pass below continues from here.
-			while( NexusDLL.CMLRuleGetRule( loop_index, out strRuleGUID, out strRuleName, out strName, out strAuthor, out strDllGUID ) )
+			while( NexusDLL.CMLRuleGetRule( loop_index, out strRuleGUID, out strRuleName, out strDesc, out strArguments, out strRuleDLL ) )
 			{
 				loop_index++;
 
 				// A match needs both the rule GUID and the DLL GUID, compared case-insensitively.
 				// On a hit the display text switches from the GUID to the rule name, and the DLL
 				// is not added again.
-				if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( ( string.Equals( strDLL, strDllGUID, StringComparison.CurrentCultureIgnoreCase ) ) ) )
+				if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( ( string.Equals( strDLL, strRuleDLL, StringComparison.CurrentCultureIgnoreCase ) ) ) )
 				{
 					target_guid = strRuleName;
-					should_add_dll = true;
+					rule_found = true;
 					break;
 				}
 			}
 
 			// A null or empty DLL name skips registration, so an unmatched rule is then shown by
 			// its GUID.
-			if( !should_add_dll && ( strDLL != null ) && ( !strDLL.Equals( "" ) ) )
+			if( !rule_found && ( strDLL != null ) && ( !strDLL.Equals( "" ) ) )
 			{	
 				NexusDLL.CMLRuleAddDLL( cContainer.strDLL );
 
 				// After adding the DLL the scan resumes at loop_index instead of 0, so only
 				// catalogue entries past those already checked are compared. If none match, the
 				// node keeps showing the raw rule GUID.
-				while( NexusDLL.CMLRuleGetRule( loop_index, out strRuleGUID, out strRuleName, out strName, out strAuthor, out strDllGUID ) )
+				while( NexusDLL.CMLRuleGetRule( loop_index, out strRuleGUID, out strRuleName, out strDesc, out strArguments, out strRuleDLL ) )
 				{
 					loop_index++;
 
-					if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( strDLL.Equals( strDllGUID, StringComparison.CurrentCultureIgnoreCase ) ) )
+					if( ( target_guid.Equals( strRuleGUID, StringComparison.CurrentCultureIgnoreCase ) ) && ( strDLL.Equals( strRuleDLL, StringComparison.CurrentCultureIgnoreCase ) ) )
 					{
 						target_guid = strRuleName;
 						break;

@@ -45,20 +45,20 @@ namespace cs_wfapp
             // The server list comes from the admin settings, not from the watch. Saved server
             // deliveries appear only under a server that is still configured.
             CarbonServerConnect.SERVER_CLASS_ENTRY[] servers = CarbonServerConnect.GetServers(cs_wfapp.CarbonManager.m_CarbonAdminAppSettings.GetAdminBaseReg());
-            int riK;  string riS;
+            int iServer;  string strTitle;
             // Indexed like servers, so m_DeliverServer[k] always belongs to servers[k].
             delivery_data.m_DeliverServer = new CWatchLeaf[servers.Length];
-            for (riK = 0; riK < servers.Length; riK++)
+            for (iServer = 0; iServer < servers.Length; iServer++)
             {
-                riS = servers[riK].stServerConnect.strServerName + " Deliveries";
-                delivery_data.m_DeliverServer[riK] = new CWatchLeaf();
-                delivery_data.m_DeliverServer[riK].m_node_Root = new TreeNode(riS);
-                AddListForm(delivery_data.m_DeliverServer[riK].m_node_Root, cs_wfapp.E_NODE_TYPE.NT_LIST_DELIVERYS, m_resources.GetString("HELPTEXT_REMOTEDELIVERY"));
-                delivery_data.m_nodeDeliverRoot.Nodes.Add(delivery_data.m_DeliverServer[riK].m_node_Root);
-                delivery_data.m_DeliverServer[riK].m_NewForm
-                    = new Form_TabDeliverServer(delivery_data.m_DeliverServer[riK], this, servers[riK],null);
-                tabWatchTarget.Controls.Add(delivery_data.m_DeliverServer[riK].m_NewForm.GetTabPage());
-                AddWatchLeafStd(delivery_data.m_DeliverServer[riK], "New " + servers[riK].stServerConnect.strServerName + " Delivery");
+                strTitle = servers[iServer].stServerConnect.strServerName + " Deliveries";
+                delivery_data.m_DeliverServer[iServer] = new CWatchLeaf();
+                delivery_data.m_DeliverServer[iServer].m_node_Root = new TreeNode(strTitle);
+                AddListForm(delivery_data.m_DeliverServer[iServer].m_node_Root, cs_wfapp.E_NODE_TYPE.NT_LIST_DELIVERYS, m_resources.GetString("HELPTEXT_REMOTEDELIVERY"));
+                delivery_data.m_nodeDeliverRoot.Nodes.Add(delivery_data.m_DeliverServer[iServer].m_node_Root);
+                delivery_data.m_DeliverServer[iServer].m_NewForm
+                    = new Form_TabDeliverServer(delivery_data.m_DeliverServer[iServer], this, servers[iServer],null);
+                tabWatchTarget.Controls.Add(delivery_data.m_DeliverServer[iServer].m_NewForm.GetTabPage());
+                AddWatchLeafStd(delivery_data.m_DeliverServer[iServer], "New " + servers[iServer].stServerConnect.strServerName + " Delivery");
                 if(cContainer.m_ServerDelivery!=null && cContainer.m_ServerDelivery.Length!=0)
                 {
                     for(int k = 0; k < cContainer.m_ServerDelivery.Length; k++)
@@ -66,9 +66,9 @@ namespace cs_wfapp
                         // Saved deliveries are matched to a server by GUID, ignoring case. A
                         // delivery whose GUID matches no configured server gets no node, so it is
                         // not written back on save.
-                        if(cContainer.m_ServerDelivery[k].cServerConnect.strServerGUID.Equals(servers[riK].stServerConnect.strServerGUID, StringComparison.CurrentCultureIgnoreCase))
+                        if(cContainer.m_ServerDelivery[k].cServerConnect.strServerGUID.Equals(servers[iServer].stServerConnect.strServerGUID, StringComparison.CurrentCultureIgnoreCase))
                         {
-                            AOU_DeliveryServer(null, delivery_data.m_DeliverServer[riK], cContainer.m_ServerDelivery[k],true,null);
+                            AOU_DeliveryServer(null, delivery_data.m_DeliverServer[iServer], cContainer.m_ServerDelivery[k],true,null);
                         }
                     }
                 }
@@ -138,10 +138,10 @@ namespace cs_wfapp
                     && tn != m_rule_data.m_RuleLeaf.m_node_Add)
                 {
                     CNodeContainer container = (CNodeContainer)tn.Tag;
-                    Form_TabRule fmTabTarget = (Form_TabRule)container.m_Form;
+                    Form_TabRule fmTabRule = (Form_TabRule)container.m_Form;
 
                     aRules[i] = new CarbonIntWatches.CWatchRule();
-                    fmTabTarget.FillContainerFromForm(ref aRules[i]);
+                    fmTabRule.FillContainerFromForm(ref aRules[i]);
                     i++;
                 }
             }
@@ -157,7 +157,7 @@ namespace cs_wfapp
             {
                 return;
             }
-            Int32 iNumOfRules = 0;
+            Int32 iNumOfTargets = 0;
             CNodeContainer nTemp = new CNodeContainer(null);
             foreach (TreeNode tn in m_target_data.m_TargetLeaf.m_node_Root.Nodes)
             {
@@ -165,10 +165,10 @@ namespace cs_wfapp
                     && tn != m_target_data.m_TargetLeaf.m_node_New
                     && tn != m_target_data.m_TargetLeaf.m_node_Add)
                 {
-                    iNumOfRules++;
+                    iNumOfTargets++;
                 }
             }
-            aTargets = new CarbonIntWatches.COneTargetContainer[iNumOfRules];
+            aTargets = new CarbonIntWatches.COneTargetContainer[iNumOfTargets];
             Int32 i = 0;
             foreach (TreeNode tnTargetContainer in m_target_data.m_TargetLeaf.m_node_Root.Nodes)
             {
@@ -450,10 +450,10 @@ namespace cs_wfapp
                 }
                 else
                 {
-                    CNodeContainer to_container = (CNodeContainer)tn.Tag;
+                    CNodeContainer from_container = (CNodeContainer)tn.Tag;
                     // Leaving a saved item page with uncommitted changes that fail validation
                     // prompts in the same way, with Cancel as the default button.
-                    if (to_container.m_Form != null && to_container.m_Form.IsItemPage())
+                    if (from_container.m_Form != null && from_container.m_Form.IsItemPage())
                     {
                         Form_TabFormBaseClass form = (Form_TabFormBaseClass)container.m_Form;
                         if (form.IsChanged())
@@ -727,15 +727,15 @@ namespace cs_wfapp
         /// Same flow as the folder retrieval, but the node goes into the given server's leaf, and
         /// the summary lists are found through that leaf's root and parent.
         /// </summary>
-        public void AOU_ServerRetrieval(Form_TabFormBaseClass myform, CWatchLeaf myleaf,CarbonServerConnect.SERVER_CLASS_ENTRY stEntry, CarbonIntWatches.CServerRetrieval cContainer2, bool bIsSilent, ServerSubPageCtrl m_ServerControlPage_Retrieve)
+        public void AOU_ServerRetrieval(Form_TabFormBaseClass myform, CWatchLeaf myleaf,CarbonServerConnect.SERVER_CLASS_ENTRY stEntry, CarbonIntWatches.CServerRetrieval cContainer, bool bIsSilent, ServerSubPageCtrl m_ServerControlPage_Retrieve)
         {
             TabPage tp = myform!=null?myform.GetTabPage():null;
             String new_title;
             //+build new title
             try
             {
-                new_title = cContainer2.cServerConnect.aConnectionValues[0].strValue + " / ";
-                new_title += cContainer2.cServerConnect.aiCurrentFolder.stAssetID;
+                new_title = cContainer.cServerConnect.aConnectionValues[0].strValue + " / ";
+                new_title += cContainer.cServerConnect.aiCurrentFolder.stAssetID;
             }
             catch
             {
@@ -745,7 +745,7 @@ namespace cs_wfapp
             if (myform == myleaf.m_NewForm || myform==null)
             {
                 Form_TabRetrieveServer tsf = new Form_TabRetrieveServer(myleaf, stEntry, this, m_ServerControlPage_Retrieve);
-                tsf.InitFormFromContainer(cContainer2);
+                tsf.InitFormFromContainer(cContainer);
                 tabWatchTarget.Controls.Add(tsf.GetTabPage());
                 TreeNode tn = AddUpdateAssignProperLeaf(myform, myleaf);
                 tn.Text = new_title;
@@ -763,13 +763,13 @@ namespace cs_wfapp
             }
             CNodeContainer cntn = (CNodeContainer)myleaf.m_node_Root.Tag;
             Form_TabNodeListview tfl = (Form_TabNodeListview)cntn.m_Form;
-            tfl.AddServerRetrieval(cContainer2, tp);
+            tfl.AddServerRetrieval(cContainer, tp);
 
             // The parent of the server leaf root is the retrieval root list, which also records
             // the entry.
             CNodeContainer cntn2 = (CNodeContainer)myleaf.m_node_Root.Parent.Tag;
             Form_TabNodeListview tfl2 = (Form_TabNodeListview)cntn2.m_Form;
-            tfl2.AddServerRetrieval(cContainer2, tp);
+            tfl2.AddServerRetrieval(cContainer, tp);
 
             if(!bIsSilent) SelectTab(tp);
             btnSaveWatch.Focus();
