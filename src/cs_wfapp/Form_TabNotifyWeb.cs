@@ -43,14 +43,14 @@ namespace cs_wfapp
         }
         ////////////////////////////////////////////////////////////////////////////////////////
 
-        public Form_TabNotifyWeb(CWatchLeaf myleaf, IAddNotifyWeb iAdDNotifierFct) : base(myleaf)
+        public Form_TabNotifyWeb(CWatchLeaf myleaf, IAddNotifyWeb iAddNotifierFct) : base(myleaf)
         {
             InitializeComponent();
             // The designer also wires this button to OnCommitChanges, so a click runs both
             // handlers.
             tabUpdate.Click += new System.EventHandler(tabUpdate_Click);
             
-            m_ifctAddNotifier = iAdDNotifierFct;
+            m_ifctAddNotifier = iAddNotifierFct;
             // The container must exist before ClearForm, because RollBack and the TextChanged
             // handler both read it.
             m_cContainer = new CarbonIntWatches.CNotifyWeb();
