@@ -84,7 +84,7 @@ namespace cs_wfapp
             m_comboServerFolders.DropDownStyle = ComboBoxStyle.DropDownList;
 
             if (m_btnConnect != null)
-                m_btnConnect.Click += new EventHandler(OnServerConnect2);
+                m_btnConnect.Click += new EventHandler(OnServerConnect);
             if (btnDisConnect != null)
                 m_btnDisConnect.Click += new EventHandler(OnServerDisconnect);
 
@@ -133,7 +133,7 @@ namespace cs_wfapp
         {
             OnSelectIndexChanged(false);
         }
-        private void OnServerConnect2(object sender, EventArgs e)
+        private void OnServerConnect(object sender, EventArgs e)
         {
             OnClickConnect(m_formParent, m_stServer);
         }
