@@ -184,7 +184,7 @@ namespace cs_wfapp
 			leaf.m_node_New.Text = newNodeText;
 			leaf.m_node_New.Tag = new CNodeContainer(leaf.m_NewForm, E_NODE_TYPE.NT_NEWITEM);
 
-			CNodeContainer addCont = new CNodeContainer((Form_WithTab) null, E_NODE_TYPE.NT_ADDBUTTON);
+			CNodeContainer addCont = new CNodeContainer(null, E_NODE_TYPE.NT_ADDBUTTON);
 			addCont.m_NewTreeNode = leaf.m_node_New;
 			leaf.m_node_Add.Text = "<" + newNodeText + ">";
 			leaf.m_node_Add.ForeColor = Color.Gray;

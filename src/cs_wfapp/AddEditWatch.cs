@@ -362,7 +362,7 @@ namespace cs_wfapp
 			{
 				if (nodecont.m_Form != null)
 				{
-					this.tabWatchTarget.Controls.Remove((Control) nodecont.m_Form);
+					this.tabWatchTarget.Controls.Remove(nodecont.m_Form);
 				}
 			}
 
@@ -477,7 +477,7 @@ namespace cs_wfapp
 		}
 		private void FillFromRetrievalNodes(ref CarbonIntWatches.CFileRetrieval[] aFileRetrievals, ref CarbonIntWatches.CLegacyFTPRetrieval[] aFTPRetrievals, ref CarbonIntWatches.CServerRetrieval[] aServerRetrievals)
 		{
-			CNodeContainer nodeCont = new CNodeContainer((TabPage) null);
+			CNodeContainer nodeCont = new CNodeContainer(null);
 
 			// Local Folder
 			{
@@ -791,7 +791,7 @@ namespace cs_wfapp
 			if (filter_data.m_AFilter.m_node_Root.Nodes.Count > 1)
 			{
 				int count = 0;
-				CNodeContainer nodeCont = new CNodeContainer((TabPage) null);
+				CNodeContainer nodeCont = new CNodeContainer(null);
 				foreach(TreeNode node in filter_data.m_AFilter.m_node_Root.Nodes)
 				{
 					// Only nodes tagged with a CNodeContainer are counted here, but the copy loop
@@ -823,7 +823,7 @@ namespace cs_wfapp
 				if (filter_data.m_VFilter.m_node_Root.Nodes.Count > 1)
 				{
 					int count = 0;
-					CNodeContainer nodeCont = new CNodeContainer((TabPage) null);
+					CNodeContainer nodeCont = new CNodeContainer(null);
 					foreach(TreeNode node in filter_data.m_VFilter.m_node_Root.Nodes)
 					{
 						if ((node.Tag.GetType() == nodeCont.GetType()) && (node != filter_data.m_VFilter.m_node_New) && (node != filter_data.m_VFilter.m_node_Add))
