@@ -667,16 +667,18 @@ namespace cs_wfapp
                         // appear in the detail view.
                         if (watches[idx].str_WatchName != null)
                         {
-                            ListViewItem viewitem = this.tabWatches_WatchListView.Items.Add("");
+                            ListViewItem viewitem = new ListViewItem("");
                             viewitem.Tag = watches[idx];
                             // Adds WCOLUMN_WMAXCOLUMN sub-items on top of the item's own text
                             // column, so indices up to WCOLUMN_WMAXCOLUMN can be assigned without
-                            // going out of range.
+                            // going out of range. The row goes into the list only then, because
+                            // the list's sorter compares it as soon as it is added.
                             for (int sidx = 0; sidx < WCOLUMN_WMAXCOLUMN; sidx++)
                             {
                                 viewitem.SubItems.Add("");
                             }
                             viewitem.SubItems[WCOLUMN_WNAME].Text = watches[idx].str_WatchName;
+                            this.tabWatches_WatchListView.Items.Add(viewitem);
                         }
                     }
                 }

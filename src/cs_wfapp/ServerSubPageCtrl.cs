@@ -532,7 +532,7 @@ namespace cs_wfapp
                                 // Sub-items are added for every shown metadata field, in column
                                 // order. A failed query adds an empty string so the positions stay
                                 // aligned.
-                                ListViewItem lv1 = m_listAssets.Items.Add(astItems[i].strAssetName);
+                                ListViewItem lv1 = new ListViewItem(astItems[i].strAssetName);
                                 lv1.Tag = astItems[i];
 
                                 for (int j = 0; j < m_stServer.aMetaDataValues.Length; j++)
@@ -545,6 +545,7 @@ namespace cs_wfapp
                                     else
                                         lv1.SubItems.Add("");
                                 }
+                                m_listAssets.Items.Add(lv1);
 
                             }
                         }

@@ -183,12 +183,13 @@ namespace cs_wfapp
 				{
 					FileInfo fileInfo = new FileInfo(files[i]);
 
-					ListViewItem item = this.m_ctrlListView.Items.Add(Path.GetFileName(files[i]));
+					ListViewItem item = new ListViewItem(Path.GetFileName(files[i]));
               
 					item.SubItems.Add(CSTools.FileSizeHumanReadable(fileInfo.Length));
 					// The date shown is the file's creation time in local short date and time
 					// format, not its last-write time.
 					item.SubItems.Add(fileInfo.CreationTime.ToShortDateString() + " " + fileInfo.CreationTime.ToShortTimeString());
+					this.m_ctrlListView.Items.Add(item);
 				}
 			}
 			catch

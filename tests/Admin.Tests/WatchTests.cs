@@ -251,6 +251,21 @@ namespace Admin.Tests
             Row(name);
         }
 
+        // Each row gets its cells before it goes into the sorted list; before, a refill sorted by
+        // Name stopped at the second row and left it blank.
+        [Fact]
+        public void RefillWhileSortedByNameKeepsEveryRowWithItsName()
+        {
+            foreach (string name in new[] { "Sport", "News", "Archive" })
+                CreateWatch(Name(name));
+            ListView list = manager.tabWatches_WatchListView;
+            typeof(ListView).GetMethod("OnColumnClick", Private).Invoke(list, new object[] { new ColumnClickEventArgs(1) });
+            Refresh();
+
+            Assert.Equal(new CarbonIntWatches().GetWatchList(Server).Select(w => w.str_WatchName).OrderBy(n => n, StringComparer.Ordinal),
+                list.Items.Cast<ListViewItem>().Select(i => i.SubItems.Count > 1 ? i.SubItems[1].Text : "").OrderBy(n => n, StringComparer.Ordinal));
+        }
+
         [Fact]
         public void UntickingTheActiveBoxDisablesTheWatch()
         {
